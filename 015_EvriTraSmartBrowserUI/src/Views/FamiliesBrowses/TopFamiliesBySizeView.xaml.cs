@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using EvriTra.SmartBrowser.UI.ViewModels.ControlOpeners.FamiliesBrowses;
+namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses {
+    /// <summary>
+    /// Логика взаимодействия для TopFamiliesBySizeView.xaml
+    /// </summary>
+    public partial class TopFamiliesBySizeView : UserControl {
+        /// <summary>
+        /// FamilyDataGrid is assigned by InitializeComponent, so use it only after this call.
+        /// </summary>
+        public TopFamiliesBySizeView() {
+            this.InitializeComponent();
+        }
+    }
+}
