@@ -1,0 +1,5 @@
+namespace EvriTra.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+
+public interface IParsedElement
+{
+}

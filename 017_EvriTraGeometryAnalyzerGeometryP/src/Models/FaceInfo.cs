@@ -1,0 +1,5 @@
+namespace EvriTra.GeometryAnalyzer.Models;
+
+public class FaceInfo
+{
+}

@@ -1,0 +1,6 @@
+namespace EvriTra.Revit.ExcelReader.Utils;
+
+internal interface IArgument<T>
+{
+    T Value { get; }
+}

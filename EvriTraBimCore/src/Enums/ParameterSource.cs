@@ -1,0 +1,13 @@
+namespace EvriTra.BimCore.Enums
+{
+    /// <summary>
+    /// Where a parameter comes from.
+    /// </summary>
+    public enum ParameterSource
+    {
+        Revit,
+        RevitShared,
+        AdditionalCalculated,
+        AdditionalCalculatedParameters = AdditionalCalculated
+    }
+}

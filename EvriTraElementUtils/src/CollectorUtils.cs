@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace EvriTra.ElementUtils
+{
+    public static class CollectorUtils
+    {
+        /// <summary>
+        /// All elements of the document that are of the given element class.
+        /// </summary>
+        public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
+        }
+    }
+}

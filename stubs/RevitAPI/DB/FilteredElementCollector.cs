@@ -1,0 +1,31 @@
+// Stand-in for the host's RevitAPI: filters the elements of an in-memory Document.
+using System.Collections;
+
+namespace Autodesk.Revit.DB
+{
+    public class FilteredElementCollector : IEnumerable<Element>
+    {
+        private IEnumerable<Element> _elements;
+
+        public FilteredElementCollector(Document document) { _elements = document.Elements; }
+
+        public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
+        public FilteredElementCollector OfCategory(BuiltInCategory category) =>
+            Where(e => e.Category != null && e.Category.BuiltInCategory == category);
+        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
+        public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
+
+        public IList<Element> ToElements() => _elements.ToList();
+        public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
+        public Element FirstElement() => _elements.FirstOrDefault();
+
+        public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        private FilteredElementCollector Where(Func<Element, bool> keep)
+        {
+            _elements = _elements.Where(keep).ToList();
+            return this;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Builds the add-in, the stand-ins and the tests, then runs the tests under Mono.
+# The last line is "N passed, N failed"; the exit code is non-zero when the build or a test fails.
+set -uo pipefail
+cd "$(dirname "$0")/.."
+export MONO_IOMAP=all
+dotnet build tests/EvriTra.SmartBrowser.Tests.csproj -nologo -v q || exit 1
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+mkdir -p tests/results
+xvfb-run -a mono "$runner" tests/bin/Debug/EvriTra.SmartBrowser.Tests.dll -noshadow -xml tests/results/results.xml
+code=$?
+count() { grep -o "$1=\"[0-9]*\"" tests/results/results.xml 2>/dev/null | head -1 | grep -o '[0-9]*' || echo 0; }
+echo "$(count passed) passed, $(count failed) failed"
+exit $code
