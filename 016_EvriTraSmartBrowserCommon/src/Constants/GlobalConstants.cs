@@ -5,10 +5,11 @@ namespace EvriTra.SmartBrowser.Common.Constants
         public GlobalConstants() { }
 
         /// <summary>
-        /// These are mutable static fields. BucketConstants copies SBApiUrl once, when it
-        /// initializes.
+        /// These are mutable static fields, read from the user settings (by default
+        /// https://api.lm.example and https://api.accounts.example). BucketConstants copies
+        /// SBApiUrl once, when it initializes.
         /// </summary>
-        public static string SBApiUrl = "https://api.lm.example";
-        public static string AuthApiUrl = "https://api.accounts.example";
+        public static string SBApiUrl = Properties.Settings.Default.Ac_SmartBrowser_Common_Cloud_ApiUrl;
+        public static string AuthApiUrl = Properties.Settings.Default.Ac_SmartBrowser_Common_Cloud_AuthApiUrl;
     }
 }

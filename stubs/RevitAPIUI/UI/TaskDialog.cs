@@ -3,11 +3,20 @@ namespace Autodesk.Revit.UI
 {
     public enum TaskDialogResult { None, Ok, Cancel, Retry, Yes, No, Close, CommandLink1, CommandLink2, CommandLink3, CommandLink4 }
 
+    [Flags]
+    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
+
     public class TaskDialog
     {
         public static TaskDialogResult Show(string title, string mainInstruction)
         {
             Console.WriteLine($"[TaskDialog] {title}: {mainInstruction}");
+            return TaskDialogResult.Close;
+        }
+
+        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons)
+        {
+            Console.WriteLine($"[TaskDialog] {title}: {mainInstruction} [{buttons}]");
             return TaskDialogResult.Close;
         }
     }

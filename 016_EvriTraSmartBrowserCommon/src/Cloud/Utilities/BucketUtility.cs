@@ -93,7 +93,7 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Utilities
         /// workspace, or in any workspace if workspaceId is null. An empty name returns false with
         /// no errors.
         /// </summary>
-        public static bool ValidateBucketByName(string bucketName, string workspaceId, out ICollection<string> validationErrors)
+        public static bool ValidateBucketByName(string bucketName, string workspaceId, ref ICollection<string> validationErrors)
         {
             var isValid = false;
             validationErrors = new List<string>();
@@ -122,7 +122,7 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Utilities
         /// Returns the path from Download, or an empty string if it throws. errors stays null on
         /// success and holds the exception message otherwise.
         /// </summary>
-        public static string DownloadBucketsById(string bucketId, string outputPath, out ICollection<string> errors) 
+        public static string DownloadBucketsById(string bucketId, string outputPath, ref ICollection<string> errors) 
         {
             errors = null;
             string tempPath = string.Empty;
@@ -145,7 +145,7 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Utilities
         /// the request or XML parsing throws; an unsuccessful response gives null with errors still
         /// null.
         /// </summary>
-        public static XDocument LoadApiXDocument(string id, out ICollection<string> errors)
+        public static XDocument LoadApiXDocument(string id, ref ICollection<string> errors)
         {
 
             errors = null;

@@ -1,0 +1,49 @@
+using Autodesk.Revit.UI;
+
+namespace EvriTra.CommonControls.UI.DialogService.RevitTaskDialog
+{
+    /// <summary>
+    /// Message dialogs shown as the host's task dialogs.
+    /// </summary>
+    public class Dialog : IMessageDialogService
+    {
+        public MessageDialogResult ShowOkDialog(string title, string text, MessageDialogResult messageType = MessageDialogResult.Ok)
+        {
+            return Show(title, text, TaskDialogCommonButtons.Ok, MessageDialogResult.Ok);
+        }
+
+        public MessageDialogResult ShowOkCancelDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Ok)
+        {
+            return Show(title, text, TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel, defaultResult);
+        }
+
+        public MessageDialogResult ShowYesNoDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes)
+        {
+            return Show(title, text, TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No, defaultResult);
+        }
+
+        public MessageDialogResult ShowYesNoCancelDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes)
+        {
+            return Show(title, text, TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No | TaskDialogCommonButtons.Cancel, defaultResult);
+        }
+
+        /// <summary>
+        /// A dialog closed without a button gives the default result.
+        /// </summary>
+        private static MessageDialogResult Show(string title, string text, TaskDialogCommonButtons buttons, MessageDialogResult defaultResult)
+        {
+            switch (TaskDialog.Show(title, text, buttons))
+            {
+                case TaskDialogResult.Ok:
+                case TaskDialogResult.Yes:
+                    return MessageDialogResult.OkYes;
+                case TaskDialogResult.No:
+                    return MessageDialogResult.No;
+                case TaskDialogResult.Cancel:
+                    return MessageDialogResult.Cancel;
+                default:
+                    return defaultResult;
+            }
+        }
+    }
+}
