@@ -1,6 +1,7 @@
 using System.ComponentModel.Design;
 using System.Net;
 using System.Xml.Linq;
+using EvriTra.Common.Authorization.IdentityManager;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.Common.Services.Caching;
 using EvriTra.SmartBrowser.Common.Caches;
@@ -30,18 +31,36 @@ namespace EvriTra.SmartBrowser.Tests.Common016
         private static ApiClient Api => ApiClient.GetInstance();
 
         [Fact]
-        public void LoginViewProvider_PublishesTheSignInRequest_ThroughTheAggregatorOfItsServices()
+        public void SignInRequest_RunsTheLoginAction_AndTheSignedInUserPermissionsGateCommands()
         {
             var aggregator = new EventAggregator();
-            var requests = 0;
-            aggregator.GetEvent<AutheticationHandler>().Subscribe(() => requests++);
             var services = new ServiceContainer();
             services.AddService(typeof(IEventAggregator), aggregator);
+            var logins = 0;
+            var authorization = Authorization<User>.CreateInstance<User>()
+                .SetServiceProvider(services)
+                .SetLoginAction(() => { logins++; _cloud.SignIn(); })
+                .SetRefreshLogin(Api.SetEventAggregator(aggregator))
+                .RefreshAuth();
+            try
+            {
+                Assert.False(Api.IsLoggedIn);
+                Assert.False(authorization.CanHandle(new Permission { Name = PermissionConstants.FamilyModifyPermission }));
 
-            new LoginViewProvider().SetServiceProvider(services).Provide();
-            new LoginViewProvider().SetServiceProvider(new ServiceContainer()).Provide();
+                new LoginViewProvider().SetServiceProvider(services).Provide();
+                new LoginViewProvider().SetServiceProvider(new ServiceContainer()).Provide();
 
-            Assert.Equal(1, requests);
+                Assert.Equal(1, logins);
+                Assert.True(authorization.CanHandle(new Permission { Name = PermissionConstants.FamilyModifyPermission }));
+                Assert.False(authorization.CanHandle(new Permission { Name = PermissionConstants.ManagePermission }));
+                Api.Logout();
+                Assert.False(authorization.CanHandle(new Permission { Name = PermissionConstants.FamilyModifyPermission }));
+            }
+            finally
+            {
+                Api.SetEventAggregator(null);
+                if (Api.IsLoggedIn) Api.Logout();
+            }
         }
 
         [Fact]
