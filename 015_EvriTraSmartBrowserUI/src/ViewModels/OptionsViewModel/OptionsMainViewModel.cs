@@ -490,7 +490,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
                 // The URL uses the typed name when there is one, and falls back to the active
                 // library's name only when the typed name is null, e.g. name "doors" gives
                 // ".../buckets/doors".
-                var url = $"http://library-service.example/buckets/{_storageLibraryNameText ?? _activeLibraryLocation?.StorageName}";
+                var url = $"{GlobalConstants.SBApiUrl}/buckets/{_storageLibraryNameText ?? _activeLibraryLocation?.StorageName}";
                 if (StorageCloudLocationText != url || url != _activeLibraryLocation?.StorageName)
                 {
                     StorageCloudLocationText = url;
@@ -668,7 +668,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     var storageLocation = string.IsNullOrEmpty(_storageLibraryNameText)
                         ? string.Empty
-                        : $"http://library-service.example/buckets/{_storageLibraryNameText}";
+                        : $"{GlobalConstants.SBApiUrl}/buckets/{_storageLibraryNameText}";
                     var selectedLocation = GroupedLibraryLocations?.Find(x =>
                         URLUtils.IsValidURL(x.StorageLocation) && x.StorageLocation == storageLocation);
                     if (selectedLocation != null)
