@@ -2,9 +2,10 @@ namespace EvriTra.SmartBrowser.Common.Properties {
     
     
     /// <summary>
-    ///   The user settings of the cloud clients: where the cloud library service and its sign-in
-    ///   are (a run points them at the stand-in server on 127.0.0.1 through the user
-    ///   configuration), and whether the refresh token is remembered between sessions.
+    ///   The settings of the cloud clients: where the cloud library service and its sign-in are
+    ///   (application settings: a run points them at the stand-in server on 127.0.0.1 through the
+    ///   host's configuration file), and whether the user's refresh token is remembered between
+    ///   sessions.
     /// </summary>
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.0.0.0")]
@@ -42,27 +43,21 @@ namespace EvriTra.SmartBrowser.Common.Properties {
             }
         }
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("https://api.lm.example")]
         public string Ac_SmartBrowser_Common_Cloud_ApiUrl {
             get {
                 return ((string)(this["Ac_SmartBrowser_Common_Cloud_ApiUrl"]));
             }
-            set {
-                this["Ac_SmartBrowser_Common_Cloud_ApiUrl"] = value;
-            }
         }
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("https://api.accounts.example")]
         public string Ac_SmartBrowser_Common_Cloud_AuthApiUrl {
             get {
                 return ((string)(this["Ac_SmartBrowser_Common_Cloud_AuthApiUrl"]));
-            }
-            set {
-                this["Ac_SmartBrowser_Common_Cloud_AuthApiUrl"] = value;
             }
         }
     }
