@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace EvriTra.Wpf.Styles
+{
+    /// <summary>
+    /// The dark theme's resources.
+    /// </summary>
+    public class DarkTheme : ResourceDictionary, IThemeResources
+    {
+    }
+}

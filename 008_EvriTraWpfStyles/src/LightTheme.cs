@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace EvriTra.Wpf.Styles
+{
+    /// <summary>
+    /// The light theme's resources.
+    /// </summary>
+    public class LightTheme : ResourceDictionary, IThemeResources
+    {
+    }
+}

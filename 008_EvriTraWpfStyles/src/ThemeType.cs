@@ -1,0 +1,8 @@
+namespace EvriTra.Wpf.Styles
+{
+    public enum ThemeType
+    {
+        Light,
+        Dark
+    }
+}
