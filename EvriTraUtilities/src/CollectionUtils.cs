@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace EvriTra.Utilities
+{
+    /// <summary>
+    /// Null-safe emptiness checks on collections.
+    /// </summary>
+    public static class CollectionUtils
+    {
+        public static bool IsNullOrEmptyIList<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
+
+        public static bool IsNullOrEmptyList<T>(this IEnumerable<T> items)
+        {
+            return IsNullOrEmptyIList(items);
+        }
+
+        /// <summary>
+        /// True for an existing collection with no items; a null collection is not empty.
+        /// </summary>
+        public static bool IsEmptyIList<T>(this IEnumerable<T> items)
+        {
+            return items != null && !items.Any();
+        }
+    }
+}
