@@ -48,6 +48,16 @@ namespace EvriTra.Utilities
                     return (T)serializer.Deserialize(stream);
                 }
             }
+
+            /// <summary>
+            /// Writes the object as XML to the named file in the application data folder of the
+            /// product and sub-product, creating the folder.
+            /// </summary>
+            public static void SerilizeIntoToolAppFolder(object item, string fileName, string product, string subProduct)
+            {
+                AppDomainUtils.ApplicationData.SerializeXmlWithPath(item,
+                    Path.Combine(AppDomainUtils.ApplicationData.GetFolderPath(product, subProduct), fileName));
+            }
         }
     }
 }
