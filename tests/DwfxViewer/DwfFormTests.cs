@@ -44,6 +44,7 @@ namespace EvriTra.SmartBrowser.Tests.DwfxViewer
             File.Delete(Path.Combine(folder, "Door.dwfx"));
             files.SelectedIndex = 0;
             Assert.Equal("", viewer.SourcePath);
+            Directory.Delete(folder);
         }
 
         private static T Find<T>(Control form, string name) where T : Control =>
