@@ -1,14 +1,29 @@
-// Stand-in for the host's RevitAPI: a project or family document held in memory.
+// Stand-in for the host's RevitAPI: a project or family document held in memory. A family
+// document has an owner family (name and category) and a family manager (parameters, types,
+// values); changes need a started Transaction. Save, SaveAs and Close(true) write the document
+// in the stand-in's file form (see FamilyFile.cs).
 namespace Autodesk.Revit.DB
 {
     public class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1;
+        private FamilyManager _familyManager;
 
         public string Title { get; set; } = "";
         public string PathName { get; set; } = "";
         public bool IsFamilyDocument { get; set; }
+        public bool IsModified { get; internal set; }
+        public bool IsValidObject { get; private set; } = true;
+        public ApplicationServices.Application Application { get; internal set; }
+
+        /// <summary>The family a family document defines; null for a project.</summary>
+        public Family OwnerFamily { get; internal set; }
+
+        /// <summary>The family manager of a family document; null for a project.</summary>
+        public FamilyManager FamilyManager => IsFamilyDocument ? _familyManager ??= new FamilyManager(this) : null;
+
+        internal int OpenTransactions { get; set; }
 
         /// <summary>Stand-in only: puts an element into the document and numbers it.</summary>
         public T AddElement<T>(T element) where T : Element
@@ -23,5 +38,55 @@ namespace Autodesk.Revit.DB
             id != null && _elements.TryGetValue(id, out var element) ? element : null;
 
         internal IEnumerable<Element> Elements => _elements.Values;
+
+        public void Save()
+        {
+            if (string.IsNullOrEmpty(PathName))
+                throw new InvalidOperationException("The document has never been saved; use SaveAs.");
+            CheckNoOpenTransaction();
+            FamilyFile.Write(this, PathName);
+            IsModified = false;
+        }
+
+        public void SaveAs(string path)
+        {
+            CheckNoOpenTransaction();
+            FamilyFile.Write(this, path);
+            PathName = path;
+            Title = System.IO.Path.GetFileNameWithoutExtension(path);
+            IsModified = false;
+        }
+
+        /// <summary>Closes the document; with saveModified a modified document is saved first.</summary>
+        public bool Close(bool saveModified = true)
+        {
+            CheckNoOpenTransaction();
+            if (saveModified && IsModified && !string.IsNullOrEmpty(PathName))
+                Save();
+            IsValidObject = false;
+            Application?.Documents.Remove(this);
+            return true;
+        }
+
+        internal void CheckModifiable()
+        {
+            if (OpenTransactions == 0)
+                throw new InvalidOperationException("Attempt to modify the document outside of a transaction.");
+        }
+
+        private void CheckNoOpenTransaction()
+        {
+            if (OpenTransactions > 0)
+                throw new InvalidOperationException("The document has an open transaction.");
+        }
+
+        internal string TakeSnapshot() => IsFamilyDocument ? FamilyFile.ToXml(this).ToString() : null;
+
+        internal void RestoreSnapshot(string snapshot)
+        {
+            if (snapshot == null) return;
+            _familyManager = new FamilyManager(this);
+            FamilyFile.ReadFamily(this, System.Xml.Linq.XElement.Parse(snapshot));
+        }
     }
 }

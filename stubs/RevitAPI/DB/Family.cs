@@ -1,8 +1,11 @@
-// Stand-in for the host's RevitAPI: a loaded family and its types (symbols).
+// Stand-in for the host's RevitAPI: a family (in a project, or the owner family of a family
+// document) and its types (symbols).
 namespace Autodesk.Revit.DB
 {
     public class Family : Element
     {
+        public Category FamilyCategory { get; set; }
+        public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
     }
 
     public class FamilySymbol : ElementType

@@ -1,0 +1,89 @@
+// Stand-in for the host's RevitAPI: the family manager of a family document — its parameters,
+// its types and the current type that Set writes to.
+using System.Collections;
+
+namespace Autodesk.Revit.DB
+{
+    public class FamilyManager
+    {
+        private readonly Document _document;
+        internal readonly List<FamilyParameter> ParameterList = new List<FamilyParameter>();
+        internal readonly List<FamilyType> TypeList = new List<FamilyType>();
+        private FamilyType _currentType;
+
+        internal FamilyManager(Document document) { _document = document; }
+
+        public FamilyParameterSet Parameters => new FamilyParameterSet(ParameterList);
+        public IList<FamilyParameter> GetParameters() => ParameterList.ToList();
+        public FamilyTypeSet Types => new FamilyTypeSet(TypeList);
+
+        public FamilyType CurrentType
+        {
+            get => _currentType ?? TypeList.FirstOrDefault();
+            set
+            {
+                if (value == null || !TypeList.Contains(value))
+                    throw new ArgumentException("The type does not belong to this family.");
+                _currentType = value;
+            }
+        }
+
+        public FamilyParameter get_Parameter(string name) =>
+            ParameterList.FirstOrDefault(p => p.Definition.Name == name);
+
+        public FamilyParameter get_Parameter(BuiltInParameter builtInParameter) =>
+            builtInParameter == BuiltInParameter.INVALID ? null : ParameterList.FirstOrDefault(p => p.BuiltInParameter == builtInParameter);
+
+        public FamilyType NewType(string typeName)
+        {
+            _document.CheckModifiable();
+            if (string.IsNullOrEmpty(typeName) || TypeList.Any(t => t.Name == typeName))
+                throw new ArgumentException($"The type name '{typeName}' is empty or already used.");
+            var type = new FamilyType(typeName);
+            var source = CurrentType;
+            if (source != null)
+                foreach (var parameter in ParameterList.Where(source.HasValue))
+                    type.SetValue(parameter, source.GetValue(parameter));
+            TypeList.Add(type);
+            _currentType = type;
+            return type;
+        }
+
+        public void Set(FamilyParameter parameter, string value) => SetValue(parameter, StorageType.String, value);
+        public void Set(FamilyParameter parameter, double value) => SetValue(parameter, StorageType.Double, value);
+        public void Set(FamilyParameter parameter, int value) => SetValue(parameter, StorageType.Integer, value);
+        public void Set(FamilyParameter parameter, ElementId value) => SetValue(parameter, StorageType.ElementId, value);
+
+        private void SetValue(FamilyParameter parameter, StorageType storageType, object value)
+        {
+            _document.CheckModifiable();
+            if (parameter == null || !ParameterList.Contains(parameter))
+                throw new ArgumentException("The parameter does not belong to this family.");
+            if (parameter.StorageType != storageType)
+                throw new ArgumentException($"The parameter '{parameter.Definition.Name}' stores {parameter.StorageType}, not {storageType}.");
+            if (CurrentType == null)
+                throw new InvalidOperationException("The family has no type to set the value in.");
+            CurrentType.SetValue(parameter, value);
+        }
+    }
+
+    public class FamilyParameterSet : IEnumerable<FamilyParameter>
+    {
+        private readonly List<FamilyParameter> _parameters;
+        internal FamilyParameterSet(IEnumerable<FamilyParameter> parameters) { _parameters = parameters.ToList(); }
+        public int Size => _parameters.Count;
+        public bool IsEmpty => _parameters.Count == 0;
+        public IEnumerator<FamilyParameter> GetEnumerator() => _parameters.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class FamilyTypeSet : IEnumerable<FamilyType>
+    {
+        private readonly List<FamilyType> _types;
+        internal FamilyTypeSet(IEnumerable<FamilyType> types) { _types = types.ToList(); }
+        public int Size => _types.Count;
+        public bool IsEmpty => _types.Count == 0;
+        public IEnumerator<FamilyType> GetEnumerator() => _types.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
