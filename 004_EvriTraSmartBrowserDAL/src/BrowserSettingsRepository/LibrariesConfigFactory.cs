@@ -8,6 +8,7 @@ using EvriTra.SmartBrowser.DAL.XmlLibraryReaders;
 using System.Collections.Generic;
 using EvriTra.Repository.Data.Xml.Interfaces;
 using EvriTra.Utilities;
+using AppDomainUtils = EvriTra.Utilities.AppDomainUtils;
 using static EvriTra.Utilities.InputOutputUtilities;
 using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
 

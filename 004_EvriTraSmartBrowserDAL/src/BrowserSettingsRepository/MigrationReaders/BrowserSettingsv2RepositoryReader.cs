@@ -2,7 +2,7 @@ using EvriTra.Repository.Data.Xml.Implemantations;
 using EvriTra.Repository.Data.Xml.Interfaces;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.Utilities;
-using static EvriTra.Utilities.AppDomainUtils;
+using EvriTra.Utilities.AppDomainUtils;
 using static EvriTra.Utilities.CollectionUtils;
 using static EvriTra.Utilities.InputOutputUtilities;
 using System.Linq;

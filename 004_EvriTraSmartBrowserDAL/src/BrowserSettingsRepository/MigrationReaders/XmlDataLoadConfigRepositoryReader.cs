@@ -6,7 +6,7 @@ using EvriTra.SmartBrowser.DAL.XmlLibraryReaders;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using System.Collections.Generic;
 using System.Linq;
-using static EvriTra.Utilities.AppDomainUtils;
+using EvriTra.Utilities.AppDomainUtils;
 using static EvriTra.Utilities.CollectionUtils;
 using static EvriTra.Utilities.InputOutputUtilities;
 

@@ -2,7 +2,7 @@ using EvriTra.Repository.Data.Xml.Implemantations;
 using EvriTra.Repository.Data.Xml.Interfaces;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
-using static EvriTra.Utilities.AppDomainUtils;
+using EvriTra.Utilities.AppDomainUtils;
 using static EvriTra.Utilities.CollectionUtils;
 using EvriTra.Utilities;
 using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
