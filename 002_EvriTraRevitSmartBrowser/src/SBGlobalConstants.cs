@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using EvriTra.SmartBrowser;
 
 namespace EvriTra.Revit.SmartBrowser
 {

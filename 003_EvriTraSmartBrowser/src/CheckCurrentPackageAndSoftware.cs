@@ -1,8 +1,4 @@
 using Ac.Products.InfoUtilities;
-using Ac.Products.MvvmComponents.Interfaces;
-using Ac.Products.MvvmViewModels;
-using EvriTra.Common.Core.Helpers.CommandsBase;
-using EvriTra.SmartBrowser.Interfaces.ModifyFamilies;
 using Autodesk.Revit.UI;
 using System;
 using System.Windows.Forms;

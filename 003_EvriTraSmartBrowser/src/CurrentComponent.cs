@@ -40,7 +40,7 @@ namespace EvriTra.SmartBrowser
             ProgramDataFolder = LibraryUtilities.GetDataFolderPath(InstalledComponent.ProgramLocation);
         }
        
-        internal static void SetBitmapForMainButton(Ac.Revit.Menu.DropDownButton mainButton, bool update)
+        internal static Autodesk.Revit.UI.RibbonItem SetBitmapForMainButton(Ac.Revit.Menu.DropDownButton mainButton, bool update)
         {
             // The built-in icon is set first so the button always has an image if the custom file
             // is missing, unreadable or not named in the parameters.
@@ -76,6 +76,7 @@ namespace EvriTra.SmartBrowser
                 catch
                 { }
             }
+            return mainButton.CreatedButton;
         }
     }
 }

@@ -7,7 +7,6 @@ using EvriTra.Revit.SmartBrowser.Properties;
 
 using EvriTra.Revit.Extentions.Utilities;
 
-using EvriTra.Utilities.StringUtilities;
 
 using Ac.Mui.Utils;
 using Ac.Products;
@@ -15,16 +14,15 @@ using Ac.Products.Licence;
 
 using EvriTra.Revit.SmartBrowser.Menu;
 using EvriTra.Utilities.AppDomainUtils;
+using EvriTra.SmartBrowser;
 using EvriTra.SmartBrowser.Common;
+using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
 using Ac.Gui.Controls;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.ProgressBar;
-using EvriTra.Repository.Packages;
-using EvriTra.Utilities.InputOutputUtilities;
-using EvriTra.Revit.SmartBrowser.Tabs;
+using EvriTra.Utilities;
 using EvriTra.Revit.SmartBrowser.Core;
-using EvriTra.Revit.SmartBrowser.Forms;
 
 namespace EvriTra.Revit.SmartBrowser.Applications
 {
@@ -38,7 +36,9 @@ namespace EvriTra.Revit.SmartBrowser.Applications
         /// </summary>
         public static bool ProSB = true;
         public static bool App = false;
-        public static bool ITXMenu = false;
+        public static bool DALDANEXMenu = false;
+        public static bool IsTrial = false;
+        public static bool SFC = false;
         public static bool HidePurge = true;
 
         public static bool IncludeCreateSharedParameters = false;
@@ -178,8 +178,8 @@ namespace EvriTra.Revit.SmartBrowser.Applications
                 GeneralConfiguration = (DataLoadConfigurationFields)ApplicationData.DeserializeXml
                 (GeneralConfiguration.GetType(),
                 "GeneralConfigurationFile.xml",
-                Resources.ApplicationData_ProductMELRONO,
-                Resources.ApplicationData_SubProductMELRONO);
+                Resources.ApplicationData_ProductG90,
+                Resources.ApplicationData_SubProductG90);
             }
             catch
             {

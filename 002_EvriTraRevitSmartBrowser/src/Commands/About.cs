@@ -1,5 +1,4 @@
 using EvriTra.Revit.SmartBrowser.Properties;
-using EvriTra.SmartBrowser.Core;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -11,8 +10,8 @@ using Ac.Products;
 using System.Windows;
 using Ac.Products.Licence;
 using EvriTra.Utilities.AppDomainUtils;
-using EvriTra.SmartBrowser.Core.SettingsFile;
 using EvriTra.Revit.Extentions.Licencing;
+using EvriTra.SmartBrowser;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

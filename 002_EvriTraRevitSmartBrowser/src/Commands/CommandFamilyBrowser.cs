@@ -2,22 +2,14 @@ using Autodesk.Revit;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 
 
 using EvriTra.Revit.SmartBrowser.Core;
 using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Utilities.AppDomainUtils;
 using System.Windows.Forms;
-using EvriTra.Wpf.Extensions;
-using EvriTra.Utilities.InputOutputUtilities;
-using EvriTra.Revit.UnitUtilities;
-using EvriTra.Revit.AcListView;
 using Ac.AppApi.Controllers.Interfaces;
 using EvriTra.SmartBrowser.Models;
-using EvriTra.Revit.SmartBrowser.Tabs;
-using EvriTra.Revit.SmartBrowser.Forms;
-using EvriTra.Revit.SmartBrowser.Documents;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

@@ -2,21 +2,11 @@ using Autodesk.Revit;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 
 
 using EvriTra.Revit.SmartBrowser.Core;
-using EvriTra.Utilities.InputOutputUtilities;
-using EvriTra.Utilities.StringUtilities;
-using EvriTra.Repository.Application;
-using EvriTra.Revit.Extentions.RevitProjects;
-using EvriTra.ElementExtentions.RevitProjects;
-using EvriTra.Repository;
-using EvriTra.Repository.RevitProjects;
 
 using Ac.AppApi.Controllers.Interfaces;
-using EvriTra.Revit.SmartBrowser.Tabs;
-using EvriTra.Revit.SmartBrowser.Forms;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

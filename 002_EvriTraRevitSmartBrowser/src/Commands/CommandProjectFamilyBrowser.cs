@@ -2,13 +2,10 @@ using Autodesk.Revit;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 
 
 using EvriTra.Revit.SmartBrowser.Core;
-using EvriTra.Revit.SmartBrowser.Forms;
 using Ac.AppApi.Controllers.Interfaces;
-using EvriTra.Revit.SmartBrowser.Tabs;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

@@ -2,16 +2,12 @@ using Autodesk.Revit;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 
 
 using EvriTra.Revit.SmartBrowser.Core;
 
 using Ac.AppApi.Controllers.Interfaces;
-using EvriTra.Revit.SmartBrowser.Tabs;
-using EvriTra.Revit.SmartBrowser.Forms;
 
-using EvriTra.Revit.SmartBrowser.Documents;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

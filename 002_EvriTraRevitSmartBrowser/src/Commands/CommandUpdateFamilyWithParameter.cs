@@ -2,11 +2,8 @@ using Autodesk.Revit;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 using EvriTra.Revit.SmartBrowser.Core;
 using Ac.AppApi.Controllers.Interfaces;
-using EvriTra.Revit.SmartBrowser.Tabs;
-using EvriTra.Revit.SmartBrowser.Forms;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using Ac.Gui.Controls;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.Revit.SmartBrowser.Applications;
+using EvriTra.SmartBrowser;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 
 using EvriTra.Utilities.AppDomainUtils;
 using Ac.Gui.Controls;
+using EvriTra.SmartBrowser;
 
 namespace EvriTra.Revit.SmartBrowser.Commands
 {

@@ -4,8 +4,7 @@ using EvriTra.Revit.Extentions.AppVerCheckUtils;
 using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.Revit.SmartBrowser.Properties;
-using EvriTra.Revit.SmartBrowser.Utilities;
-using EvriTra.SalesforceIntegration.Common.Utilities;
+using EvriTra.SmartBrowser;
 
 namespace EvriTra.Revit.SmartBrowser.Menu
 {

@@ -3,7 +3,6 @@ using Ac.AppApi.Models.Menu;
 using Ac.Mui;
 using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.Revit.SmartBrowser.Properties;
-using EvriTra.SalesforceIntegration.Common.Utilities;
 
 namespace EvriTra.Revit.SmartBrowser.Menu
 {

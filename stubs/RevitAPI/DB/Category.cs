@@ -30,5 +30,6 @@ namespace Autodesk.Revit.DB
     public enum BuiltInParameter : long
     {
         INVALID = -1,
+        OMNICLASS_DESCRIPTION = -1002503,
     }
 }

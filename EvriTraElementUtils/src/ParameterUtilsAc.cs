@@ -1,0 +1,15 @@
+using Autodesk.Revit.DB;
+
+namespace EvriTra.ElementUtils
+{
+    public static class ParameterUtilsAc
+    {
+        /// <summary>
+        /// The built-in parameter that holds an element's classification title.
+        /// </summary>
+        public static BuiltInParameter GetClassificationDescription()
+        {
+            return BuiltInParameter.OMNICLASS_DESCRIPTION;
+        }
+    }
+}
