@@ -20,6 +20,7 @@ namespace Autodesk.Revit.ApplicationServices
             if (!System.IO.File.Exists(path))
                 throw new System.IO.FileNotFoundException($"The file '{path}' does not exist.", path);
 
+            path = System.IO.Path.GetFullPath(path);
             var open = Documents.FirstOrDefault(d => string.Equals(d.PathName, path, StringComparison.OrdinalIgnoreCase));
             if (open != null) return open;
 

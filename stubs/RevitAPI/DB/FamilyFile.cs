@@ -1,7 +1,7 @@
 // Stand-in for the host's file formats (.rfa family files, .rvt/.rte project files and templates).
 // The stand-in keeps a document in a plain XML file that runs and tests can write by hand:
 //
-//   <RevitDocument Kind="Family" Name="Door A">          Kind: Family (.rfa) or Project (.rvt/.rte)
+//   <RevitDocument Kind="Family" Name="Door A">          Kind: Family or Project (default: by extension, .rfa is a family)
 //     <Category Id="-2000023" Name="Doors" />            family category (BuiltInCategory value)
 //     <Parameter Name="Width" StorageType="Double"       StorageType: String, Double, Integer, ElementId
 //                Instance="false" Shared="false"         optional: Guid, Formula, BuiltIn (BuiltInParameter name)
@@ -31,7 +31,9 @@ namespace Autodesk.Revit.DB
             {
                 PathName = path,
                 Title = System.IO.Path.GetFileNameWithoutExtension(path),
-                IsFamilyDocument = (string)root.Attribute("Kind") != "Project",
+                IsFamilyDocument = root.Attribute("Kind") != null
+                    ? (string)root.Attribute("Kind") == "Family"
+                    : string.Equals(System.IO.Path.GetExtension(path), ".rfa", StringComparison.OrdinalIgnoreCase),
             };
 
             if (document.IsFamilyDocument)

@@ -5,9 +5,8 @@ using System.Xml.Serialization;
 namespace EvriTra.Utilities.AppDomainUtils
 {
     /// <summary>
-    /// The add-in's settings folder (the user's application data folder, then the product and
-    /// sub-product that ConfigAppDomain.InitAppDomain names) and XML (de)serialization of settings
-    /// and library files.
+    /// The user's application-data folder of a product ("&lt;AppData&gt;\product\subProduct") and the
+    /// XML files kept in it.
     /// </summary>
     public static class ApplicationData
     {
@@ -17,19 +16,38 @@ namespace EvriTra.Utilities.AppDomainUtils
             Delete
         }
 
-        public static string Product { get; set; } = string.Empty;
-        public static string SubProduct { get; set; } = string.Empty;
-
-        /// <summary>
-        /// The folder of a product and sub-product under the user's application data folder.
-        /// </summary>
         public static string GetFolderPath(string product, string subProduct)
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                product ?? string.Empty, subProduct ?? string.Empty);
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            if (!string.IsNullOrEmpty(product))
+            {
+                folder = Path.Combine(folder, product);
+            }
+            if (!string.IsNullOrEmpty(subProduct))
+            {
+                folder = Path.Combine(folder, subProduct);
+            }
+            Directory.CreateDirectory(folder);
+            return folder;
         }
 
-        public static string FolderPath => GetFolderPath(Product, SubProduct);
+        /// <summary>
+        /// A file in the folder of the product the application domain was set up for.
+        /// </summary>
+        public static string GetFilePath(string file)
+        {
+            return Path.Combine(GetFolderPath(ConfigAppDomain.Product, ConfigAppDomain.SubProduct), file);
+        }
+
+        public static object DeserializeXml(Type type, string file, string product, string subProduct)
+        {
+            using (var stream = File.OpenRead(Path.Combine(GetFolderPath(product, subProduct), file)))
+            {
+                return new XmlSerializer(type).Deserialize(stream);
+            }
+        }
+
+        public static string FolderPath => GetFolderPath(ConfigAppDomain.Product, ConfigAppDomain.SubProduct);
 
         /// <summary>
         /// The full path of a settings file; with updateFolder the folder is created when missing.
@@ -54,11 +72,6 @@ namespace EvriTra.Utilities.AppDomainUtils
                 InputOutputUtilities.DeleteFile(path);
             }
             return path;
-        }
-
-        public static string GetFilePath(string fileName)
-        {
-            return GetFileName(fileName);
         }
 
         /// <summary>
