@@ -7,5 +7,7 @@ namespace EvriTra.SmartBrowser.Models
         /// </summary>
         Local,
         Company
+        ,
+        FileLocation
     }
 }

@@ -19,5 +19,13 @@ namespace EvriTra.SmartBrowser.Models
         /// when we need acces to the cloud to get the necessary files
         /// </summary>
         ConnectToCloud,
+        ReadLibrary,
+        ReadWithSynchronization,
+        ReadWithoutSynchronization,
+        ReadToCloud,
+        Cloud,
+        Render,
+        readGlobally,
+        readAndSaveChanges,
     }
 }

@@ -9,5 +9,17 @@ namespace EvriTra.SmartBrowser.Models.BrowserSettings
         None,
         File,
         Cloud
+        ,
+        Xml,
+        Local,
+        LocalLibrary,
+        LocalShared,
+        CloudLibrary,
+        CloudShared,
+        Database,
+        Global,
+        Remote,
+        localStorage = Local,
+        cloudStorage = Cloud
     }
 }

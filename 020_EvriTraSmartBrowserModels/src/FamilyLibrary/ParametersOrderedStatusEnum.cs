@@ -8,5 +8,7 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         NeverOrdered,
         Ordered,
         OrderedAndDisabled
+        ,
+        AlphabeticalParameters
     }
 }

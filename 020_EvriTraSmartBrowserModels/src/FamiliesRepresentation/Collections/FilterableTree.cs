@@ -47,7 +47,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.Collections
         /// A searcher that is assigned to the added model; the searchers of the filters along the chain are
         /// combined with it on the way down
         /// </param>
-        public void AddItemToTheEnd(T model, FilterFactoryChain<T> filterFactoriesChain, ISearcher<oType> typeSearcher)
+        public void AddItemToTheEnd(T model, FilterFactoryChain<T> filterFactoriesChain, ISearcher<oType> typeSearcher = null)
         {
             // End of the chain: the item is stored at this depth instead of going further down.
             if (filterFactoriesChain.Current == null)
@@ -157,7 +157,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.Collections
             return GetInnerTree(curFilter).GetFilteredItems(innerFilters);
         }
 
-        public bool NormalizeTree(FilterableTree<T> parent)
+        public bool NormalizeTree(FilterableTree<T> parent = null)
         {
             bool hadToJoin = false;
             try

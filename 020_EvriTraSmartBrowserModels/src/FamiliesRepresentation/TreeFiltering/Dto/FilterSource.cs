@@ -8,5 +8,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Dto
         Predefined,
         Parameter,
         Custom
+        ,
+        TypeParameter
     }
 }

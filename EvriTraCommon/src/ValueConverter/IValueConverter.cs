@@ -1,0 +1,7 @@
+namespace EvriTra.Common.ValueConverter
+{
+    public interface IValueConverter<TIn, TOut>
+    {
+        TOut Convert(TIn value);
+    }
+}
