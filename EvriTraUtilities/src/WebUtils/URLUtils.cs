@@ -27,7 +27,7 @@ namespace EvriTra.Utilities.WebUtils
         }
 
         /// <summary>
-        /// The part after the last '/' or '\' (a file or bucket name).
+        /// The part after the last '/' or '\' (a file or bucket name); trailing separators are ignored.
         /// </summary>
         public static string LastPart(this string url)
         {
@@ -36,8 +36,9 @@ namespace EvriTra.Utilities.WebUtils
                 return url;
             }
 
-            var index = url.LastIndexOfAny(new[] { '/', '\\' });
-            return index < 0 ? url : url.Substring(index + 1);
+            var trimmed = url.TrimEnd('/', '\\');
+            var index = trimmed.LastIndexOfAny(new[] { '/', '\\' });
+            return index < 0 ? trimmed : trimmed.Substring(index + 1);
         }
 
         /// <summary>
