@@ -71,6 +71,23 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
             }
         }
 
+        [Fact]
+        public void DockableMenu_OffersTheGroupsOfTheEdition_EndingWithHelp()
+        {
+            using (var addIn = new InstalledAddIn("Free"))
+            {
+                var groups = addIn.Runner.DockableMenu();
+
+                Assert.Equal(new[]
+                {
+                    "Family Browsers: CommandInternalSmartBrowser, CommandProjectFamilyBrowser",
+                    "General Configuration: CommandCreateXMLDataFileForFamily, CommandSubCategoriesDataLoadConfiguration",
+                    "Create/Modify: CommandCreateSubCategory",
+                    "Help: EHelpWeb, About",
+                }, groups);
+            }
+        }
+
         [Theory]
         [InlineData("Free", null, "http://www.vendor.example/products/tools4revit/smart-browser-free/e-help")]
         [InlineData("Corporative", null, "http://www.vendor.example/products/tools4revit/smart-browser-simple/e-help")]
@@ -247,6 +264,14 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 string message = "";
                 return command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
             });
+        }
+
+        /// <summary>"group: command classes" for each group of the dockable menu.</summary>
+        public string[] DockableMenu()
+        {
+            var menu = new EvriTra.Revit.SmartBrowser.Menu.DocableAppLauncher().CreateDocableAplicationMenus(null);
+            return menu.MenuGroups.Select(group => group.Definition.Text + ": " +
+                string.Join(", ", group.MenuItems.Select(item => item.ClassName.Substring(item.ClassName.LastIndexOf('.') + 1)))).ToArray();
         }
 
         public string[] RunCore(string action)

@@ -242,6 +242,7 @@ namespace EvriTra.Revit.SmartBrowser.Menu
             dockGrpHelp.Definition.Text = Localization.GetString("labelHelp", "Help");
             dockGrpHelp.MenuItems.Add(dockitemHelp);
             dockGrpHelp.MenuItems.Add(dockitemAbout);
+            result.MenuGroups.Add(dockGrpHelp);
 
             return result;
         }
