@@ -1,13 +1,7 @@
-using System;
 using System.IO;
-using System.Linq;
 
 namespace EvriTra.Utilities
 {
-    /// <summary>
-    /// File and folder helpers that never throw: a null or empty path, or a failing file system
-    /// call, gives false (or the default value).
-    /// </summary>
     public static class InputOutputUtilities
     {
         public static bool FileExists(string path)
@@ -16,34 +10,7 @@ namespace EvriTra.Utilities
         }
 
         /// <summary>
-        /// True only when the file exists with exactly this name, letter case included.
-        /// </summary>
-        public static bool FileExistsCaseSensitive(string path)
-        {
-            try
-            {
-                if (!FileExists(path))
-                {
-                    return false;
-                }
-
-                var directory = Path.GetDirectoryName(Path.GetFullPath(path));
-                var fileName = Path.GetFileName(path);
-                return Directory.GetFiles(directory).Any(f => string.Equals(Path.GetFileName(f), fileName, StringComparison.Ordinal));
-            }
-            catch
-            {
-                return false;
-            }
-        }
-
-        public static bool DirectoryExists(string path)
-        {
-            return !string.IsNullOrEmpty(path) && Directory.Exists(path);
-        }
-
-        /// <summary>
-        /// Deletes the file when it exists; true when it is gone afterwards.
+        /// Deletes the file if it is there; false when it could not be deleted.
         /// </summary>
         public static bool DeleteFile(string path)
         {
@@ -51,92 +18,15 @@ namespace EvriTra.Utilities
             {
                 if (FileExists(path))
                 {
-                    RemoveReadOnlyAtribute(path);
+                    File.SetAttributes(path, FileAttributes.Normal);
                     File.Delete(path);
                 }
-                return !FileExists(path);
-            }
-            catch
-            {
-                return false;
-            }
-        }
-
-        public static bool CopyFile(string sourcePath, string targetPath, bool overwrite = true)
-        {
-            try
-            {
-                File.Copy(sourcePath, targetPath, overwrite);
                 return true;
             }
             catch
             {
                 return false;
             }
-        }
-
-        public static bool MoveFile(string sourcePath, string targetPath)
-        {
-            try
-            {
-                DeleteFile(targetPath);
-                File.Move(sourcePath, targetPath);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
-        }
-
-        public static bool RemoveReadOnlyAtribute(string path)
-        {
-            try
-            {
-                var attributes = File.GetAttributes(path);
-                if ((attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-                {
-                    File.SetAttributes(path, attributes & ~FileAttributes.ReadOnly);
-                }
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
-        }
-
-        /// <summary>
-        /// The file's last write time, or DateTime.MinValue when it cannot be read.
-        /// </summary>
-        public static DateTime GetLastWriteTime(string path)
-        {
-            try
-            {
-                return FileExists(path) ? File.GetLastWriteTime(path) : DateTime.MinValue;
-            }
-            catch
-            {
-                return DateTime.MinValue;
-            }
-        }
-
-        public static string GetFileName(string path)
-        {
-            return string.IsNullOrEmpty(path) ? path : Path.GetFileName(path);
-        }
-
-        /// <summary>
-        /// The full path of a file name inside a folder.
-        /// </summary>
-        public static string GetFilePath(string fileName, string folder)
-        {
-            return Path.Combine(folder ?? string.Empty, fileName ?? string.Empty);
-        }
-
-        public static string GetTempPath()
-        {
-            return Path.GetTempPath();
         }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the host's RevitAPIUI: the running host session — its application (documents) and
-// the active document — and the dialog-showing event that add-ins subscribe to.
+// Stand-in for the host's RevitAPIUI: the running session as a command sees it, with the document that
+// is open and active, and the dialog event the add-ins subscribe to.
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
 
 namespace Autodesk.Revit.UI
@@ -12,8 +13,7 @@ namespace Autodesk.Revit.UI
         }
 
         public Autodesk.Revit.ApplicationServices.Application Application { get; }
-
-        public UIDocument ActiveUIDocument { get; set; }
+        public UIDocument ActiveUIDocument { get; private set; }
 
         public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
 
@@ -21,6 +21,41 @@ namespace Autodesk.Revit.UI
         {
             ActiveUIDocument = new UIDocument(Application.OpenDocumentFile(fileName));
             return ActiveUIDocument;
+        }
+
+        /// <summary>Stand-in only: the host shows a dialog; subscribers may answer it.</summary>
+        public void RaiseDialogBoxShowing(DialogBoxShowingEventArgs args) => DialogBoxShowing?.Invoke(this, args);
+    }
+
+    public class UIDocument
+    {
+        public UIDocument(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; }
+    }
+}
+
+namespace Autodesk.Revit.UI.Events
+{
+    public class DialogBoxShowingEventArgs : EventArgs
+    {
+        public DialogBoxShowingEventArgs(string dialogId)
+        {
+            DialogId = dialogId;
+        }
+
+        public string DialogId { get; }
+
+        /// <summary>The answer a subscriber gave; 0 while no one answered.</summary>
+        public int OverriddenResult { get; private set; }
+
+        public bool OverrideResult(int resultCode)
+        {
+            OverriddenResult = resultCode;
+            return true;
         }
     }
 }
