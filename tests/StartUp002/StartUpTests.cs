@@ -50,6 +50,17 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
         }
 
         [Fact]
+        public void OnShutdown_DeletesTheTemplateCopy()
+        {
+            using (var addIn = new InstalledAddIn("Power"))
+            {
+                addIn.Runner.Start();
+
+                Assert.Equal(new[] { "Succeeded", "False" }, addIn.Runner.ShutdownWithTemplateCopy());
+            }
+        }
+
+        [Fact]
         public void OnStartup_AppComponent_GoesOnTheAddInsTab()
         {
             using (var addIn = new InstalledAddIn("Free", ("RibbonTabName", "EvriTra Tools"), ("App", "true")))
@@ -264,6 +275,15 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 string message = "";
                 return command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
             });
+        }
+
+        /// <summary>Leaves a template copy behind, shuts down: the result, then whether the copy is still there.</summary>
+        public string[] ShutdownWithTemplateCopy()
+        {
+            string copy = EvriTra.Revit.SmartBrowser.SBGlobalConstants.fullPathTemplateToCopy;
+            File.WriteAllText(copy, "");
+            Result result = new StartUp().OnShutdown(_application);
+            return new[] { result.ToString(), File.Exists(copy).ToString() };
         }
 
         /// <summary>"group: command classes" for each group of the dockable menu.</summary>
