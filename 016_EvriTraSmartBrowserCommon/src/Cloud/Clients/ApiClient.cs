@@ -1,4 +1,5 @@
 using EvriTra.Common.Authorization;
+using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.SmartBrowser.Common.Cloud.Clients.BucketClients;
 using EvriTra.SmartBrowser.Common.Cloud.Handlers;
@@ -27,6 +28,7 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Clients
         private readonly HttpClient _httpClient;
         private readonly HttpClient _anonymousHttpClient = new HttpClient(new RequestErrorHandler(new HttpClientHandler()));
         private IEventAggregator _eventAggregator;
+        private Logger _logger;
 
         public User CurrentUser { get; private set; }
 
@@ -49,6 +51,16 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Clients
         public ApiClient SetEventAggregator(IEventAggregator eventAggregator)
         {
             _eventAggregator = eventAggregator;
+            return this;
+        }
+
+        /// <summary>
+        /// Signed-in requests the service refuses, or that fail to go through, are written to this
+        /// log (not the sign-in service's answers, whose 401 means a session still pending).
+        /// </summary>
+        public ApiClient SetLogger(Logger logger)
+        {
+            _logger = logger;
             return this;
         }
 
@@ -125,6 +137,10 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Clients
             using (var response = SendRequest(method, url, content, noAuth))
             {
                 var apiResponse = new ApiResponse<T> { success = response.IsSuccessStatusCode, statusCode = response.StatusCode };
+                if (!apiResponse.success && !noAuth)
+                {
+                    _logger?.Log($"{method} {url}: {(int)response.StatusCode} {response.ReasonPhrase}");
+                }
                 if (apiResponse.success && response.Content != null)
                 {
                     var text = response.Content.ReadAsStringAsync().Result;
