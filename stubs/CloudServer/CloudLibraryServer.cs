@@ -83,24 +83,27 @@ namespace CloudServer
 
         private void Answer(HttpListenerContext context)
         {
-            var response = context.Response;
+            Reply reply;
             try
             {
-                Reply reply;
                 lock (_lock) reply = Route(new Request(context.Request));
-                response.StatusCode = reply.Status;
-                response.ContentType = reply.ContentType;
-                response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
             }
             catch (Exception e)
             {
-                response.StatusCode = 500;
-                var body = Encoding.UTF8.GetBytes(e.Message);
-                response.OutputStream.Write(body, 0, body.Length);
+                reply = Reply.Text(e.Message);
+                reply.Status = 500;
             }
-            finally
+
+            try
             {
-                response.Close();
+                context.Response.StatusCode = reply.Status;
+                context.Response.ContentType = reply.ContentType;
+                context.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The listener answered the request itself (e.g. 411), or the client went away.
             }
         }
 
