@@ -26,11 +26,6 @@ namespace Prism.Events
         }
 
         public void Unsubscribe(SubscriptionToken token) => InternalUnsubscribe(s => s.Key == token);
-
-        public bool Contains(SubscriptionToken token)
-        {
-            lock (_subscriptions) return _subscriptions.Any(s => s.Key == token);
-        }
     }
 
     public sealed class SubscriptionToken
