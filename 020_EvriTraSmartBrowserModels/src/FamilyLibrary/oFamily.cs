@@ -24,6 +24,8 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         public string Path { get; set; }
         public string PNGPath { get; set; }
         public string DWFXPath { get; set; }
+        [XmlElement(ElementName = "DWFXFile")]
+        public List<string> DWFXFiles { get; set; }
         public bool SystemFamily { get; set; }
         /// <summary>
         /// The project file a system family was read from.
@@ -36,6 +38,10 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         public string XMLVersion { get; set; }
         public long FileSizeBytes { get; set; }
         public bool ParametersOrderEnabled { get; set; }
+        /// <summary>
+        /// Whether the modification job rearranges this family's parameters.
+        /// </summary>
+        public bool ParametersOrdered { get; set; }
         public ParametersOrderedStatusEnum ParametersOrderedStatus { get; set; }
 
         [XmlElement(ElementName = "FamilyParameter", Type = typeof(ParameterData))]
