@@ -1,29 +1,39 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace EvriTra.Utilities
 {
     /// <summary>
-    /// Emptiness checks for any list or collection, generic or not.
+    /// Null-safe emptiness checks on collections.
     /// </summary>
     public static class CollectionUtils
     {
-        public static bool IsNullOrEmptyIList(this IEnumerable list) => list == null || IsEmpty(list);
-
-        public static bool IsNullOrEmptyList(this IEnumerable list) => IsNullOrEmptyIList(list);
-
-        public static bool IsNullOrEmpty(this IEnumerable list) => IsNullOrEmptyIList(list);
+        public static bool IsNullOrEmptyIList<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
 
         /// <summary>
-        /// A null list is not empty: it has no count at all.
+        /// For the lists that are not generic, e.g. the added and removed items of a WPF
+        /// selection change.
         /// </summary>
-        public static bool IsEmptyIList(this IEnumerable list) => list != null && IsEmpty(list);
-
-        public static bool IsEmpty(this IEnumerable list)
+        public static bool IsNullOrEmptyIList(this IEnumerable items)
         {
-            if (list is ICollection collection)
-                return collection.Count == 0;
-            var enumerator = list.GetEnumerator();
-            return !enumerator.MoveNext();
+            return items == null || !items.GetEnumerator().MoveNext();
+        }
+
+        public static bool IsNullOrEmptyList<T>(this IEnumerable<T> items)
+        {
+            return IsNullOrEmptyIList(items);
+        }
+
+        /// <summary>
+        /// True for an existing collection with no items; a null collection is not empty.
+        /// </summary>
+        public static bool IsEmptyIList<T>(this IEnumerable<T> items)
+        {
+            return items != null && !items.Any();
         }
     }
 }

@@ -3,7 +3,6 @@ using Ac.AppApi.Models.Menu;
 using Ac.Mui;
 using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.Revit.SmartBrowser.Properties;
-using EvriTra.SalesforceIntegration.Common.Utilities;
 
 namespace EvriTra.Revit.SmartBrowser.Menu
 {
@@ -243,6 +242,7 @@ namespace EvriTra.Revit.SmartBrowser.Menu
             dockGrpHelp.Definition.Text = Localization.GetString("labelHelp", "Help");
             dockGrpHelp.MenuItems.Add(dockitemHelp);
             dockGrpHelp.MenuItems.Add(dockitemAbout);
+            result.MenuGroups.Add(dockGrpHelp);
 
             return result;
         }
