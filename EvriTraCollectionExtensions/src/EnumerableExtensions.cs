@@ -15,5 +15,19 @@ namespace EvriTra.CollectionExtensions
             foreach (var item in items)
                 action(item);
         }
+
+        /// <summary>
+        /// The items that match, in their order; a null sequence gives an empty list.
+        /// </summary>
+        public static List<T> FindAllExt<T>(this IEnumerable<T> items, Func<T, bool> match)
+        {
+            var result = new List<T>();
+            if (items == null)
+                return result;
+            foreach (var item in items)
+                if (match(item))
+                    result.Add(item);
+            return result;
+        }
     }
 }

@@ -77,14 +77,19 @@ namespace EvriTra.SmartBrowser.Tests.Models
         }
 
         [Fact]
-        public void FamilyElements_ComeInTheOrderTheForwardOnlyReadersRead()
+        public void EveryFamilyWritesTheElementsTheForwardOnlyReadersRead_InTheirOrder()
         {
-            var familyElement = XDocument.Parse(Write(Library())).Root.Element("Family");
-            var names = familyElement.Elements().Select(e => e.Name.LocalName).ToList();
+            var library = Library();
+            library.Family.Add(new oFamily { FamilyName = "Bare" });
+            var root = XDocument.Parse(Write(library)).Root;
 
-            var readOrder = new[] { "RootFolder", "FamilyName", "DateModified", "Path", "PNGPath", "SystemFamily" };
-            Assert.Equal(readOrder, names.Where(readOrder.Contains));
-            Assert.Equal(new[] { "XmlInformation", "Family", "FamilyTags" }, XDocument.Parse(Write(Library())).Root.Elements().Select(e => e.Name.LocalName));
+            var readOrder = new[] { "RootFolder", "FamilyName", "DateModified", "Path", "PNGPath", "DWFXPath", "SystemFamily" };
+            foreach (var familyElement in root.Elements("Family"))
+            {
+                Assert.Equal(readOrder, familyElement.Elements().Select(e => e.Name.LocalName).Where(readOrder.Contains));
+            }
+            Assert.Equal(new[] { "XmlInformation", "Family", "Family", "FamilyTags" }, root.Elements().Select(e => e.Name.LocalName));
+            Assert.Equal(8, root.Element("XmlInformation").Elements().Count(e => e.Name.LocalName != "ID" && e.Name.LocalName != "StorageName"));
         }
     }
 }

@@ -3,20 +3,21 @@ using System;
 namespace EvriTra.SmartBrowser.Models.FamilyLibrary
 {
     /// <summary>
-    /// The library's own description, the XmlInformation element of the library XML.
+    /// The library's own description, the XmlInformation element of the library XML. The fields
+    /// part 002 reads start empty rather than null, so their elements are always written.
     /// </summary>
     public class XmlInformation
     {
         public Guid ID { get; set; }
-        public string Version { get; set; }
+        public string Version { get; set; } = "";
         public string StorageName { get; set; }
-        public string CompanyName { get; set; }
-        public string PersonCreated { get; set; }
-        public string PersonModified { get; set; }
-        public string DateCreated { get; set; }
-        public string DateModified { get; set; }
-        public string ModificationDescription { get; set; }
-        public string ShortDescription { get; set; }
+        public string CompanyName { get; set; } = "";
+        public string PersonCreated { get; set; } = "";
+        public string PersonModified { get; set; } = "";
+        public string DateCreated { get; set; } = "";
+        public string DateModified { get; set; } = "";
+        public string ModificationDescription { get; set; } = "";
+        public string ShortDescription { get; set; } = "";
         public string FileSizeBytes { get; set; }
         public string NumbOfElements { get; set; }
         public string Image { get; set; }

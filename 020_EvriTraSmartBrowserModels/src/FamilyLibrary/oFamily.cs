@@ -12,18 +12,19 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
     {
         // XmlSerializer writes the elements in this order, and the library readers of part 004
         // read RootFolder, FamilyName, DateModified, Path, PNGPath, DWFXPath and SystemFamily
-        // forward only, in this order.
-        public string RootFolder { get; set; }
+        // forward only, in this order. Those start empty rather than null, so each family writes
+        // each of them and a reader never runs on into the next family.
+        public string RootFolder { get; set; } = "";
         public string FolderName { get; set; }
         public string ParentFolderName { get; set; }
-        public string FamilyName { get; set; }
+        public string FamilyName { get; set; } = "";
         public string Category { get; set; }
         public long CategoryID { get; set; } = -1;
         public string DateCreated { get; set; }
-        public string DateModified { get; set; }
-        public string Path { get; set; }
-        public string PNGPath { get; set; }
-        public string DWFXPath { get; set; }
+        public string DateModified { get; set; } = "";
+        public string Path { get; set; } = "";
+        public string PNGPath { get; set; } = "";
+        public string DWFXPath { get; set; } = "";
         [XmlElement(ElementName = "DWFXFile")]
         public List<string> DWFXFiles { get; set; }
         public bool SystemFamily { get; set; }
