@@ -9,6 +9,7 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         Ordered,
         OrderedAndDisabled
         ,
-        AlphabeticalParameters
+        AlphabeticalParameters,
+        Unordered = NeverOrdered
     }
 }
