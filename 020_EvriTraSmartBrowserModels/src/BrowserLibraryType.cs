@@ -6,8 +6,7 @@ namespace EvriTra.SmartBrowser.Models
         /// Zero value, so it is what BrowserLibraryLocation carries when no type is passed.
         /// </summary>
         Local,
-        Company
-        ,
+        Company,
         FileLocation
     }
 }

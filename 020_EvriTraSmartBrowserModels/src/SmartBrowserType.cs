@@ -11,8 +11,7 @@ namespace EvriTra.SmartBrowser.Models
         Distributor,
         Power,
         Pro,
-        LibraryManager
-        ,
+        LibraryManager,
         // The editions and library kinds the add-ins and their menus tell apart.
         SmartBrowser,
         SmartBrowserFree,

@@ -8,8 +8,7 @@ namespace EvriTra.SmartBrowser.Models.BrowserSettings
         /// </summary>
         None,
         File,
-        Cloud
-        ,
+        Cloud,
         Xml,
         Local,
         LocalLibrary,

@@ -24,8 +24,7 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         LockParameter,
         CreateSubcategories,
         ConvertToShared,
-        ChangeTooltip
-        ,
+        ChangeTooltip,
         // What the library comparison and the modification jobs record on a family, type or
         // parameter.
         NoStatus,

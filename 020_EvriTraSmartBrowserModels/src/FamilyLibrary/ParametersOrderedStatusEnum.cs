@@ -7,8 +7,7 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         /// </summary>
         NeverOrdered,
         Ordered,
-        OrderedAndDisabled
-        ,
+        OrderedAndDisabled,
         AlphabeticalParameters,
         Unordered = NeverOrdered
     }

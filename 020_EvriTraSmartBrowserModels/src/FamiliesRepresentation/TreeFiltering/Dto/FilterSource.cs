@@ -7,8 +7,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Dto
         /// </summary>
         Predefined,
         Parameter,
-        Custom
-        ,
+        Custom,
         TypeParameter
     }
 }
