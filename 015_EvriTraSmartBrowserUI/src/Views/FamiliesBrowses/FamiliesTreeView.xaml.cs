@@ -3,7 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using EvriTra.DataAnalytics.GoogleAnalytics;
+using EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer;
+using EvriTra.Wpf.Controls.CustomControls.TreeViews;
 
 namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;
 
@@ -98,5 +101,16 @@ public partial class FamiliesTreeView
     private void BrowserFiltersOpened(object sender, EventArgs e)
     {
         Ga4Helper.SendSuccessEventToGa("SmartBrowserFilterOpen", "None");
+    }
+
+    /// <summary>
+    /// The tree's selected node becomes the view model's node selection, which filters the family
+    /// list; nothing else adds to SelectedNodes.
+    /// </summary>
+    private void BrowserTreeSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+    {
+        if (DataContext is not FamiliesTreeViewModel viewModel) return;
+        viewModel.SelectedNodes.Clear();
+        if (e.NewValue is TreeItemViewModel<FilterTree<oFamily>> node) viewModel.SelectedNodes.Add(node);
     }
 }
