@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
+using System.Web;
 
 namespace EvriTra.Utilities
 {
@@ -24,6 +26,19 @@ namespace EvriTra.Utilities
         public static bool IsEmptyIList<T>(this IEnumerable<T> items)
         {
             return items != null && !items.Any();
+        }
+
+        /// <summary>
+        /// A copy of a query's keys and values that writes itself back as a query string.
+        /// </summary>
+        public static NameValueCollection Copy(this NameValueCollection source)
+        {
+            var copy = HttpUtility.ParseQueryString(string.Empty);
+            if (source != null)
+            {
+                copy.Add(source);
+            }
+            return copy;
         }
     }
 }

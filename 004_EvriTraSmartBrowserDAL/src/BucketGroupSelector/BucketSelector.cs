@@ -7,7 +7,6 @@ using Prism.Events;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.Common.Constants;
-using EvriTra.SmartBrowser.Common.Extensions;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.Models;
 

@@ -1,6 +1,5 @@
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.SmartBrowser.Models.Tasks;
 using System.Collections;
 using System.Collections.Generic;
 

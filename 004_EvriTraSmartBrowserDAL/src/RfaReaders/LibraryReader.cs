@@ -16,7 +16,6 @@ using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
-using EvriTra.Wpf.CheckBoxTreeView.ViewModels;
 using EvriTra.Common.UI;
 using EvriTra.CommonControls.UI.DialogService;
 using EvriTra.ProgressBar;

@@ -1,5 +1,4 @@
 using EvriTra.Common.ValueProviders.Interfaces;
-using EvriTra.SmartBrowser.Common.Globals;
 using EvriTra.Utilities;
 using EvriTra.Repository.Data.Xml.Interfaces;
 using EvriTra.SmartBrowser.Models;

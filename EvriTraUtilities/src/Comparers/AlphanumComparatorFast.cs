@@ -11,7 +11,7 @@ namespace EvriTra.Utilities.Comparers
     {
         private readonly StringComparison _comparison;
 
-        public AlphanumComparatorFast(bool caseSensitive)
+        public AlphanumComparatorFast(bool caseSensitive = true)
         {
             _comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
         }

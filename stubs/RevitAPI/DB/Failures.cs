@@ -66,6 +66,21 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in only: records a resolution tried on a failure.</summary>
         public void AddAttemptedResolution(FailureMessageAccessor failure, FailureResolutionType type) =>
             failure.AttemptedResolutions.Add(type);
+
+        /// <summary>Removes a warning from the transaction's failures.</summary>
+        public void DeleteWarning(FailureMessageAccessor failure)
+        {
+            if (failure.GetSeverity() != FailureSeverity.Warning)
+                throw new InvalidOperationException("Only warnings can be deleted.");
+            _messages.Remove(failure);
+        }
+
+        /// <summary>Resolves a failure with its default resolution, which removes it.</summary>
+        public void ResolveFailure(FailureMessageAccessor failure)
+        {
+            failure.AttemptedResolutions.Add(FailureResolutionType.Default);
+            _messages.Remove(failure);
+        }
     }
 
     public static class BuiltInFailures

@@ -1,7 +1,7 @@
 using EvriTra.Common.ValueProviders.Interfaces;
 using EvriTra.Repository.Data.Xml.Implemantations;
 using EvriTra.Repository.Data.Xml.Interfaces;
-using EvriTra.Revit.SmartBrowser.Forms;
+using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
 using EvriTra.SmartBrowser.DAL.XmlLibraryReaders;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using System.Collections.Generic;

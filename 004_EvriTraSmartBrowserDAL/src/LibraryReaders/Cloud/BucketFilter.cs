@@ -3,6 +3,7 @@ using EvriTra.SmartBrowser.Common.Cloud.Clients.BucketClients;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 
 using EvriTra.Utilities;
+using EvriTra.SmartBrowser.DAL.Utilities;
 
 using System.Collections.Generic;
 using System.Collections.Specialized;

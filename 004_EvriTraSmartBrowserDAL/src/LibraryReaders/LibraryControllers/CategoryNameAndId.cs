@@ -2,25 +2,16 @@ using System;
 
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.Plumbing;
 
 using EvriTra.Common;
 using EvriTra.CommonControls;
 
 
 using EvriTra.Wpf.Extensions;
-using WPF_Function = EvriTra.Wpf.Extensions.WPFFunctions;
 using EvriTra.Revit.Extentions;
 using EvriTra.SmartBrowser.Mui;
 
-using EvriTra.Repository.Models;
-using EvriTra.Repository.Models.Enum;
-using EvriTra.SmartBrowser.Common.Models.ElementCategory;
 using EvriTra.ElementUtils;
-using EvriTra.Repository.Models.ElementCategory;
-using Parameter = Autodesk.Revit.DB.Parameter;
-using EvriTra.SmartBrowser.Mui.UiCategory;
 
 namespace EvriTra.SmartBrowser.DAL.LibraryReaders.LibraryControllers
 {

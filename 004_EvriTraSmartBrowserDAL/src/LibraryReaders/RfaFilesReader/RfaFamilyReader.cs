@@ -393,7 +393,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
         {
             try
             {
-                _docH.UiApp.Application.FailuresProcessing += EvriTra.Revit.SmartBrowser.Utilities.Application_FailuresProcessing;
+                _docH.UiApp.Application.FailuresProcessing += DialogWindowsManager.Application_FailuresProcessing;
                 _docH.UiApp.DialogBoxShowing += DialogWindowsManager.Application_DialogBoxShowing;
             }
             catch
@@ -442,7 +442,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
 
             try
             {
-                _docH.UiApp.Application.FailuresProcessing -= EvriTra.Revit.SmartBrowser.Utilities.Application_FailuresProcessing;
+                _docH.UiApp.Application.FailuresProcessing -= DialogWindowsManager.Application_FailuresProcessing;
             }
             catch
             { }

@@ -10,7 +10,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Dto
 
         private TreeFilter() { }
 
-        public TreeFilter(string guid, FilterSource source)
+        public TreeFilter(string guid, FilterSource source = FilterSource.Predefined)
         {
             GUID = guid;
             Source = source;

@@ -1,0 +1,48 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+using Autodesk.Revit.UI.Events;
+
+namespace EvriTra.Revit.SmartBrowser.ParameterUtils
+{
+    /// <summary>
+    /// Answers the host's dialogs and failure messages while families are read in a batch, so that
+    /// no dialog stops the batch.
+    /// </summary>
+    public static class DialogWindowsManager
+    {
+        // The host's answer code for OK.
+        private const int DialogResultOk = 1;
+
+        public static void Application_DialogBoxShowing(object sender, DialogBoxShowingEventArgs e)
+        {
+            e.OverrideResult(DialogResultOk);
+        }
+
+        /// <summary>
+        /// Warnings are deleted and errors resolved with their default resolution; with no
+        /// failures the transaction simply continues.
+        /// </summary>
+        public static void Application_FailuresProcessing(object sender, FailuresProcessingEventArgs e)
+        {
+            var failuresAccessor = e.GetFailuresAccessor();
+            if (failuresAccessor == null || failuresAccessor.GetFailureMessages().Count == 0)
+            {
+                e.SetProcessingResult(FailureProcessingResult.Continue);
+                return;
+            }
+
+            foreach (var failure in failuresAccessor.GetFailureMessages())
+            {
+                if (failure.GetSeverity() == FailureSeverity.Warning)
+                {
+                    failuresAccessor.DeleteWarning(failure);
+                }
+                else
+                {
+                    failuresAccessor.ResolveFailure(failure);
+                }
+            }
+            e.SetProcessingResult(FailureProcessingResult.ProceedWithCommit);
+        }
+    }
+}
