@@ -50,6 +50,17 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
         }
 
         [Fact]
+        public void OnShutdown_DeletesTheTemplateCopy()
+        {
+            using (var addIn = new InstalledAddIn("Power"))
+            {
+                addIn.Runner.Start();
+
+                Assert.Equal(new[] { "Succeeded", "False" }, addIn.Runner.ShutdownWithTemplateCopy());
+            }
+        }
+
+        [Fact]
         public void OnStartup_AppComponent_GoesOnTheAddInsTab()
         {
             using (var addIn = new InstalledAddIn("Free", ("RibbonTabName", "EvriTra Tools"), ("App", "true")))
@@ -68,6 +79,23 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 var ribbon = addIn.Runner.Start();
 
                 Assert.Equal(new[] { "Failed" }, ribbon);
+            }
+        }
+
+        [Fact]
+        public void DockableMenu_OffersTheGroupsOfTheEdition_EndingWithHelp()
+        {
+            using (var addIn = new InstalledAddIn("Free"))
+            {
+                var groups = addIn.Runner.DockableMenu();
+
+                Assert.Equal(new[]
+                {
+                    "Family Browsers: CommandInternalSmartBrowser, CommandProjectFamilyBrowser",
+                    "General Configuration: CommandCreateXMLDataFileForFamily, CommandSubCategoriesDataLoadConfiguration",
+                    "Create/Modify: CommandCreateSubCategory",
+                    "Help: EHelpWeb, About",
+                }, groups);
             }
         }
 
@@ -247,6 +275,23 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 string message = "";
                 return command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
             });
+        }
+
+        /// <summary>Leaves a template copy behind, shuts down: the result, then whether the copy is still there.</summary>
+        public string[] ShutdownWithTemplateCopy()
+        {
+            string copy = EvriTra.Revit.SmartBrowser.SBGlobalConstants.fullPathTemplateToCopy;
+            File.WriteAllText(copy, "");
+            Result result = new StartUp().OnShutdown(_application);
+            return new[] { result.ToString(), File.Exists(copy).ToString() };
+        }
+
+        /// <summary>"group: command classes" for each group of the dockable menu.</summary>
+        public string[] DockableMenu()
+        {
+            var menu = new EvriTra.Revit.SmartBrowser.Menu.DocableAppLauncher().CreateDocableAplicationMenus(null);
+            return menu.MenuGroups.Select(group => group.Definition.Text + ": " +
+                string.Join(", ", group.MenuItems.Select(item => item.ClassName.Substring(item.ClassName.LastIndexOf('.') + 1)))).ToArray();
         }
 
         public string[] RunCore(string action)
