@@ -27,7 +27,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             Append(line);
         }
 
-        public static void WriteToLogFile(Exception exception)
+        public static void WriteToLogFile(this Exception exception)
         {
             Append(exception?.ToString());
         }

@@ -16,7 +16,7 @@ namespace EvriTra.SmartBrowser.DAL.XmlLibraryStatusProviders
         public LibraryLocation Lib { get; private set; }
         public bool Reset { get; private set; }
 
-        public LibraryStatusProviderArgs(LibraryLocation lib, bool reset)
+        public LibraryStatusProviderArgs(LibraryLocation lib, bool reset = false)
         {
             Lib = lib;
             Reset = reset;

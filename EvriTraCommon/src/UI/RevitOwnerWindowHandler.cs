@@ -10,5 +10,21 @@ namespace EvriTra.Common.UI
     public class RevitOwnerWindowHandler : IWin32Window
     {
         public IntPtr Handle => Process.GetCurrentProcess().MainWindowHandle;
+
+        /// <summary>
+        /// Makes the host's main window the owner of the window, so it stays above the host.
+        /// </summary>
+        public static void SetOwner(System.Windows.Window window)
+        {
+            new System.Windows.Interop.WindowInteropHelper(window).Owner = new RevitOwnerWindowHandler().Handle;
+        }
+
+        /// <summary>
+        /// Opens the window over the host's main window, its parent.
+        /// </summary>
+        public static void SetParent(System.Windows.Window window)
+        {
+            SetOwner(window);
+        }
     }
 }

@@ -20,8 +20,20 @@ namespace Autodesk.Revit.UI
         public UIDocument OpenAndActivateDocument(string fileName)
         {
             ActiveUIDocument = new UIDocument(Application.OpenDocumentFile(fileName));
+            LastActiveUIDocument = ActiveUIDocument;
             return ActiveUIDocument;
         }
+
+        /// <summary>
+        /// Starts dragging files from an add-in's window. The host calls the handler when they are dropped on a
+        /// view; the stand-in has no views, so it drops them at once on the last active document.
+        /// </summary>
+        public static void DoDragDrop(ICollection<string> data, IDropHandler handler)
+        {
+            handler?.Execute(LastActiveUIDocument, data);
+        }
+
+        private static UIDocument LastActiveUIDocument { get; set; }
 
         /// <summary>Stand-in only: the host shows a dialog; subscribers may answer it.</summary>
         public void RaiseDialogBoxShowing(DialogBoxShowingEventArgs args) => DialogBoxShowing?.Invoke(this, args);

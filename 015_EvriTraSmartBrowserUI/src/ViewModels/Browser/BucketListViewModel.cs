@@ -1,13 +1,10 @@
 using EvriTra.CommonControls.UI;
 using EvriTra.CommonControls.UI.ViewLayoutManagement;
-using EvriTra.Repository.Data.Factory.CloudStorageFactory;
 using EvriTra.SmartBrowser.Common;
-using EvriTra.SmartBrowser.Common.ApplicationRuntime;
 using EvriTra.SmartBrowser.DAL.LibraryReaders.Cloud;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel;
-using EvriTra.Utilities.Collections.Extensions;
 using EvriTra.Wpf.Extensions.Base;
 using Prism.Events;
 using System.Collections.Generic;

@@ -9,9 +9,7 @@ using EvriTra.SmartBrowser.DAL.LibraryReaders;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.UI.ViewModels.Browser.HelperViewModels;
-using EvriTra.SmartBrowser.UI.ViewModels.Browser.HelperViewModels.DialogComponent;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
-using EvriTra.SmartBrowser.UI.ViewModels.Menu.Object;
 using EvriTra.Utilities;
 using EvriTra.Wpf.Extensions.Base;
 using Prism.Events;
@@ -24,7 +22,7 @@ using System.Windows.Input;
 
 namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
 {
-    public class FamilyListViewModel : BindableBase, IMainControlViewModel, IViewLayoutViewModel
+    public class FamilyListViewModel : IMainControlViewModel, IViewLayoutViewModel
     {
         public SmartBrowserType BrowserType
         {

@@ -1,4 +1,3 @@
-using EvriTra.SmartBrowser.UI.View.Login;
 using EvriTra.Wpf.Extensions.Base;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
 using EvriTra.SmartBrowser.Mui;

@@ -8,7 +8,6 @@ using EvriTra.SmartBrowser.Models.FamiliesRepresentation.Searching.Composition;
 using EvriTra.SmartBrowser.Models.FamiliesRepresentation.TypesSearching;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.DAL.FamilyManagers;
-using EvriTra.SmartBrowser.UI.ViewModels.Base;
 using EvriTra.SmartBrowser.UI.ViewModels.Browser.HelperViewModels;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
 using EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;

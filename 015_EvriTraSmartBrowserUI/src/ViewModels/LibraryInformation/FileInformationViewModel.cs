@@ -2,7 +2,6 @@ using EvriTra.CommonControls.UI.DialogService;
 using EvriTra.Global;
 using EvriTra.Repository.Data.Factory.Interfaces;
 using EvriTra.Repository.Repositories.Interfaces;
-using EvriTra.SmartBrowser.Common.ApplicationRuntime;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.Mui;

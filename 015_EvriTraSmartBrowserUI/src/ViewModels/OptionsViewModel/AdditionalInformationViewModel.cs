@@ -1,4 +1,3 @@
-using EvriTra.SmartBrowser.Common.PublicEnums;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.UI.Common.Enums;
 using EvriTra.Wpf.Extensions.Base;

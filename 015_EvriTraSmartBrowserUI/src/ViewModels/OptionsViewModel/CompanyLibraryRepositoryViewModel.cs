@@ -17,9 +17,7 @@ using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.UI.Common.Enums;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
-using EvriTra.Utilities.Disk;
 using EvriTra.Wpf.Extensions.Base;
-using EvriTra.Wpf.Preload.Controls;
 
 using Prism.Mvvm;
 

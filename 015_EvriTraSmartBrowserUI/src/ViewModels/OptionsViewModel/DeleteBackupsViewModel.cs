@@ -6,7 +6,6 @@ using EvriTra.Revit.SmartBrowser.Controllers;
 using EvriTra.Revit.SmartBrowser.Interfaces;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.Utilities.AppDomainUtils;
-using EvriTra.Utilities.Disk;
 using EvriTra.Wpf.Extensions.Base;
 
 using Prism.Events;

@@ -1,10 +1,8 @@
 using System.IO;
 using System.Windows;
 using EvriTra.CommonControls.UI.DialogService;
-using EvriTra.GRevit.SmartBrowser;
 using EvriTra.Repository.Repositories;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
-using EvriTra.Revit.SmartBrowser.ViewModels;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.DAL.LibraryDeleter.DeleteController;

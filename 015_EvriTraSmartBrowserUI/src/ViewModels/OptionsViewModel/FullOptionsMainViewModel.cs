@@ -1,4 +1,3 @@
-using EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel.Libraries;
 using EvriTra.Wpf.Extensions.Base;
 
 namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel

@@ -1,5 +1,4 @@
 using System.Windows;
-using EvriTra.GRevit.SmartBrowser;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.Wpf.Extensions.Base;

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using EvriTra.Revit.SmartBrowser.Constants;
-using EvriTra.Revit.SmartBrowser.ExtensibleStorage;
 using EvriTra.SmartBrowser.Common;
-using EvriTra.SmartBrowser.Common.Cloud.Enums;
-using EvriTra.SmartBrowser.Common.Cloud.Errors;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.Common.Cloud.Utilities;
 using EvriTra.SmartBrowser.DAL.LibraryReaders.Cloud;
@@ -13,7 +9,6 @@ using EvriTra.SmartBrowser.DAL.XmlInformationReaders;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.SmartBrowser.Mui;
-using EvriTra.Utilities.Environment;
 using EvriTra.Wpf.Extensions.Base;
 
 namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel;
@@ -128,7 +123,7 @@ public class LibraryTreeViewModel : INavigationViewModel
         // below.
         if (_optionsMainVm?.ActiveLibraryLocation?.ID == selectedLibrary.ID)
         {
-            _optionsMainVm.CheckForUpdate(hideOnlyMessages: false);
+            _optionsMainVm.CheckForUpdate(reset: false);
         }
 
         _optionsMainVm.ActiveLibraryLocation = selectedLibrary;

@@ -1,4 +1,3 @@
-using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.UI.Common.Enums;
 using EvriTra.SmartBrowser.Mui;

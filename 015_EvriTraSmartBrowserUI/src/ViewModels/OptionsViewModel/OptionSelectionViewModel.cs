@@ -1,6 +1,4 @@
-using EvriTra.CommonControls.WizardWindow;
 using EvriTra.Revit.SmartBrowser;
-using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.UI.Common.Enums;

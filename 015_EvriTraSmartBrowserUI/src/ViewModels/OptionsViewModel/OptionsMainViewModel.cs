@@ -6,11 +6,11 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
-using EvriTra.CollectionExtensions.Extensions;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.CommonControls.UI.DialogService;
 using EvriTra.Global;
 using EvriTra.Common.Excecutors;
+using AppDomainBasedStatic = EvriTra.Common.Excecutors.AppDomainBasedStatic;
 using EvriTra.Common.Excecutors.Debouncers;
 using EvriTra.Common.Excecutors.Interfaces;
 using EvriTra.Repository.Data.Xml.Implemantations;
@@ -18,7 +18,6 @@ using EvriTra.Repository.Repositories;
 using EvriTra.Repository.Repositories.Implementations;
 using EvriTra.Repository.Repositories.Interfaces;
 using EvriTra.Revit.SmartBrowser;
-using EvriTra.Revit.SmartBrowser.CommonFunctions.Libraries;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
 using EvriTra.SmartBrowser.Common.Cloud.Clients.BucketClients;
@@ -37,6 +36,7 @@ using EvriTra.SmartBrowser.DAL.XmlLibraryReaders.LibraryLocationFiller;
 using EvriTra.SmartBrowser.DAL.XmlLibraryStatusProviders;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
+using BrowserSettings = EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.Utilities.WebUtils;
@@ -47,18 +47,10 @@ using EvriTra.SmartBrowser.UI.ViewModels.Browser;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
-using EvriTra.SmartBrowser.Common.Models.Enums;
-using EvriTra.Services.Services;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
-using EvriTra.ServiceInterfaces;
-using EvriTra.SmartBrowser.UI.ViewModels.SettingsViewModel;
 using System.Net;
 using System.Data;
-using EvriTra.SmartBrowser.DAL.XmlInformationReaders.Options;
-using EvriTra.SmartBrowser.Common.Cloud.Helpers;
 using EvriTra.Common.Services.Caching;
-using EvriTra.SmartBrowser.Common.Caches.Loaders.Interfaces;
-using EvriTra.Repository.Constants;
 
 namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
 {
@@ -2044,7 +2036,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
         /// Local libraries can always be managed. A cloud library needs a "manage" entry in its
         /// permissions, and a cloud name not found in the settings also returns true.
         /// </summary>
-        public bool CanManageLibrary(object obj)
+        public bool CanManageLibrary(object obj = null)
         {
             if (IsCloudStorage())
             {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace EvriTra.SmartBrowser.UI.ViewModels.Providers
 {
-    public class AutoCompleteSuggestionProvider : SuggestionProvider, Wpf.Controls.CustomControls.TextBoxes.ISuggestionProvider
+    public class AutoCompleteSuggestionProvider : SuggestionProvider, EvriTra.Wpf.Controls.CustomControls.TextBoxes.ISuggestionProvider
     {
         /// <summary>
         /// This is called on every read of Suggestions. When no tagging view model instance exists,

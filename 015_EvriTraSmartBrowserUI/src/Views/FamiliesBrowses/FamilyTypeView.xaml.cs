@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using EvriTra.SmartBrowser.UI.ViewModels.ControlOpeners.FamiliesBrowses;
 namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses {
     /// <summary>
     /// Логика взаимодействия для FamilyTypeView.xaml

@@ -22,7 +22,7 @@ namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses
 
         private void OptionsMainView_Loaded(object sender, RoutedEventArgs e)
         {
-            (DataContext as Wpf.Extensions.Base.ViewModelBase)?.ViewLoaded();
+            (DataContext as EvriTra.Wpf.Extensions.Base.ViewModelBase)?.ViewLoaded();
 
             Loaded -= OptionsMainView_Loaded;
 
@@ -34,7 +34,7 @@ namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses
             // Needs the window to be shown with ShowDialog, since WPF rejects DialogResult
             // otherwise; b reaches the caller as the dialog result.
             DialogResult = b;
-            if (DataContext is Wpf.Extensions.Base.ViewModelBase viewModel)
+            if (DataContext is EvriTra.Wpf.Extensions.Base.ViewModelBase viewModel)
             {
                 viewModel.Close -= CloseView;
             }
@@ -47,7 +47,7 @@ namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses
         /// </summary>
         private void OptionsMainView_Closed(object sender, EventArgs e)
         {
-            if (DataContext is Wpf.Extensions.Base.ViewModelBase viewModel)
+            if (DataContext is EvriTra.Wpf.Extensions.Base.ViewModelBase viewModel)
             {
                 viewModel.Close -= CloseView;
             }

@@ -5,6 +5,7 @@ using EvriTra.SmartBrowser.UI.ViewModels.Browser;
 using EvriTra.Wpf.Preload;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Rectangle = Autodesk.Revit.DB.Rectangle;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,3 @@
-using EvriTra.SmartBrowser.UI.Styles;
 using System.Windows.Controls;
 namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses {
     /// <summary>

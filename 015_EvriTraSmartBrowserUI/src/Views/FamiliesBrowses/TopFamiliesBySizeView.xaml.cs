@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EvriTra.SmartBrowser.UI.ViewModels.ControlOpeners.FamiliesBrowses;
 namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses {
     /// <summary>
     /// Логика взаимодействия для TopFamiliesBySizeView.xaml

@@ -33,7 +33,7 @@ namespace EvriTra.SmartBrowser.UI.Views.OptionsView
             // After the first layout the window stops resizing to its content, so later content
             // changes keep the current size.
             SizeToContent = SizeToContent.Manual;
-            (DataContext as Wpf.Extensions.Base.ViewModelBase)?.ViewLoaded();
+            (DataContext as EvriTra.Wpf.Extensions.Base.ViewModelBase)?.ViewLoaded();
             // The handler detaches itself so ViewLoaded runs only on the first load.
             Loaded -= OptionsMainView_Loaded;
         }
@@ -45,7 +45,7 @@ namespace EvriTra.SmartBrowser.UI.Views.OptionsView
             try
             {
                 DialogResult = b;
-                var viewModel = DataContext as Wpf.Extensions.Base.ViewModelBase;
+                var viewModel = DataContext as EvriTra.Wpf.Extensions.Base.ViewModelBase;
                 if (viewModel != null)
                 {
                     viewModel.Close -= CloseView;
@@ -67,7 +67,7 @@ namespace EvriTra.SmartBrowser.UI.Views.OptionsView
         /// </summary>
         private void OptionsMainView_Closed(object sender, EventArgs e)
         {
-            var viewModel = DataContext as Wpf.Extensions.Base.ViewModelBase;
+            var viewModel = DataContext as EvriTra.Wpf.Extensions.Base.ViewModelBase;
             if (viewModel != null)
             {
                 viewModel.Close -= CloseView;

@@ -3,7 +3,6 @@ using EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel;
 using EvriTra.SmartBrowser.UI.Views.OptionsView.CompanyLibraryRepository;
 using System;
 using System.Windows;
-using EvriTra.SmartBrowser.Models.Reader;
 using EvriTra.Wpf.Extensions.Base;
 
 namespace EvriTra.SmartBrowser.UI.Views.OptionsView

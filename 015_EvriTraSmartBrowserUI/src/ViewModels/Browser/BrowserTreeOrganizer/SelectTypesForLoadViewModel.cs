@@ -6,8 +6,8 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
     using Models.FamilyLibrary;
     using Utilities;
     using Utilities.Comparers;
-    using Wpf.Extensions.Base;
-    using Wpf.Extensions.Collections;
+    using EvriTra.Wpf.Extensions.Base;
+    using EvriTra.Wpf.Extensions.Collections;
 
     using Helper = UI.ViewModels.Browser.HelperViewModels;
     /// <summary>

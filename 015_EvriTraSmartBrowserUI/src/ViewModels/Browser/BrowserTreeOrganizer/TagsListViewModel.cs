@@ -9,7 +9,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
     using Mui;
     using Prism.Events;
     using UI.ViewModels.Events;
-    using Wpf.Extensions.Base;
+    using EvriTra.Wpf.Extensions.Base;
 
     /// <summary>
     /// Tag strip for the family list. Pressed tags act as a filter, and every change to them is

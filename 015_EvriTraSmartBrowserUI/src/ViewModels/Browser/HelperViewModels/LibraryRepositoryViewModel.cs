@@ -6,7 +6,6 @@ using EvriTra.Repository;
 using EvriTra.Repository.Repositories;
 using EvriTra.Repository.Repositories.Interfaces;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
-using EvriTra.SmartBrowser.Common.Interfaces;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
@@ -106,11 +105,11 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.HelperViewModels
         /// <summary>
         /// Load List of families for current library.
         /// </summary>
-        /// <param name="reload"></param>
+        /// <param name="withProgress"></param>
         /// <returns></returns>
-        public List<oFamily> Load(bool reload)
+        public List<oFamily> Load(bool withProgress)
         {
-            if (reload)
+            if (withProgress)
             {
                 LoadRepository();
             }

@@ -6,13 +6,12 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer.TreeFi
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Common.ValueProviders.Interfaces;
+    using EvriTra.Common.ValueProviders.Interfaces;
     using ElementExtentions;
     using Models.FamiliesRepresentation.TreeFiltering;
     using Models.FamiliesRepresentation.TreeFiltering.Dto;
     using Models.FamiliesRepresentation.TreeFiltering.Filtering.Factories;
     using Models.FamilyLibrary;
-    using Revit.SmartBrowser.XMLDataClases;
     using Utilities;
     using Utilities.Comparers;
     using VMHelpers = UI.ViewModels.Browser.HelperViewModels;
