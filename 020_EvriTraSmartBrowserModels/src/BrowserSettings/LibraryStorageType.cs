@@ -12,13 +12,19 @@ namespace EvriTra.SmartBrowser.Models.BrowserSettings
         ,
         Xml,
         Local,
-        LocalLibrary,
         LocalShared,
-        CloudLibrary,
         CloudShared,
         Database,
-        Global,
-        Remote,
+        /// <summary>
+        /// Other names of a library in a local file (File) and of a cloud library (Cloud): the
+        /// readers set one name and test the other (LibraryLocation infers File or Cloud, the cloud
+        /// providers set Remote, the status provider tests Global, the information provider
+        /// CloudLibrary).
+        /// </summary>
+        Global = File,
+        LocalLibrary = File,
+        Remote = Cloud,
+        CloudLibrary = Cloud,
         localStorage = Local,
         cloudStorage = Cloud
     }
