@@ -4,6 +4,8 @@
 set -uo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# Settings and application data of this run only (Mono keeps them under the XDG folders).
+XDG_CONFIG_HOME=$(mktemp -d) && XDG_DATA_HOME=$(mktemp -d) && export XDG_CONFIG_HOME XDG_DATA_HOME
 dotnet build tests/EvriTra.SmartBrowser.Tests.csproj -nologo -v q || exit 1
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 mkdir -p tests/results
