@@ -50,13 +50,14 @@ namespace EvriTra.SmartBrowser.Tests.Dal
         public void ReadLibrary_IntoANewCloudLibraryCreatesItsBucketWithTheLibraryXml()
         {
             _cloud.SignIn();
+            LibraryLocation location = null;
             using (var library = new TestLibrary())
             {
                 try
                 {
                     library.AddFamily(@"Doors\Door A.rfa", "Doors", -2000023, ("900 x 2100", 0.9, "Oak"));
                     library.AddFamily(@"Windows\Window B.rfa", "Windows", -2000014, ("1200 x 1500", 1.2, "Pine"));
-                    var location = new LibraryLocation
+                    location = new LibraryLocation
                     {
                         ID = "",
                         StorageType = LibraryStorageType.Remote,
@@ -78,6 +79,8 @@ namespace EvriTra.SmartBrowser.Tests.Dal
                 }
                 finally
                 {
+                    // The bucket goes again, so the server's libraries stay as the other cloud tests expect them.
+                    if (!string.IsNullOrEmpty(location?.ID)) ApiClient.GetInstance().Buckets().Delete(location.ID);
                     ApiClient.GetInstance().Logout();
                 }
             }
