@@ -1,5 +1,5 @@
 // The host's part of a run: reads an .addin manifest, loads the add-in, starts it on the stand-in
-// application and prints the ribbon it built. Given a command class (and a document), it opens the
+// application and prints the dockable panes and the ribbon it built. Given a command class (and a document), it opens the
 // document and runs the command's Execute as the host does when the button is pressed.
 //   host <manifest.addin> [<command class> [<document path>]]
 using System.Reflection;
@@ -49,7 +49,7 @@ namespace EvriTra.Examples.Host
 
             int exitCode = 0;
             if (args.Length > 1)
-                exitCode = RunCommand(assemblies, ClassOfButton(application, args[1]), args.Length > 2 ? args[2] : null) == Result.Succeeded ? 0 : 1;
+                exitCode = RunCommand(assemblies, started, ClassOfButton(application, args[1]), args.Length > 2 ? args[2] : null) == Result.Succeeded ? 0 : 1;
 
             foreach (var addInApplication in started)
                 Console.WriteLine($"OnShutdown {addInApplication.GetType().FullName}: {addInApplication.OnShutdown(application)}");
@@ -58,6 +58,8 @@ namespace EvriTra.Examples.Host
 
         private static void PrintRibbon(UIControlledApplication application)
         {
+            foreach (var pane in application.DockablePanes)
+                Console.WriteLine($"Dockable pane \"{pane.GetTitle()}\" {pane.Id.Guid:B}" + (pane.IsShown() ? " (shown)" : " (hidden)"));
             foreach (string tab in application.Tabs)
             {
                 var panels = application.GetRibbonPanels(tab);
@@ -93,7 +95,7 @@ namespace EvriTra.Examples.Host
             return buttons.Select(button => button.ClassName).FirstOrDefault(c => c == name || c.EndsWith("." + name)) ?? name;
         }
 
-        private static Result RunCommand(List<Assembly> assemblies, string commandClass, string documentPath)
+        private static Result RunCommand(List<Assembly> assemblies, List<IExternalApplication> started, string commandClass, string documentPath)
         {
             var type = assemblies.Select(a => a.GetType(commandClass)).FirstOrDefault(t => t != null);
             if (type == null)
@@ -103,6 +105,8 @@ namespace EvriTra.Examples.Host
             }
 
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+            foreach (var addInApplication in started)
+                uiApp.LoadedApplications.Add(addInApplication);
             if (documentPath != null)
             {
                 uiApp.OpenAndActivateDocument(documentPath);
@@ -113,6 +117,8 @@ namespace EvriTra.Examples.Host
             string message = "";
             Result result = command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
             Console.WriteLine($"Execute {type.FullName}: {result}" + (string.IsNullOrEmpty(message) ? "" : " - " + message));
+            // The host is idle again: the external events the command raised run now.
+            ExternalEvent.ExecutePending(uiApp);
             return result;
         }
     }

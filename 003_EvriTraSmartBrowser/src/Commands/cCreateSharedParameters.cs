@@ -3,11 +3,9 @@ using Ac.AppApi.Controllers;
 using Ac.AppApi.Controllers.Interfaces;
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
-using EvriTra.SmartBrowser.Interfaces;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Mui;
 using System.Windows.Controls;
@@ -53,7 +51,7 @@ namespace EvriTra.SmartBrowser.Commands
         {
             string message = string.Empty;
             // The translated command name is passed in for the command to use as its title.
-            return ExternalCommandCreateSharedParameters.ZALTEZAExecute(UiApp, ref message, null, SmartBrowserMui.GetString("commandCreateSharedParameters"), "");
+            return new CommandCreateSharedParameters().Start(UiApp);
         }
 
         public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)

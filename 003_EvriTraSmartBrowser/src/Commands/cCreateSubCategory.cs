@@ -3,11 +3,9 @@ using Ac.AppApi.Controllers;
 using Ac.AppApi.Controllers.Interfaces;
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
-using EvriTra.SmartBrowser.Interfaces;
 using EvriTra.SmartBrowser.Models;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -49,7 +47,7 @@ namespace EvriTra.SmartBrowser.Commands
         {
             string message = string.Empty;
             // The message filled in by the command is discarded.
-            return ExternalCommandCreateSubCategory.ZALTEZAExecute(UiApp, ref message, null);
+            return new CommandCreateSubCategory().Start(UiApp);
         }
 
         public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)

@@ -1,17 +1,9 @@
-using EvriTra.SmartBrowser.BusinessLogic;
-using EvriTra.Gui.Controls.ExternalBrowser;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.Extentions.Utilities.Logging;
-using EvriTra.Revit.Extentions.Utilities.Logging.Models;
-using EvriTra.SmartBrowser.Adapters;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
-using Ac.Common.Network;
 using EvriTra.Utilities.AppDomainUtils;
-using Ac.Products.MvvmComponents.Trails;
-using Ac.Products.MvvmComponents.IdentityManager;
 using Ac.Gui.Controls;
 using EvriTra.SmartBrowser.Models;
 

@@ -1,4 +1,3 @@
-using EvriTra.Common.Command;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using Autodesk.Revit.Attributes;
@@ -10,9 +9,7 @@ using Microsoft.Extensions.DependencyInjection;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.Revit.Extentions.UI.Extension;
 using EvriTra.Common.ExternalApplication;
-using EvriTra.SmartBrowser.Common.Cloud.Models.Events;
 using Ac.AppApi.Controllers.Interfaces;
-using EvriTra.SmartBrowser.Interfaces;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using Ac.AppApi;
 using Ac.AppApi.Controllers;

@@ -1,8 +1,7 @@
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -36,7 +35,7 @@ namespace EvriTra.SmartBrowser.Commands
             var message = string.Empty;
 
             // Any message the command writes is dropped; only its Result is returned.
-            return ExternalCommandOpenAndModifyFamilies.ZALTEZAExecute(UiApp, ref message);
+            return new CommandOpenAndModifyFamilies().Start(UiApp);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Forms.Moddles;
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.SmartBrowser.Common.Cloud.Models;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using EvriTra.BimTreeCore.UI.QuickHide.Windows;
-using EvriTra.Common.Command;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

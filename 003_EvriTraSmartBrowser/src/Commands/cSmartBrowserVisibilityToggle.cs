@@ -1,5 +1,4 @@
 using System;
-using EvriTra.Common.Command;
 using EvriTra.Common.UI.RevitMenuItems;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;

@@ -1,8 +1,7 @@
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -38,7 +37,7 @@ namespace EvriTra.SmartBrowser.Commands
         public Result Start()
         {
             var message = string.Empty;
-            return ExternalCommandTransferUnits.ZALTEZAExecute(UiApp, ref message, null, "*.rfa");
+            return new CommandTransferUnits().Start(UiApp);
         }
 
         /// <summary>

@@ -1,8 +1,7 @@
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -35,13 +34,8 @@ namespace EvriTra.SmartBrowser.Commands
         {
             var message = string.Empty;
 
-            // Upgrades family files only ("*.rfa"). The same command handles projects when given a
-            // different pattern.
-            return ExternalCommandUpgradeFamilies.ZALTEZAExecute(
-                UiApp,
-                ref message,
-                null,
-                "*.rfa");
+            // Upgrades family files only ("*.rfa"); projects have their own command.
+            return new CommandUpgradeFamilies().Start(UiApp);
         }
 
         /// <summary>

@@ -1,8 +1,7 @@
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -42,13 +41,9 @@ namespace EvriTra.SmartBrowser.Commands
         {
             var message = string.Empty;
 
-            // Reuses the family upgrade command with a pattern that matches project files and
-            // templates (".rvt" or ".rte") instead of families.
-            return ExternalCommandUpgradeFamilies.ZALTEZAExecute(
-                UiApp,
-                ref message,
-                null,
-                "*.rvt|*.rte");
+            // The project upgrade matches project files and templates (".rvt" or ".rte") instead of
+            // families.
+            return new CommandUpgradeProjects().Start(UiApp);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
-using EvriTra.Common.Command;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -43,7 +42,7 @@ namespace EvriTra.SmartBrowser.Commands
             var message = string.Empty;
             // The message is local and discarded, so text the purge command writes into it never
             // reaches Revit.
-            return ExternalCommandPurgeFamily.ZALTEZAExecute(UiApp, ref message, elements);
+            return new CommandPurgeFamily().Start(UiApp);
         }
         
         public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)

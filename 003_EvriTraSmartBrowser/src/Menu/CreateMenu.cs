@@ -18,9 +18,7 @@ using Ac.Revit.Menu;
 using EvriTra.Utilities;
 using EvriTra.Licensing;
 using EvriTra.Common.Events.ExternalApplication;
-using EvriTra.Common.ValueProviders.Implementations;
 using EvriTra.Common.UI.RevitMenuItems;
-using EvriTra.Common.Excecutors.Implementations;
 using EvriTra.DataAnalytics.GoogleAnalytics;
 using EvriTra.Revit.Extentions.AppVerCheckUtils;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
@@ -29,13 +27,9 @@ using EvriTra.Wpf.Extensions;
 
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.Models;
-using EvriTra.SmartBrowser.BusinessLogic;
-using EvriTra.SmartBrowser.BusinessLogic.SmartBrowserViewProviders;
 using EvriTra.SmartBrowser.Properties;
 using EvriTra.SmartBrowser.UI;
-using EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
-using EvriTra.SmartBrowser.UI.ViewModels.Browser;
 using EvriTra.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
@@ -43,7 +37,7 @@ using EvriTra.SmartBrowser.Menu.ExternalEventHandlers;
 
 namespace EvriTra.SmartBrowser.Menu
 {
-    public class CreateMenu
+    public partial class CreateMenu
     {
         #region Private fields
 
@@ -226,8 +220,8 @@ namespace EvriTra.SmartBrowser.Menu
                     if (Core.SmartBrowserVersion == SmartBrowserType.Team_Member || Core.SmartBrowserVersion == SmartBrowserType.Team_Leader)
                     {
                         //Update Families in Project
-                        PushButtonData updateFamiliesInProjectButtonData = new PushButtonData(typeof(cUpdateFamiliesFromLibrary).FullName,
-                            SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrarySplit", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary")), assemblyPath, typeof(cUpdateFamiliesFromLibrary).FullName);
+                        PushButtonData updateFamiliesInProjectButtonData = new PushButtonData("EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary",
+                            SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrarySplit", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary")), assemblyPath, "EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary");
                         updateFamiliesInProjectButtonData.ToolTip = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltip");
                         updateFamiliesInProjectButtonData.LongDescription = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltipLong");
                         SetBitmapForPushData(updateFamiliesInProjectButtonData, Resources.UpdateFamiliesin_Project32, Resources.UpdateFamiliesin_Project32, false);
@@ -242,8 +236,8 @@ namespace EvriTra.SmartBrowser.Menu
                     SmartBrowserPanel.CreatedPanel.AddSeparator();
 
                     PushButtonData modifyFamiliesData = GetDataFromCreatedMenuItem(
-                        new Command(typeof(cModifyFamilies).FullName, SmartBrowserMui.GetString("CommandModifyFamilies"),
-                        assemblyPath, typeof(cModifyFamilies).FullName, Resources.ModifyFamilies16)
+                        new Command("EvriTra.SmartBrowser.Commands.cModifyFamilies", SmartBrowserMui.GetString("CommandModifyFamilies"),
+                        assemblyPath, "EvriTra.SmartBrowser.Commands.cModifyFamilies", Resources.ModifyFamilies16)
                         {
                             ToolTip = SmartBrowserMui.GetString("CommandModifyFamiliesTooltip"),
                         });
@@ -264,8 +258,8 @@ namespace EvriTra.SmartBrowser.Menu
 
 
                     PushButtonData updateFamiliesFromLibraries = GetDataFromCreatedMenuItem(
-                        new Command(typeof(cUpdateFamiliesFromLibrary).FullName, SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"),
-                        assemblyPath, typeof(cUpdateFamiliesFromLibrary).FullName, Resources.UpdateFamiliesin_Project16)
+                        new Command("EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"),
+                        assemblyPath, "EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", Resources.UpdateFamiliesin_Project16)
                         {
                             ToolTip = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltip"),
                             LongDescription = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltipLong"),
@@ -400,6 +394,11 @@ namespace EvriTra.SmartBrowser.Menu
             return this;
         }
         /// <summary>
+        /// Builds the Smart Browser view and registers it as the pane (CreateMenu.SmartBrowserMainView.cs).
+        /// </summary>
+        partial void RegisterSmartBrowserMainView(UIControlledApplication application, string smartBrowserName);
+
+        /// <summary>
         /// Returns true only when the whole registration, including the frame event handlers,
         /// succeeded; any exception means no pane and no ribbon.
         /// </summary>
@@ -449,18 +448,7 @@ namespace EvriTra.SmartBrowser.Menu
                 cSmartBrowserVisibilityToggle.SmartBrowserDockPaneId = smartBrowserId;
                 cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId = new DockablePaneId(cSmartBrowserVisibilityToggle.SmartBrowserDockPaneId);
 
-                SmartBrowserMainView smartBrowserMainView = new SmartBrowserMainView(
-                    new SmartBrowserMainViewModelProvider(Core.SmartBrowserVersion,
-                                        new ActionExecutor(application),
-                                        _eventAggregator));
-
-                // Tracking is attached before registration, while the view still belongs only to
-                // this add-in.
-                Ga4TrackerHelper.AttachGATrakcingToDockablePane(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId.Guid.ToString(), smartBrowserMainView, false);
-
-                // Revit allows registering a pane only during start-up, so this path succeeds only
-                // when Create runs from the start-up call.
-                application.RegisterDockablePane(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId, smartBrowserName, smartBrowserMainView);
+                RegisterSmartBrowserMainView(application, smartBrowserName);
                 application.DockableFrameVisibilityChanged += (sender, e) =>
                 {
                     // Only a visibility change of this pane that ends with it hidden publishes the

@@ -24,16 +24,24 @@ namespace Ac.Revit.Menu
             Image = image;
         }
 
+        public Command(string referenceName, string label, string assemblyPath, string className) : this(referenceName, label, assemblyPath, className, null)
+        {
+        }
+
         public string ReferenceName { get; }
         public string Label { get; }
         public string AssemblyPath { get; }
         public string ClassName { get; }
         public Image Image { get; set; }
+        public string Name => ReferenceName;
+        public string Text => Label;
+        public string ToolTip { get; set; }
+        public string LongDescription { get; set; }
 
         /// <summary>The button made from this command once the menu is created.</summary>
         public PushButton CreatedButton { get; internal set; }
 
-        internal PushButtonData ToButtonData() => new PushButtonData(ReferenceName, Label, AssemblyPath, ClassName);
+        internal PushButtonData ToButtonData() => new PushButtonData(ReferenceName, Label, AssemblyPath, ClassName) { ToolTip = ToolTip, LongDescription = LongDescription };
     }
 
     public class DropDownButton : MenuItem
@@ -75,6 +83,10 @@ namespace Ac.Revit.Menu
     {
         /// <summary>Builds the panel on the host's Add-Ins tab.</summary>
         public static void Create(UIControlledApplication application, Panel panel) => Create(application, panel, null);
+
+        /// <summary>Builds the panel on the component's own tab when it names one, else on the package's tab.</summary>
+        public static void Create(UIControlledApplication application, Panel panel, string packageTabName, string componentTabName) =>
+            Create(application, panel, string.IsNullOrWhiteSpace(componentTabName) ? packageTabName : componentTabName);
 
         /// <summary>Builds the panel on the named tab, creating the tab when it is not there yet.</summary>
         public static void Create(UIControlledApplication application, Panel panel, string tabName)

@@ -13,7 +13,10 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
         public string Name { get; set; }
         public BuiltInCategory BuiltInCategory { get; }
+        public CategoryType CategoryType { get; set; } = CategoryType.Model;
     }
+
+    public enum CategoryType { Invalid, Model, Annotation, Internal, AnalyticalModel }
 
     public enum BuiltInCategory : long
     {

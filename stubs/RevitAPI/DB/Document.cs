@@ -25,6 +25,9 @@ namespace Autodesk.Revit.DB
 
         internal int OpenTransactions { get; set; }
 
+        /// <summary>The view the user works in; null while the document has none.</summary>
+        public View ActiveView { get; set; }
+
         /// <summary>Stand-in only: puts an element into the document and numbers it.</summary>
         public T AddElement<T>(T element) where T : Element
         {

@@ -9,6 +9,8 @@ namespace Autodesk.Revit.DB
         public virtual string Name { get; set; } = "";
         public Category Category { get; set; }
         public bool IsValidObject => Document != null;
+
+        public bool IsHidden(View view) => view.Hides(Id);
     }
 
     public class ElementType : Element

@@ -9,6 +9,13 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { _elements = document.Elements; }
 
+        /// <summary>The model elements the view shows: not types, not views, not hidden in it.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId)
+        {
+            var view = (View)document.GetElement(viewId);
+            _elements = document.Elements.Where(e => !(e is ElementType) && !(e is View) && !(e is Family) && !view.Hides(e.Id)).ToList();
+        }
+
         public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
         public FilteredElementCollector OfCategory(BuiltInCategory category) =>
             Where(e => e.Category != null && e.Category.BuiltInCategory == category);

@@ -41,6 +41,14 @@ namespace Autodesk.Revit.UI
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
         public string AvailabilityClassName { get; set; }
+
+        // The images are held as objects, so the class loads where WPF is absent.
+        private object _image;
+        private object _largeImage;
+        public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)_image; set => _image = value; }
+        public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)_largeImage; set => _largeImage = value; }
+        internal object ImageObject => _image;
+        internal object LargeImageObject => _largeImage;
     }
 
     public class PulldownButtonData : RibbonItemData
@@ -76,7 +84,23 @@ namespace Autodesk.Revit.UI
 
     public class RibbonButton : RibbonItem
     {
-        internal RibbonButton(RibbonItemData data) : base(data) { }
+        internal RibbonButton(RibbonItemData data) : base(data)
+        {
+            if (data is PushButtonData push)
+            {
+                _image = push.ImageObject;
+                _largeImage = push.LargeImageObject;
+            }
+        }
+
+        // The images are held as objects, so the class loads where WPF is absent.
+        private object _image;
+        private object _largeImage;
+        public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)_image; set => _image = value; }
+        public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)_largeImage; set => _largeImage = value; }
+
+        /// <summary>Stand-in only: whether the button shows an image (read without WPF).</summary>
+        public bool HasImage => _image != null;
     }
 
     public class PushButton : RibbonButton
@@ -158,6 +182,31 @@ namespace Autodesk.Revit.UI
         }
 
         public void AddSeparator() { }
+
+        /// <summary>Items added after this go to the panel's slide-out.</summary>
+        public void AddSlideOut()
+        {
+            if (SlideOutStart >= 0)
+                throw new InvalidOperationException("The panel has a slide-out already.");
+            SlideOutStart = _items.Count;
+        }
+
+        /// <summary>Stand-in only: the index of the first item in the slide-out; -1 while there is none.</summary>
+        public int SlideOutStart { get; private set; } = -1;
+
+        /// <summary>Stand-in only: the items stacked in one column, by their first item.</summary>
+        public List<IList<RibbonItem>> StackedItems { get; } = new List<IList<RibbonItem>>();
+
+        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2) => AddStacked(item1, item2);
+
+        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3) => AddStacked(item1, item2, item3);
+
+        private IList<RibbonItem> AddStacked(params RibbonItemData[] items)
+        {
+            var stacked = items.Select(AddItem).ToList();
+            StackedItems.Add(stacked);
+            return stacked;
+        }
 
         public IList<RibbonItem> GetItems() => _items.ToList();
     }

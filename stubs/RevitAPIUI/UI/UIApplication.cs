@@ -17,6 +17,11 @@ namespace Autodesk.Revit.UI
 
         public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
 
+        /// <summary>The external applications the host started.</summary>
+        public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
+
+        public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
+
         public UIDocument OpenAndActivateDocument(string fileName)
         {
             ActiveUIDocument = new UIDocument(Application.OpenDocumentFile(fileName));
@@ -35,6 +40,8 @@ namespace Autodesk.Revit.UI
         }
 
         public Document Document { get; }
+
+        public Autodesk.Revit.DB.View ActiveView => Document.ActiveView;
     }
 }
 

@@ -35,6 +35,27 @@ namespace Autodesk.Revit.UI
             return created;
         }
 
+        private readonly List<DockablePane> _dockablePanes = new List<DockablePane>();
+
+        /// <summary>Stand-in only: the dockable panes registered at start-up, in order.</summary>
+        public IReadOnlyList<DockablePane> DockablePanes => _dockablePanes;
+
+        public event EventHandler<Events.DockableFrameVisibilityChangedEventArgs> DockableFrameVisibilityChanged;
+        public event EventHandler<Events.DockableFrameFocusChangedEventArgs> DockableFrameFocusChanged;
+
+        /// <summary>Registers the pane and asks its provider for the pane's set-up, as the host does.</summary>
+        public void RegisterDockablePane(DockablePaneId id, string title, IDockablePaneProvider provider)
+        {
+            _dockablePanes.Add(DockablePane.Register(id, title, provider, this));
+        }
+
+        public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
+
+        internal void RaiseDockableFrameVisibilityChanged(Events.DockableFrameVisibilityChangedEventArgs args) => DockableFrameVisibilityChanged?.Invoke(this, args);
+
+        /// <summary>Stand-in only: the user moves the focus to a dockable pane.</summary>
+        public void RaiseDockableFrameFocusChanged(DockablePaneId id, bool focusGained) => DockableFrameFocusChanged?.Invoke(this, new Events.DockableFrameFocusChangedEventArgs(id, focusGained));
+
         public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels(AddInsTabName);
 
         public List<RibbonPanel> GetRibbonPanels(string tabName) => _panels.Where(panel => panel.TabName == tabName).ToList();
