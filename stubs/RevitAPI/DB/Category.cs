@@ -22,6 +22,7 @@ namespace Autodesk.Revit.DB
     {
         INVALID = -1,
         OST_GenericModel = -2000151,
+        OST_GenericAnnotation = -2000150,
         OST_Doors = -2000023,
         OST_Windows = -2000014,
         OST_Furniture = -2000080,

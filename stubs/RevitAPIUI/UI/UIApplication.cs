@@ -13,7 +13,8 @@ namespace Autodesk.Revit.UI
         }
 
         public Autodesk.Revit.ApplicationServices.Application Application { get; }
-        public UIDocument ActiveUIDocument { get; private set; }
+        /// <summary>The active document; the setter is the stand-in's (a document made in memory).</summary>
+        public UIDocument ActiveUIDocument { get; set; }
 
         public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
 
