@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,6 +12,15 @@ namespace EvriTra.Utilities
         public static bool IsNullOrEmptyIList<T>(this IEnumerable<T> items)
         {
             return items == null || !items.Any();
+        }
+
+        /// <summary>
+        /// For the lists that are not generic, e.g. the added and removed items of a WPF
+        /// selection change.
+        /// </summary>
+        public static bool IsNullOrEmptyIList(this IEnumerable items)
+        {
+            return items == null || !items.GetEnumerator().MoveNext();
         }
 
         public static bool IsNullOrEmptyList<T>(this IEnumerable<T> items)
