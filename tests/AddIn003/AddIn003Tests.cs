@@ -181,7 +181,7 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             }
             finally
             {
-                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Name == ModlessProjectBrowserManager.FormName).ToList())
                     form.Close();
             }
         }
@@ -210,6 +210,23 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             Assert.Equal(2, tree.HideChecked());
             Assert.Equal(new[] { true, true, false, false }, new Element[] { doorB1, wall, doorA1, window1 }.Select(e => e.IsHidden(view)));
             Assert.Equal(new[] { "Doors", "Windows" }, new QuickHideTree(document, view).Categories.Select(c => c.Name));
+        }
+
+        [Theory]
+        [InlineData(SmartBrowserType.SmartBrowserPro, new[] { "cSmartBrowserVisibilityToggle" })]
+        [InlineData(SmartBrowserType.PublicOnly, new[]
+        {
+            "cSmartBrowserVisibilityToggle, cProjectBrowser",
+            "cSubCategoriesDataLoadConfiguration",
+            "cUpdateFamiliesFromLibrary, cCreateSubCategory",
+        })]
+        public void DockableMenu_OffersTheGroupsOfTheEdition(SmartBrowserType edition, string[] expectedGroups)
+        {
+            Core.SmartBrowserVersion = edition;
+
+            var menu = new DocableAppLauncher().CreateDocableAplicationMenus(null);
+
+            Assert.Equal(expectedGroups, menu.MenuGroups.Select(group => string.Join(", ", group.MenuItems.Select(item => item.ClassName.Replace(Commands, "")))));
         }
 
         [Fact]
