@@ -68,6 +68,19 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             Assert.Same(CreateMenu.SmartBrowserPanel, ApplicationManager<User>.GetInstance().ApplicationPanel);
         }
 
+        [Fact]
+        public void OnShutdown_DeletesTheTemplateCopy()
+        {
+            var application = new UIControlledApplication();
+            var startUp = new StartUp();
+            startUp.OnStartup(application);
+            string copy = EvriTra.Revit.SmartBrowser.SBGlobalConstants.fullPathTemplateToCopy;
+            File.WriteAllText(copy, "");
+
+            Assert.Equal(Result.Succeeded, startUp.OnShutdown(application));
+            Assert.False(File.Exists(copy));
+        }
+
         [Theory]
         [InlineData(SmartBrowserType.SmartBrowserPro)]
         [InlineData(SmartBrowserType.SmartBrowserPower)]
