@@ -50,7 +50,6 @@ namespace EvriTra.SmartBrowser.Commands
         public Result Start()
         {
             string message = string.Empty;
-            // The translated command name is passed in for the command to use as its title.
             return new CommandCreateSharedParameters().Start(UiApp);
         }
 

@@ -40,8 +40,6 @@ namespace EvriTra.SmartBrowser.Commands
         public Result Start()
         {
             var message = string.Empty;
-            // The message is local and discarded, so text the purge command writes into it never
-            // reaches Revit.
             return new CommandPurgeFamily().Start(UiApp);
         }
         
