@@ -158,7 +158,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
 					_messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
 						string.Format(SmartBrowserMui.GetString("messageSuccessfullyDeletedLibrary"), OptionsMainVm.StorageLibraryNameText));
 					// Lets bucket list views refresh once the library file is gone.
-					_eventAggregator.GetEvent<Common.Cloud.Events.BucketsListViewEvent>().Publish();
+					_eventAggregator.GetEvent<EvriTra.SmartBrowser.Common.Cloud.Events.BucketsListViewEvent>().Publish();
 				}
 
 				// Each flag is cleared whether the user confirmed or declined, so the next Delete

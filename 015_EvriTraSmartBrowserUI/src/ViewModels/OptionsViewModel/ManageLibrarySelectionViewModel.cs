@@ -1,3 +1,4 @@
+using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.UI.Common.Enums;
 using EvriTra.SmartBrowser.Mui;

@@ -1,4 +1,5 @@
 using EvriTra.Revit.SmartBrowser;
+using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.UI.Common.Enums;

@@ -12,6 +12,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer.TreeFi
     using Models.FamiliesRepresentation.TreeFiltering.Dto;
     using Models.FamiliesRepresentation.TreeFiltering.Filtering.Factories;
     using Models.FamilyLibrary;
+    using Revit.SmartBrowser.XMLDataClases;
     using Utilities;
     using Utilities.Comparers;
     using VMHelpers = UI.ViewModels.Browser.HelperViewModels;
