@@ -168,7 +168,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
             if (!Utilities.CollectionUtils.IsNullOrEmptyIList(config.ParamsSortBy))
             {
                 IOrderedEnumerable<oType> familySymbolsOrdered = null;
-                if (config.SortDirection == SortMarkConfiguration.EnumSortDirection.Ascending)
+                if (config.SortDirection == System.ComponentModel.ListSortDirection.Ascending)
                 {
                     familySymbolsOrdered = elements.OrderBy(x => config.ParamsSortBy[0][x].ToString(),
                       new Utilities.Comparers.AlphanumComparatorFast<string>(false));
@@ -185,7 +185,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                     // query runs at ToList.
                     int capturedIndex = s;
 
-                    if (config.SortDirection == SortMarkConfiguration.EnumSortDirection.Ascending)
+                    if (config.SortDirection == System.ComponentModel.ListSortDirection.Ascending)
                     {
                         familySymbolsOrdered = familySymbolsOrdered.ThenBy(x => config.ParamsSortBy[capturedIndex][x].ToString(),
                             new Utilities.Comparers.AlphanumComparatorFast<string>(false));

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using EvriTra.Common.DTO;
+using EvriTra.CommonControls.Filtering.Implementations.Persistance;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.Utilities.AppDomainUtils;
+
+namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration
+{
+    /// <summary>
+    /// A saved Sort and Mark configuration: which types are numbered (FilterRules), how they are
+    /// sorted, grouped and numbered, which parts make the mark, and the parameter it is written to.
+    /// Configurations are kept per category (the key is the category's BuiltInCategory name).
+    /// </summary>
+    public class SBSortMarkConfiguration
+    {
+        public ParameterData MarkParameter { get; set; }
+
+        public List<ParameterData> ParamsGroupBy { get; set; }
+
+        public List<ParameterData> ParamsNumberBy { get; set; }
+
+        public List<ParameterData> ParamsSortBy { get; set; }
+
+        public List<NumberingPart<ParameterData>> SortMarkParts { get; set; }
+
+        public ListSortDirection SortDirection { get; set; }
+
+        public PersistedFilteringRules FilterRules { get; set; } = new PersistedFilteringRules();
+
+        public static string GetConfigurationsFolder(string key)
+        {
+            return Path.Combine(ApplicationData.FolderPath, "SortMarkConfigurations", key);
+        }
+
+        public static Task<List<SBSortMarkConfiguration>> GetAllConfigurations(string key)
+        {
+            return Task.FromResult(new SortingMarkIORepository<SBSortMarkConfiguration>(GetConfigurationsFolder(key)).LoadAll().Select(x => x.Item).ToList());
+        }
+    }
+}
