@@ -12,6 +12,8 @@ namespace EvriTra.CommonControls.UI.Progress
         void Hide(bool canceledByUser = false);
         void BringToFront();
         void ProgressMarque();
+        void ProgressInit(int count);
+        void ProgressNext();
         void SetComment(string comment);
         void ShowCancelButton();
         bool IsShown();

@@ -31,7 +31,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
         /// Returns null when config or its mark parameter is missing, when families is null or
         /// empty, or on any exception.
         /// </summary>
-        public ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberElements(SBSortMarkConfiguration config, List<oFamily> families, List<Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
+        public ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberElements(SBSortMarkConfiguration config, List<oFamily> families, List<EvriTra.Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
         {
             ElementRenumbererResult<ElementAndCalculatedNumber<oType>> result = null;
             try
@@ -61,7 +61,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
         /// <summary>
         /// Returns null when nothing survives filtering, on any exception, or when no marks result.
         /// </summary>
-        public ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberElements(SBSortMarkConfiguration config, List<oType> oTypes, List<Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
+        public ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberElements(SBSortMarkConfiguration config, List<oType> oTypes, List<EvriTra.Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
         {
             ElementRenumbererResult<ElementAndCalculatedNumber<oType>> result = null;
 
@@ -138,7 +138,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
             return result;
         }
 
-        private List<oType> FilterElements(SBSortMarkConfiguration config, List<oType> elements, List<Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
+        private List<oType> FilterElements(SBSortMarkConfiguration config, List<oType> elements, List<EvriTra.Common.Filtering.Interfaces.IFilterBy<oType, ParameterData, object>> availableFilters)
         {
             try
             {
@@ -236,7 +236,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
             {
                 if (!Utilities.CollectionUtils.IsNullOrEmptyIList(config.SortMarkParts))
                 {
-                    foreach (Common.DTO.NumberingPart<ParameterData> numberingPart in config.SortMarkParts)
+                    foreach (EvriTra.Common.DTO.NumberingPart<ParameterData> numberingPart in config.SortMarkParts)
                     {
                         string value = "";
                         // The calculated sort-mark parameter takes the group number instead of

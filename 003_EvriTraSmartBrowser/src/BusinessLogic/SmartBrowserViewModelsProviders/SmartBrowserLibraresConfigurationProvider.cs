@@ -1,9 +1,7 @@
-using EvriTra.Ac.Products;
 using EvriTra.Common.ValueProviders.Interfaces;
 using EvriTra.SmartBrowser.DAL.BrowserSettingsRepository;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
-using EvriTra.Source.Contracts;
 using EvriTra.Repository.Repositories.Interfaces;
 using EvriTra.Utilities;
 using System.Linq;
