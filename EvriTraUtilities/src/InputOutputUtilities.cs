@@ -138,5 +138,25 @@ namespace EvriTra.Utilities
         {
             return Path.GetTempPath();
         }
+
+        /// <summary>
+        /// True when the name can be a file name: not empty and without characters a file name
+        /// cannot hold.
+        /// </summary>
+        public static bool ValidateFileName(string fileName)
+        {
+            return !string.IsNullOrWhiteSpace(fileName) && fileName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+        }
+
+        /// <summary>
+        /// Opens the file's folder in the file browser with the file selected.
+        /// </summary>
+        public static void GotoLocationAndSelectFile(string path)
+        {
+            if (FileExists(path))
+            {
+                System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + path + "\"");
+            }
+        }
     }
 }

@@ -6,22 +6,20 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using EvriTra.Revit.Extentions.ElementUtilities;
 using Autodesk.Revit.UI;
 
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
-using EvriTra.Revit.SmartBrowser.Models;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 
 using EvriTra.Utilities;
-using EvriTra.Products;
 
 using Ac.Mui;
 using EvriTra.Revit.Extentions.Common;
 using EvriTra.SmartBrowser.Models;
+using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.AppDomainUtils;
 

@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 using EvriTra.Revit.AcListView;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
 using EvriTra.Revit.SmartBrowser.DwfxManager;
-using EvriTra.Revit.SmartBrowser.Mui;
 using EvriTra.Revit.SmartBrowser.Search;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
@@ -499,7 +498,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
 				// The second condition is sent only when its text box has text.
 				if (textBoxSearchAnd.Text.Length > 0)
 				{
-					searchRequestManager.SearchTextAnd = comboBoxSearchTypeAnd.SelectedItem.ToString();
+					searchRequestManager.SearchTypeAnd = comboBoxSearchTypeAnd.SelectedItem.ToString();
 					searchRequestManager.SearchConditionAnd = comboBoxFilterTermAnd.SelectedItem.ToString();
 					searchRequestManager.SearchTextAnd = textBoxSearchAnd.Text;
 				}

@@ -13,35 +13,24 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.Extentions.Utilities.Applications;
-using EvriTra.Revit.Menu;
 using Ac.Mui;
 using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using Autodesk.Revit.Attributes;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
-using EvriTra.Revit.SmartBrowser.CommonFunctions.OSHelpers;
 using EvriTra.Utilities;
 using EvriTra.Revit.SmartBrowser.ProjectManager;
-using EvriTra.Revit.SmartBrowser.Preview3D;
 using EvriTra.Common.T4R;
-using EvriTra.Utilities.Rest;
 using EvriTra.Common.Excecutors.AppDomainBasedStatic;
-using EvriTra.T4RAdds;
 using EvriTra.Revit.SmartBrowser.Forms.UCs;
-using EvriTra.Revit.Extentions.Utilities.DocumentExtentions;
-using EvriTra.Revit.Extentions.Utilities.WindowUtilities;
 using EvriTra.CommonControls;
 using EvriTra.Revit.AcListView;
-using EvriTra.Revit.Extentions.ModelessTasks;
 using System.Windows.Media;
-using EvriTra.Revit.Extentions.Utilities.Windows;
 using Size = System.Drawing.Size;
 using Line = Autodesk.Revit.DB.Line;
 using ColumnHeader = EvriTra.Revit.AcListView.AcListView.AcListViewColumnHeader;
 
-using System.Runtime.Loader;
 using System.ComponentModel;
 
 namespace EvriTra.Revit.SmartBrowser.Forms

@@ -12,10 +12,30 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
     {
         // The host's answer code for OK.
         private const int DialogResultOk = 1;
+        // The host's answers to "the family already exists": the first and second command links.
+        private const string DialogIdFamilyAlreadyExists = "TaskDialog_Family_Already_Exists";
+        private const int OverwriteExistingVersion = 1001;
+        private const int OverwriteExistingVersionAndParameterValues = 1002;
 
         public static void Application_DialogBoxShowing(object sender, DialogBoxShowingEventArgs e)
         {
             e.OverrideResult(DialogResultOk);
+        }
+
+        /// <summary>
+        /// Reloading a family that is in the project overwrites it and its parameter values.
+        /// </summary>
+        public static void Application_DialogBoxShowingFamilyReloadOvevrite(object sender, DialogBoxShowingEventArgs e)
+        {
+            e.OverrideResult(e.DialogId == DialogIdFamilyAlreadyExists ? OverwriteExistingVersionAndParameterValues : DialogResultOk);
+        }
+
+        /// <summary>
+        /// Reloading a family that is in the project overwrites it and keeps its parameter values.
+        /// </summary>
+        public static void Application_DialogBoxShowingFamilyReload(object sender, DialogBoxShowingEventArgs e)
+        {
+            e.OverrideResult(e.DialogId == DialogIdFamilyAlreadyExists ? OverwriteExistingVersion : DialogResultOk);
         }
 
         /// <summary>

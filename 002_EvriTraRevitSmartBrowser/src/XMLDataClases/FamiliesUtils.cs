@@ -3,7 +3,6 @@ using EvriTra.ProgressBar;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
 using EvriTra.Revit.SmartBrowser.Repositiries;
 using EvriTra.SmartBrowser.Common;
-using EvriTra.SmartBrowser.Common.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;

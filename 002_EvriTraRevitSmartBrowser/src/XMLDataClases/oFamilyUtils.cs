@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.IFC;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities;
 using EvriTra.Utilities.Extensions;

@@ -83,6 +83,14 @@ namespace EvriTra.Utilities.AppDomainUtils
         }
 
         /// <summary>
+        /// Writes an object as XML into the folder of the given product.
+        /// </summary>
+        public static bool SerializeXml(object item, string fileName, string product, string subProduct)
+        {
+            return SerializeXmlWithPath(item, Path.Combine(GetFolderPath(product, subProduct), fileName));
+        }
+
+        /// <summary>
         /// Writes an object as XML to a full path, creating its folder.
         /// </summary>
         public static bool SerializeXmlWithPath(object item, string path)

@@ -66,6 +66,18 @@ namespace EvriTra.Utilities.AppDomainUtils
             return AppDomain.CurrentDomain.GetData(HelpAdressKey) as string;
         }
 
+        /// <summary>
+        /// Opens the help address set for the domain, when one is set.
+        /// </summary>
+        public static void ShowHelp()
+        {
+            var helpAdress = AppDomain.CurrentDomain.GetData(HelpAdressKey) as string;
+            if (!string.IsNullOrWhiteSpace(helpAdress))
+            {
+                Ac.Gui.Controls.HttpLinkLauncher.OpenLink(helpAdress);
+            }
+        }
+
         internal static string Product
         {
             get { return AppDomain.CurrentDomain.GetData(ProductKey) as string; }

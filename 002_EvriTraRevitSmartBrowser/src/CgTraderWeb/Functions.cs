@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.Utilities.WebUtils;
+
+namespace EvriTra.Revit.SmartBrowser.CgTraderWeb
+{
+    public static class Functions
+    {
+        /// <summary>
+        /// The first of the families that comes from the web (its path is a web address); null
+        /// when none does.
+        /// </summary>
+        public static oFamily GetFamilyFromWeb(List<oFamily> families)
+        {
+            return families?.FirstOrDefault(f => f != null && URLUtils.IsValidURL(f.Path));
+        }
+    }
+}
