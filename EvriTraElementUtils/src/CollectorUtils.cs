@@ -8,6 +8,33 @@ namespace EvriTra.ElementUtils
     public static class CollectorUtils
     {
         /// <summary>
+        /// Whether a family of the name is loaded in the document.
+        /// </summary>
+        public static bool IsFamilyLoaded(Document doc, string familyName)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(Family)).Any(f => f.Name == familyName);
+        }
+
+        /// <summary>
+        /// The types of the named family loaded in the document.
+        /// </summary>
+        public static List<FamilySymbol> GetFamilySymbols(Document doc, string familyName)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Where(s => s.Family?.Name == familyName).ToList();
+        }
+
+        /// <summary>
+        /// The first type of the name; an empty family name or a null category does not narrow the search.
+        /// </summary>
+        public static FamilySymbol GetFamilySymbolBySymbolNameFamilyNameAndCategory(Document doc, string symbolName, string familyName, Category category)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(s => s.Name == symbolName
+                    && (string.IsNullOrEmpty(familyName) || s.Family?.Name == familyName)
+                    && (category == null || s.Category?.Id == category.Id));
+        }
+
+        /// <summary>
         /// All elements of the document that are of the given element class.
         /// </summary>
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)

@@ -3,12 +3,12 @@ using Autodesk.Revit.DB;
 using EvriTra.Common.DTO;
 using EvriTra.Common.Filtering.Interfaces;
 using EvriTra.CommonControls.Filtering.Implementations.Persistance;
-using EvriTra.CommonControls.UI.Progress;
 using EvriTra.ElementExtentions;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.Models.Services.FilterByProviders;
+using EvriTra.SmartBrowser.Tests.Dal;
 using Xunit;
 
 namespace EvriTra.SmartBrowser.Tests.Biz003
@@ -23,7 +23,7 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
         private static readonly ParameterData Floor = new ParameterData("Floor", StorageType.Integer, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
         private static readonly ParameterData Mark = new ParameterData("Type Mark", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
 
-        private readonly RecordingMessages _messages = new RecordingMessages();
+        private readonly AnsweringDialogs _messages = new AnsweringDialogs();
 
         private static oType Type(string name, string width, string level, string floor = "1") => new oType
         {
@@ -54,7 +54,7 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
 
         private Dictionary<string, string> Marks(SBSortMarkConfiguration configuration, List<oFamily> library = null, List<IFilterBy<oType, ParameterData, object>> filters = null)
         {
-            var renumberer = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new ProgressDialogService());
+            var renumberer = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new SilentProgress());
             var result = renumberer.RenumberElements(configuration, library ?? Library(), filters ?? new List<IFilterBy<oType, ParameterData, object>>());
             return result?.MarkedItems.ToDictionary(x => x.Element.Name, x => x.CalculatedMark);
         }
@@ -62,7 +62,7 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
         [Fact]
         public void RenumberElements_NumbersTheLibraryTypesInSortOrder()
         {
-            var renumberer = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new ProgressDialogService());
+            var renumberer = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new SilentProgress());
 
             var result = renumberer.RenumberElements(Configuration(SortNumber("D-", spaces: 3)), Library(), new List<IFilterBy<oType, ParameterData, object>>());
 
@@ -126,7 +126,7 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
             var withoutMarkParameter = Configuration(SortNumber());
             withoutMarkParameter.MarkParameter = null;
             Assert.Null(Marks(withoutMarkParameter));
-            Assert.Empty(_messages.Shown);
+            Assert.Empty(_messages.Messages);
 
             // A filter row (Width equals 700) that no type meets: the user is told, nothing is marked.
             var filters = new AvailableTypeFiltersByParameterDataProvider(new DocumentContainer()).Provide(new[] { Width });
@@ -139,7 +139,7 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
                 CriteriaValue = "700",
             };
             Assert.Null(Marks(configuration, filters: filters));
-            Assert.Equal(new[] { "All elements were filtered out" }, _messages.Shown);
+            Assert.Equal(new[] { "All elements were filtered out" }, _messages.Messages);
 
             // Or-joined second row (Width equals 800): only that type is numbered.
             configuration.FilterRules.Filters[1] = new PersistedFilterWithBooleanOperation

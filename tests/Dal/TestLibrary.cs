@@ -109,6 +109,7 @@ namespace EvriTra.SmartBrowser.Tests.Dal
         public MessageDialogResult ShowOkCancelDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Ok) => Answer(text);
         public MessageDialogResult ShowYesNoDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes) => Answer(text);
         public MessageDialogResult ShowYesNoCancelDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes) => Answer(text);
+        public MessageDialogResult ShowOkApplyToAllDialog(string title, string text, MessageDialogResult messageType, string applyToAllKey, int messageId) => Answer(text);
 
         private MessageDialogResult Answer(string text)
         {
@@ -124,6 +125,8 @@ namespace EvriTra.SmartBrowser.Tests.Dal
         public void Hide(bool canceledByUser = false) { }
         public void BringToFront() { }
         public void ProgressMarque() { }
+        public void ProgressInit(int count) { }
+        public void ProgressNext() { }
         public void SetComment(string comment) { }
         public void ShowCancelButton() { }
         public bool IsShown() => false;

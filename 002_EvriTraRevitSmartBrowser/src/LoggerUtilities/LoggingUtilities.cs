@@ -40,6 +40,14 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             Append($"{message} {filePath}");
         }
 
+        /// <summary>
+        /// Logs the name of a family loaded into the project.
+        /// </summary>
+        public static void WriteEntryOfLoadedFamily(string entry)
+        {
+            Append(entry?.TrimEnd());
+        }
+
         private static void Append(string line)
         {
             try

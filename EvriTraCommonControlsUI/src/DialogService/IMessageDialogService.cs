@@ -9,5 +9,11 @@ namespace EvriTra.CommonControls.UI.DialogService
         MessageDialogResult ShowYesNoDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes);
 
         MessageDialogResult ShowYesNoCancelDialog(string title, string text, MessageDialogResult defaultResult = MessageDialogResult.Yes);
+
+        /// <summary>
+        /// An OK message the user can apply to all later ones of the same key: once applied, the
+        /// messages of that key are not shown again.
+        /// </summary>
+        MessageDialogResult ShowOkApplyToAllDialog(string title, string text, MessageDialogResult messageType, string applyToAllKey, int messageId);
     }
 }

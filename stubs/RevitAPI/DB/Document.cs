@@ -34,10 +34,68 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
+        /// <summary>Deletes the element; returns the ids deleted.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            CheckModifiable();
+            if (elementId == null || !_elements.Remove(elementId))
+                throw new ArgumentException("The element does not exist in the document.");
+            return new List<ElementId> { elementId };
+        }
+
         public Element GetElement(ElementId id) =>
             id != null && _elements.TryGetValue(id, out var element) ? element : null;
 
         internal IEnumerable<Element> Elements => _elements.Values;
+
+        /// <summary>
+        /// Loads the family of a family file into this project with all its types. A family of the
+        /// same name already in the project is reloaded only when the options say so (its missing
+        /// types are added); without options it is left as it is and false is returned.
+        /// </summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            family = null;
+            CheckModifiable();
+            var familyDocument = FamilyFile.Read(filename);
+            var existing = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyDocument.OwnerFamily.Name);
+            if (existing != null)
+            {
+                if (familyLoadOptions == null || !familyLoadOptions.OnFamilyFound(Elements.OfType<FamilyInstance>().Any(i => i.Symbol?.Family == existing), out _))
+                    return false;
+            }
+            family = existing ?? AddElement(new Family { Name = familyDocument.OwnerFamily.Name, FamilyCategory = familyDocument.OwnerFamily.FamilyCategory, Category = familyDocument.OwnerFamily.FamilyCategory });
+            foreach (var type in familyDocument.FamilyManager.Types)
+                AddSymbol(family, type.Name);
+            return true;
+        }
+
+        public bool LoadFamily(string filename, out Family family) => LoadFamily(filename, null, out family);
+
+        /// <summary>
+        /// Loads one type of a family file. False (and no symbol) when the file has no such type
+        /// or the type is already in the project.
+        /// </summary>
+        public bool LoadFamilySymbol(string filename, string name, IFamilyLoadOptions familyLoadOptions, out FamilySymbol symbol)
+        {
+            symbol = null;
+            CheckModifiable();
+            var familyDocument = FamilyFile.Read(filename);
+            if (!familyDocument.FamilyManager.Types.Any(t => t.Name == name))
+                return false;
+            var family = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyDocument.OwnerFamily.Name);
+            if (family != null && Elements.OfType<FamilySymbol>().Any(s => s.Family == family && s.Name == name))
+                return false;
+            family ??= AddElement(new Family { Name = familyDocument.OwnerFamily.Name, FamilyCategory = familyDocument.OwnerFamily.FamilyCategory, Category = familyDocument.OwnerFamily.FamilyCategory });
+            symbol = AddSymbol(family, name);
+            return true;
+        }
+
+        public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol) => LoadFamilySymbol(filename, name, null, out symbol);
+
+        private FamilySymbol AddSymbol(Family family, string name) =>
+            Elements.OfType<FamilySymbol>().FirstOrDefault(s => s.Family == family && s.Name == name)
+            ?? AddElement(new FamilySymbol { Name = name, Family = family, FamilyName = family.Name, Category = family.FamilyCategory });
 
         public void Save()
         {

@@ -8,6 +8,18 @@ namespace Autodesk.Revit.UI
 
     public class TaskDialog
     {
+        public TaskDialog(string title) { Title = title; }
+
+        public string Title { get; }
+        public string MainInstruction { get; set; } = "";
+        public string VerificationText { get; set; } = "";
+        public TaskDialogCommonButtons CommonButtons { get; set; }
+
+        /// <summary>Prints the dialog and answers Close; the verification box stays unchecked.</summary>
+        public TaskDialogResult Show() => Show(Title, MainInstruction, CommonButtons);
+
+        public bool WasVerificationChecked() => false;
+
         public static TaskDialogResult Show(string title, string mainInstruction)
         {
             Console.WriteLine($"[TaskDialog] {title}: {mainInstruction}");

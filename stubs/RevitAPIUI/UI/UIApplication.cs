@@ -35,6 +35,11 @@ namespace Autodesk.Revit.UI
         }
 
         public Document Document { get; }
+
+        /// <summary>Stand-in only: the element types the add-in asked the user to place, in order.</summary>
+        public List<ElementType> PlacementRequests { get; } = new List<ElementType>();
+
+        public void PostRequestForElementTypePlacement(ElementType elementType) => PlacementRequests.Add(elementType);
     }
 }
 

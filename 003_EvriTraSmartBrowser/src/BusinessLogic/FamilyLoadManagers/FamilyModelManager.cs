@@ -4,14 +4,12 @@ using System.Linq;
 using System.Collections.Concurrent;
 
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Architecture;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.DAL.FamilyManagers;
 using EvriTra.Utilities.WebUtils;
 using EvriTra.ElementExtentions;
-using EvriTra.ElementExtentions.ExtensionMethods;
 using EvriTra.ElementExtentions.FamilyLoaderOptions;
 using EvriTra.ElementUtils.ExtensionMethods;
 using EvriTra.ElementUtils;
@@ -280,7 +278,7 @@ public class FamilyModelManager : IFamilyManager
             catch (Exception ex)
             {
                 transFile.RollBack();
-                if (showMessage) _messenger.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(), string.Format(SmartBrowserMui.GetString(nameof(SmartBrowserMui.messageFailedToLoadFamily), "Failed to load family: {0}."), family.FamilyName), MessageDialogResult.Error);
+                if (showMessage) _messenger.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(), string.Format(SmartBrowserMui.GetString("messageFailedToLoadFamily", "Failed to load family: {0}."), family.FamilyName), MessageDialogResult.Error);
                 else LoggingUtilities.WriteToLogFile(ex.Message);
                 // The transaction has been rolled back here, so nothing from this load stays in
                 // the model.
@@ -494,7 +492,7 @@ public class FamilyModelManager : IFamilyManager
         // A path counts as valid if it exists either as a local file or as a remote URL. If
         // neither check passes, an error dialog is shown for each invalid family.
         if (InputOutputUtilities.FileExists(model.Path) || URLUtils.FileExists(model.Path)) return true;
-        _messenger.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(), SmartBrowserMui.GetString(nameof(SmartBrowserMui.messageFileDoesntExistAnymore), "Family file doesn't exist anymore."), MessageDialogResult.Error);
+        _messenger.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(), SmartBrowserMui.GetString("messageFileDoesntExistAnymore", "Family file doesn't exist anymore."), MessageDialogResult.Error);
         return false;
     }
     /// <summary>

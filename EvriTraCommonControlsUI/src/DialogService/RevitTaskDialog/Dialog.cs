@@ -27,6 +27,23 @@ namespace EvriTra.CommonControls.UI.DialogService.RevitTaskDialog
             return Show(title, text, TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No | TaskDialogCommonButtons.Cancel, defaultResult);
         }
 
+        private static readonly HashSet<string> _appliedToAll = new HashSet<string>();
+
+        public MessageDialogResult ShowOkApplyToAllDialog(string title, string text, MessageDialogResult messageType, string applyToAllKey, int messageId)
+        {
+            if (_appliedToAll.Contains(applyToAllKey))
+            {
+                return MessageDialogResult.OkYes;
+            }
+            var dialog = new TaskDialog(title) { MainInstruction = text, VerificationText = "Apply to all", CommonButtons = TaskDialogCommonButtons.Ok };
+            dialog.Show();
+            if (dialog.WasVerificationChecked())
+            {
+                _appliedToAll.Add(applyToAllKey);
+            }
+            return MessageDialogResult.OkYes;
+        }
+
         /// <summary>
         /// A dialog closed without a button gives the default result.
         /// </summary>
