@@ -10,6 +10,17 @@ namespace EvriTra.Wpf.Extensions.Base
     {
         public event Action<bool> Close;
 
+        private Enums.UiState _uiStatus;
+
+        /// <summary>
+        /// Whether the view shows its content.
+        /// </summary>
+        public Enums.UiState UiStatus
+        {
+            get => _uiStatus;
+            set => SetProperty(ref _uiStatus, value);
+        }
+
         /// <summary>
         /// Called by the view once it is loaded.
         /// </summary>

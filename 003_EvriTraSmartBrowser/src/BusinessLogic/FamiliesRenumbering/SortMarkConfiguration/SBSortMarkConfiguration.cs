@@ -5,8 +5,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using EvriTra.Common.DTO;
 using EvriTra.CommonControls.Filtering.Implementations.Persistance;
+using EvriTra.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.SmartBrowser.Models.Services.FilterByProviders;
 using EvriTra.Utilities.AppDomainUtils;
+using Prism.Events;
 
 namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration
 {
@@ -39,6 +42,20 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfigu
         public static Task<List<SBSortMarkConfiguration>> GetAllConfigurations(string key)
         {
             return Task.FromResult(new SortingMarkIORepository<SBSortMarkConfiguration>(GetConfigurationsFolder(key)).LoadAll().Select(x => x.Item).ToList());
+        }
+
+        /// <summary>
+        /// The saved configurations of the key that write to the mark parameter (all of them for the
+        /// by-configuration choice, where each configuration names its own); a new configuration
+        /// writes to the mark parameter.
+        /// </summary>
+        public static RepositoryManager<SBSortMarkConfiguration> ConstructRepositoryManager(string key, IEventAggregator eventAggregator, ParameterData markParameter)
+        {
+            bool byConfiguration = markParameter?.Guid == AdditionalCalculatedParameterDataUtils.ByConfigParamGuid;
+            return new RepositoryManager<SBSortMarkConfiguration>(eventAggregator,
+                new SortingMarkIORepository<SBSortMarkConfiguration>(GetConfigurationsFolder(key)),
+                () => new SBSortMarkConfiguration { MarkParameter = byConfiguration ? null : markParameter },
+                byConfiguration ? null : new EqualToSelectedParameterConfigsChecker(markParameter));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using EvriTra.Repository.Common;
+using EvriTra.Repository.Repositories.Interfaces;
 using EvriTra.Utilities;
 
 namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration
@@ -11,7 +12,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfigu
     /// The saved Sort and Mark configurations of one key (a category): one XML file per
     /// configuration in the key's folder, named after the configuration.
     /// </summary>
-    public class SortingMarkIORepository<T> where T : class
+    public class SortingMarkIORepository<T> : IItemsFilesRepository<T> where T : class
     {
         public SortingMarkIORepository(string folder)
         {

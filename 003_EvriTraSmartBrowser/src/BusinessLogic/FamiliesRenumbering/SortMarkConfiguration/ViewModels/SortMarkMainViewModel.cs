@@ -4,17 +4,10 @@ using EvriTra.CommonControls.UI.ItemsSelection;
 using EvriTra.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using EvriTra.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using EvriTra.ElementExtentions;
-using EvriTra.SmartBrowser.AcadUIApp.SmartBrowserPanel.Modules.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.Models;
-using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.Models;
-using EvriTra.SmartBrowser.Common.UI.ViewHooks.ElementUtilityViews.ParameterProviders;
 using EvriTra.SmartBrowser.DAL.LibraryReaders.LibraryControllers;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.SmartBrowser.Revit.UI.RepositoriesUI.RepositoryImplementations.SortingMarkIO;
-using EvriTra.SmartBrowser.UI.ObjectPropertiesUI.ViewModels;
-using EvriTra.Survey;
 using EvriTra.Utilities;
 using EvriTra.Wpf.Extensions.Base;
-using EvriTra.Wpf.Extensions.DispatcherExtensions;
 using EvriTra.Wpf.Extensions.Enums;
 using Prism.Events;
 using System;
@@ -30,8 +23,6 @@ using EvriTra.Common.Model;
 using EvriTra.Common.DTO;
 using EvriTra.Common.Filtering.Model;
 using EvriTra.Common.ValueProviders.Interfaces;
-using EvriTra.SmartBrowser.UI.ObjectPropertiesUI.Views;
-using EvriTra.SmartBrowser.Models.Extentions;
 
 namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.ViewModels
 {
