@@ -1,11 +1,9 @@
 using System;
-using System.IO;
 
 namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 {
     /// <summary>
-    /// Appends time-stamped lines to the add-in's log file (SBGlobalConstants.logFile). Logging
-    /// never throws.
+    /// Writes errors and messages to the add-in's log (Logger). Logging never throws.
     /// </summary>
     public static class LoggingUtilities
     {
@@ -24,12 +22,12 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             {
                 line += " | " + count;
             }
-            Append(line);
+            Logger.GetInstance().Log(line);
         }
 
-        public static void WriteToLogFile(Exception exception)
+        public static void WriteToLogFile(this Exception exception)
         {
-            Append(exception?.ToString());
+            WriteToLogFile(exception?.ToString());
         }
 
         /// <summary>
@@ -37,7 +35,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         /// </summary>
         public static void WriteToLogFileMessage(string message, string filePath)
         {
-            Append($"{message} {filePath}");
+            WriteToLogFile($"{message} {filePath}");
         }
 
         /// <summary>
@@ -45,24 +43,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         /// </summary>
         public static void WriteEntryOfLoadedFamily(string entry)
         {
-            Append(entry?.TrimEnd());
-        }
-
-        private static void Append(string line)
-        {
-            try
-            {
-                var logFile = SBGlobalConstants.logFile;
-                var directory = Path.GetDirectoryName(logFile);
-                if (!string.IsNullOrEmpty(directory))
-                {
-                    Directory.CreateDirectory(directory);
-                }
-                File.AppendAllText(logFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {line}{Environment.NewLine}");
-            }
-            catch
-            {
-            }
+            WriteToLogFile(entry?.TrimEnd());
         }
     }
 }

@@ -13,9 +13,15 @@ namespace Autodesk.Revit.UI
         }
 
         public Autodesk.Revit.ApplicationServices.Application Application { get; }
-        public UIDocument ActiveUIDocument { get; private set; }
+        /// <summary>The active document; the setter is the stand-in's (a document made in memory).</summary>
+        public UIDocument ActiveUIDocument { get; set; }
 
         public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
+
+        /// <summary>The external applications the host started.</summary>
+        public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
+
+        public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
 
         public UIDocument OpenAndActivateDocument(string fileName)
         {
@@ -40,6 +46,8 @@ namespace Autodesk.Revit.UI
         public List<ElementType> PlacementRequests { get; } = new List<ElementType>();
 
         public void PostRequestForElementTypePlacement(ElementType elementType) => PlacementRequests.Add(elementType);
+
+        public Autodesk.Revit.DB.View ActiveView => Document.ActiveView;
     }
 }
 
