@@ -4,7 +4,7 @@
 // in the stand-in's file form (see FamilyFile.cs).
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1;
@@ -37,6 +37,14 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
+        /// <summary>Loads a family file into this project (see ProjectFamilies); false when the family is
+        /// there and the options keep it.</summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            CheckModifiable();
+            return ProjectFamilies.Load(this, FamilyFile.Read(filename), familyLoadOptions, out family);
+        }
+
         /// <summary>Deletes the element; returns the ids deleted.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -50,55 +58,6 @@ namespace Autodesk.Revit.DB
             id != null && _elements.TryGetValue(id, out var element) ? element : null;
 
         internal IEnumerable<Element> Elements => _elements.Values;
-
-        /// <summary>
-        /// Loads the family of a family file into this project with all its types. A family of the
-        /// same name already in the project is reloaded only when the options say so (its missing
-        /// types are added); without options it is left as it is and false is returned.
-        /// </summary>
-        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
-        {
-            family = null;
-            CheckModifiable();
-            var familyDocument = FamilyFile.Read(filename);
-            var existing = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyDocument.OwnerFamily.Name);
-            if (existing != null)
-            {
-                if (familyLoadOptions == null || !familyLoadOptions.OnFamilyFound(Elements.OfType<FamilyInstance>().Any(i => i.Symbol?.Family == existing), out _))
-                    return false;
-            }
-            family = existing ?? AddElement(new Family { Name = familyDocument.OwnerFamily.Name, FamilyCategory = familyDocument.OwnerFamily.FamilyCategory, Category = familyDocument.OwnerFamily.FamilyCategory });
-            foreach (var type in familyDocument.FamilyManager.Types)
-                AddSymbol(family, type.Name);
-            return true;
-        }
-
-        public bool LoadFamily(string filename, out Family family) => LoadFamily(filename, null, out family);
-
-        /// <summary>
-        /// Loads one type of a family file. False (and no symbol) when the file has no such type
-        /// or the type is already in the project.
-        /// </summary>
-        public bool LoadFamilySymbol(string filename, string name, IFamilyLoadOptions familyLoadOptions, out FamilySymbol symbol)
-        {
-            symbol = null;
-            CheckModifiable();
-            var familyDocument = FamilyFile.Read(filename);
-            if (!familyDocument.FamilyManager.Types.Any(t => t.Name == name))
-                return false;
-            var family = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyDocument.OwnerFamily.Name);
-            if (family != null && Elements.OfType<FamilySymbol>().Any(s => s.Family == family && s.Name == name))
-                return false;
-            family ??= AddElement(new Family { Name = familyDocument.OwnerFamily.Name, FamilyCategory = familyDocument.OwnerFamily.FamilyCategory, Category = familyDocument.OwnerFamily.FamilyCategory });
-            symbol = AddSymbol(family, name);
-            return true;
-        }
-
-        public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol) => LoadFamilySymbol(filename, name, null, out symbol);
-
-        private FamilySymbol AddSymbol(Family family, string name) =>
-            Elements.OfType<FamilySymbol>().FirstOrDefault(s => s.Family == family && s.Name == name)
-            ?? AddElement(new FamilySymbol { Name = name, Family = family, FamilyName = family.Name, Category = family.FamilyCategory });
 
         public void Save()
         {
@@ -139,6 +98,43 @@ namespace Autodesk.Revit.DB
         {
             if (OpenTransactions > 0)
                 throw new InvalidOperationException("The document has an open transaction.");
+        }
+
+        /// <summary>Raised after SaveAs wrote the document to its new path.</summary>
+        public event EventHandler<Events.DocumentSavedAsEventArgs> DocumentSavedAs;
+
+        /// <summary>The units the document shows values in (kept in its file).</summary>
+        internal Units Units { get; set; } = new Units();
+
+        private readonly DocumentPreviewSettings _previewSettings = new DocumentPreviewSettings();
+
+        public Units GetUnits() => Units.Copy();
+
+        public void SetUnits(Units units)
+        {
+            CheckModifiable();
+            Units = units.Copy();
+        }
+
+        public DocumentPreviewSettings GetDocumentPreviewSettings() => _previewSettings;
+
+        public void Save(SaveOptions options)
+        {
+            Save();
+            if (options?.PreviewViewId != null && options.PreviewViewId != ElementId.InvalidElementId)
+                _previewSettings.PreviewViewId = options.PreviewViewId;
+        }
+
+        /// <summary>Saves to the path; an existing file is overwritten only when the options allow it.</summary>
+        public void SaveAs(string path, SaveAsOptions options)
+        {
+            if (System.IO.File.Exists(path) && !(options?.OverwriteExistingFile ?? false))
+                throw new InvalidOperationException($"The file '{path}' already exists.");
+            string originalPath = PathName;
+            SaveAs(path);
+            if (options?.PreviewViewId != null && options.PreviewViewId != ElementId.InvalidElementId)
+                _previewSettings.PreviewViewId = options.PreviewViewId;
+            DocumentSavedAs?.Invoke(this, new Events.DocumentSavedAsEventArgs(this, originalPath));
         }
 
         internal string TakeSnapshot() => IsFamilyDocument ? FamilyFile.ToXml(this).ToString() : null;

@@ -11,6 +11,11 @@ namespace Autodesk.Revit.DB
         public bool IsValidObject => Document != null;
 
         public bool IsHidden(View view) => view.Hides(Id);
+
+        /// <summary>The element's parameters.</summary>
+        public List<Parameter> Parameters { get; } = new List<Parameter>();
+
+        public ParameterSet ParametersSet() => new ParameterSet(Parameters);
     }
 
     public class ElementType : Element

@@ -1,9 +1,23 @@
-// Stand-in for the host's RevitAPI: element filters a collector passes elements through.
+// Stand-in for the host's RevitAPI: element filters a collector passes elements through; the
+// instances of one family type.
 namespace Autodesk.Revit.DB
 {
     public abstract class ElementFilter
     {
-        public abstract bool PassesFilter(Element element);
+        public abstract bool PassesElement(Element element);
+    }
+
+    public class FamilyInstanceFilter : ElementFilter
+    {
+        private readonly ElementId _familySymbolId;
+
+        public FamilyInstanceFilter(Document document, ElementId familySymbolId)
+        {
+            _familySymbolId = familySymbolId;
+        }
+
+        public override bool PassesElement(Element element) =>
+            element is FamilyInstance instance && instance.Symbol != null && instance.Symbol.Id.Value == _familySymbolId.Value;
     }
 
     /// <summary>Passes elements of any of the given classes (or classes derived from them).</summary>
@@ -13,6 +27,6 @@ namespace Autodesk.Revit.DB
 
         public ElementMulticlassFilter(IList<Type> typeList) { _types = typeList.ToList(); }
 
-        public override bool PassesFilter(Element element) => _types.Any(t => t.IsInstanceOfType(element));
+        public override bool PassesElement(Element element) => _types.Any(t => t.IsInstanceOfType(element));
     }
 }

@@ -22,16 +22,14 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
 
-        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesFilter);
-
         public IList<Element> ToElements() => _elements.ToList();
         public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
         public Element FirstElement() => _elements.FirstOrDefault();
+        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
+        public void Dispose() { }
 
         public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        public void Dispose() { }
 
         private FilteredElementCollector Where(Func<Element, bool> keep)
         {
