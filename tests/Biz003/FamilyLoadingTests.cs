@@ -88,5 +88,25 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
             Assert.Equal(new[] { "Family file doesn't exist anymore.", "Family file doesn't exist anymore." }, _messages.Messages);
             Assert.Equal(2, LoadedTypes().Count());
         }
+    
+        [Fact]
+        public void Load_CopiesASystemTypeOrDraftingViewFromTheTemplate_Once()
+        {
+            string template = Path.Combine(_folder, "Library", "System.rte");
+            File.WriteAllText(template, "<RevitDocument Kind=\"Project\"><Element Class=\"WallType\" Name=\"Generic 200\" />"
+                + "<Element Class=\"FloorType\" Name=\"Slab 250\" /><Element Class=\"ViewDrafting\" Name=\"Detail A\" /></RevitDocument>");
+            var wall = new oFamily { FamilyName = "Generic 200", Path = template, CategoryID = -2000011, SystemFamily = true };
+            var detail = new oFamily { FamilyName = "Detail A", Path = template, CategoryID = -2000279, SystemFamily = true };
+
+            _manager.Load(wall);
+            _manager.Load(wall);
+            _manager.Load(detail);
+
+            Assert.Equal(new[] { "Generic 200" }, new FilteredElementCollector(Project).OfClass(typeof(WallType)).Select(e => e.Name));
+            Assert.Equal(new[] { "Detail A" }, new FilteredElementCollector(Project).OfClass(typeof(ViewDrafting)).Select(e => e.Name));
+            Assert.Empty(new FilteredElementCollector(Project).OfClass(typeof(FloorType)));
+            // Both loads of the wall type offer it for placement; a drafting view is not placed.
+            Assert.Equal(new[] { "Generic 200", "Generic 200" }, _uiApp.ActiveUIDocument.PlacementRequests.Select(t => t.Name));
+        }
     }
 }
