@@ -18,10 +18,10 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
     /// </summary>
     public class SortMarkNumberingTests
     {
-        private static readonly ParameterData Width = new ParameterData("Width", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
+        internal static readonly ParameterData Width = new ParameterData("Width", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
         private static readonly ParameterData Level = new ParameterData("Level", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
         private static readonly ParameterData Floor = new ParameterData("Floor", StorageType.Integer, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
-        private static readonly ParameterData Mark = new ParameterData("Type Mark", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
+        internal static readonly ParameterData Mark = new ParameterData("Type Mark", StorageType.String, null, null, null, BuiltInParameter.INVALID, "", false, false, "", false);
 
         private readonly AnsweringDialogs _messages = new AnsweringDialogs();
 
@@ -34,17 +34,17 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
         private static ParameterData Value(ParameterData parameter, string value) =>
             new ParameterData(parameter.ParameterName, value, false, false) { BuiltInStorageType = parameter.BuiltInStorageType };
 
-        private static List<oFamily> Library() => new List<oFamily>
+        internal static List<oFamily> Library() => new List<oFamily>
         {
             new oFamily { FamilyName = "Door A", Path = @"C:\Library\Door A.rfa", Types = { Type("A 900", "900", "L1"), Type("A 800", "800", "L1") } },
             new oFamily { FamilyName = "Door B", Path = @"C:\Library\Door B.rfa", Types = { Type("B 900", "900", "L2", "2"), Type("B 1000", "1000", "L1") } },
         };
 
-        private static NumberingPart<ParameterData> SortNumber(string prefix = "", int spaces = 0, int startNr = 1, bool letters = false) =>
+        internal static NumberingPart<ParameterData> SortNumber(string prefix = "", int spaces = 0, int startNr = 1, bool letters = false) =>
             new NumberingPart<ParameterData>(AdditionalCalculatedParameterDataUtils.ConstructSortMarkNumberParameterData(), true)
             { Prefix = prefix, Spaces = spaces, StartNr = startNr, Letters = letters };
 
-        private static SBSortMarkConfiguration Configuration(params NumberingPart<ParameterData>[] parts) => new SBSortMarkConfiguration
+        internal static SBSortMarkConfiguration Configuration(params NumberingPart<ParameterData>[] parts) => new SBSortMarkConfiguration
         {
             MarkParameter = Mark,
             ParamsSortBy = new List<ParameterData> { Width },
@@ -150,6 +150,26 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
                 BooleanOperation = FilterBooleanOperation.Or,
             };
             Assert.Equal(new Dictionary<string, string> { { "A 800", "1" } }, Marks(configuration, filters: filters));
+        }
+    
+        [Fact]
+        public void MarkSetter_WritesTheMarksIntoTheMarkColumnOfTheTypesRows()
+        {
+            var library = Library();
+            var grid = new System.Windows.Forms.DataGridView { AllowUserToAddRows = false };
+            grid.Columns.Add(Revit.SmartBrowser.SBGlobalConstants.ColumnName_AGAoType, "");
+            grid.Columns.Add(Mark.ParameterName, Mark.ParameterName);
+            foreach (var type in library.SelectMany(f => f.Types))
+            {
+                grid.Rows.Add(type, "old");
+            }
+            var marks = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new SilentProgress())
+                .RenumberElements(Configuration(SortNumber("D")), library, new List<IFilterBy<oType, ParameterData, object>>());
+
+            var result = new MarkSetter { DataGridView = grid, ProgressDialogService = new SilentProgress() }.WriteCalculatedMarks(Mark, marks);
+
+            Assert.Equal(new[] { "D2", "D1", "D2", "D3" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[Mark.ParameterName].Value));
+            Assert.Equal(new[] { "Door A", "Door B" }, result.RenumberedFamilies.Select(f => f.Family.FamilyName));
         }
     }
 }

@@ -34,9 +34,12 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfigu
 
         public PersistedFilteringRules FilterRules { get; set; } = new PersistedFilteringRules();
 
+        /// <summary>
+        /// The key's folder in the add-in's application data folder.
+        /// </summary>
         public static string GetConfigurationsFolder(string key)
         {
-            return Path.Combine(ApplicationData.FolderPath, "SortMarkConfigurations", key);
+            return Path.Combine(ApplicationData.GetFolderPath(Properties.Resources.ApplicationData_ProductG90, Properties.Resources.ApplicationData_SubProductG90), "SortMarkConfigurations", key);
         }
 
         public static Task<List<SBSortMarkConfiguration>> GetAllConfigurations(string key)
