@@ -32,6 +32,13 @@ namespace EvriTra.SmartBrowser.DAL.XmlInformationReaders
             Mode = accessMode;
         }
 
+        /// <summary>
+        /// The information given, to be edited.
+        /// </summary>
+        public XmlInformationProviderArgs(XmlInformation xmlInfo) : this(xmlInfo, FormState.Edit, AccessType.ReadWrite)
+        {
+        }
+
         public XmlInformationProviderArgs(XmlInformation xmlInfo, FormState uiMode, AccessType accessMode)
         {
             XmlInfo = xmlInfo;

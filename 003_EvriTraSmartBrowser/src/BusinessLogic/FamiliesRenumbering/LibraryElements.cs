@@ -7,10 +7,10 @@ using EvriTra.CommonControls.UI.GetValueViews;
 using EvriTra.CommonControls.UI.Progress;
 using EvriTra.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using EvriTra.CommonControls.UI.ReportViews;
+using EvriTra.CommonControls.UI.ReportViews.BaseViewModels;
 using EvriTra.ElementExtentions;
 using EvriTra.Revit.SmartBrowser;
 using EvriTra.Revit.SmartBrowser.Interfaces;
-using EvriTra.SmartBrowser.Common.ViewModels.Base;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities;
 using EvriTra.Utilities.Comparers;
@@ -23,17 +23,14 @@ using EvriTra.Common.DTO;
 using EvriTra.Common.Model;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
-using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.LibraryElementRenumberers;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.Services;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.ViewModels;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfiguration.Views;
-using EvriTra.SmartBrowser.DAL.LibraryReaders.Extentions;
 using EvriTra.SmartBrowser.DAL.LibraryReaders.LibraryControllers;
 using EvriTra.SmartBrowser.DAL.XmlLibraryReaders;
 using EvriTra.SmartBrowser.Models.Interfaces;
 using EvriTra.SmartBrowser.Models.Services.FilterByProviders;
-using EvriTra.Wpf.Extensions.Fonts;
 
 namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
 {

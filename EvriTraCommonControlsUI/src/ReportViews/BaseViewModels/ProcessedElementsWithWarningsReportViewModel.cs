@@ -9,18 +9,19 @@ namespace EvriTra.CommonControls.UI.ReportViews.BaseViewModels
     /// </summary>
     public class ProcessedElementsWithWarningsReportViewModel : ViewModelBase
     {
-        public ProcessedElementsWithWarningsReportViewModel(string header, string description, string succeededText, string failedText,
-            int processedCount, int succeededCount, int failedCount, string itemColumnName, List<SimpleReportItemViewModel> items)
+        public ProcessedElementsWithWarningsReportViewModel(string header, string description = null, string succeededText = null, string failedText = null,
+            int processedElementsCount = 0, int processedElementsWithoutWarningsCount = 0, int processedElementsWithWarningCount = 0,
+            string componentName = null, List<SimpleReportItemViewModel> processedElements = null)
         {
             Header = header;
             Description = description;
             SucceededText = succeededText ?? "Succeeded";
             FailedText = failedText ?? "With warnings";
-            ProcessedCount = processedCount;
-            SucceededCount = succeededCount;
-            FailedCount = failedCount;
-            ItemColumnName = itemColumnName;
-            Items = items ?? new List<SimpleReportItemViewModel>();
+            ProcessedCount = processedElementsCount;
+            SucceededCount = processedElementsWithoutWarningsCount;
+            FailedCount = processedElementsWithWarningCount;
+            ItemColumnName = componentName;
+            Items = processedElements ?? new List<SimpleReportItemViewModel>();
         }
 
         public string Header { get; }
