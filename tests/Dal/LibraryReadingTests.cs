@@ -130,5 +130,25 @@ namespace EvriTra.SmartBrowser.Tests.Dal
                 Assert.Equal(new[] { "Door A" }, library.LoadLibrary().Family.Select(f => f.FamilyName));
             }
         }
+
+        [Fact]
+        public void ReadLibrary_AddsTheElementTypesOfProjectFilesAsSystemFamilies()
+        {
+            using (var library = new TestLibrary())
+            {
+                File.WriteAllText(Path.Combine(library.FamiliesDir, "Walls.rvt"),
+                    "<RevitDocument Kind=\"Project\">" +
+                    "<ElementType Name=\"Generic 200\" FamilyName=\"Basic Wall\" CategoryId=\"-2000011\" Category=\"Walls\" />" +
+                    "<ElementType Name=\"Generic 300\" FamilyName=\"Basic Wall\" CategoryId=\"-2000011\" Category=\"Walls\" />" +
+                    "<ElementType Name=\"Glazing\" FamilyName=\"Curtain Wall\" CategoryId=\"-2000011\" Category=\"Walls\" /></RevitDocument>");
+
+                library.Read(ReaderMode.ReadLibrary);
+
+                var families = library.LoadLibrary().Family.OrderBy(f => f.FamilyName).ToList();
+                Assert.Equal(new[] { "Basic Wall", "Curtain Wall" }, families.Select(f => f.FamilyName));
+                Assert.All(families, f => Assert.True(f.SystemFamily));
+                Assert.Equal(new[] { "Generic 200", "Generic 300" }, families[0].Types.Select(t => t.Name));
+            }
+        }
     }
 }
