@@ -5,6 +5,7 @@ using EvriTra.SmartBrowser.DAL.LibraryReaders.Cloud;
 using EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader;
 using EvriTra.SmartBrowser.DAL.RfaReaders;
 using EvriTra.SmartBrowser.DAL.XmlLibraryReaders;
+using EvriTra.SmartBrowser.DAL.XmlLibraryReaders.LibraryLocationFiller;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
@@ -81,6 +82,36 @@ namespace EvriTra.SmartBrowser.Tests.Dal
                 {
                     // The bucket goes again, so the server's libraries stay as the other cloud tests expect them.
                     if (!string.IsNullOrEmpty(location?.ID)) ApiClient.GetInstance().Buckets().Delete(location.ID);
+                    ApiClient.GetInstance().Logout();
+                }
+            }
+        }
+
+        [Fact]
+        public void CloudLibraryLocation_IsTheBucketNamedAsTheDownloadedLibraryXml()
+        {
+            _cloud.SignIn();
+            using (var library = new TestLibrary())
+            {
+                try
+                {
+                    library.AddFamily(@"Doors\Door A.rfa", "Doors", -2000023, ("900 x 2100", 0.9, "Oak"));
+                    library.Read(ReaderMode.ReadLibrary);
+                    var downloaded = Path.Combine(library.Root, "Doors.xml");
+                    var unknown = Path.Combine(library.Root, "Stairs.xml");
+                    File.Copy(library.XmlPath, downloaded);
+                    File.Copy(library.XmlPath, unknown);
+
+                    var location = new CloudLibraryLocationProvider().Provide(new LibraryLocationByFileNameProviderArgs(downloaded, new XmlRootAndExternalFoldersReader()));
+
+                    Assert.Equal(CloudServerFixture.Doors, location.ID);
+                    Assert.Equal(LibraryStorageType.Cloud, location.StorageType);
+                    Assert.Equal(BucketConstants.FullBucketsAdress + "Doors", location.StorageLocation);
+                    Assert.Equal(new[] { library.FamiliesDir }, location.FamiliesLocations);
+                    Assert.Null(new CloudLibraryLocationProvider().Provide(new LibraryLocationByFileNameProviderArgs(unknown, new XmlRootAndExternalFoldersReader())));
+                }
+                finally
+                {
                     ApiClient.GetInstance().Logout();
                 }
             }
