@@ -13,12 +13,16 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
         public string Name { get; set; }
         public BuiltInCategory BuiltInCategory { get; }
+        public CategoryType CategoryType { get; set; } = CategoryType.Model;
     }
+
+    public enum CategoryType { Invalid, Model, Annotation, Internal, AnalyticalModel }
 
     public enum BuiltInCategory : long
     {
         INVALID = -1,
         OST_GenericModel = -2000151,
+        OST_GenericAnnotation = -2000150,
         OST_Doors = -2000023,
         OST_Windows = -2000014,
         OST_Furniture = -2000080,

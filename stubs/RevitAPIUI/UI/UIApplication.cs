@@ -13,9 +13,15 @@ namespace Autodesk.Revit.UI
         }
 
         public Autodesk.Revit.ApplicationServices.Application Application { get; }
-        public UIDocument ActiveUIDocument { get; private set; }
+        /// <summary>The active document; the setter is the stand-in's (a document made in memory).</summary>
+        public UIDocument ActiveUIDocument { get; set; }
 
         public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
+
+        /// <summary>The external applications the host started.</summary>
+        public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
+
+        public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
 
         public UIDocument OpenAndActivateDocument(string fileName)
         {
@@ -35,6 +41,8 @@ namespace Autodesk.Revit.UI
         }
 
         public Document Document { get; }
+
+        public Autodesk.Revit.DB.View ActiveView => Document.ActiveView;
     }
 }
 
