@@ -1,17 +1,25 @@
-using System;
-
 namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 {
     /// <summary>
-    /// Writes errors and messages to the add-in's log (Logger). Logging never throws.
+    /// Writes errors and messages to the add-in's log (Logger).
     /// </summary>
     public static class LoggingUtilities
     {
+        public static void WriteToLogFile(this Exception exception)
+        {
+            WriteToLogFile(exception?.ToString());
+        }
+
+        public static void WriteToLogFile(string message)
+        {
+            Logger.GetInstance().Log(message);
+        }
+
         /// <summary>
-        /// Logs a message, with the file it is about and the count of families read so far when
-        /// given.
+        /// Logs a message with the file it is about and, when given, the count of families read so
+        /// far.
         /// </summary>
-        public static void WriteToLogFile(string message, string filePath = "", int count = 0)
+        public static void WriteToLogFile(string message, string filePath, int count = 0)
         {
             var line = message;
             if (!string.IsNullOrEmpty(filePath))
@@ -22,12 +30,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             {
                 line += " | " + count;
             }
-            Logger.GetInstance().Log(line);
-        }
-
-        public static void WriteToLogFile(this Exception exception)
-        {
-            WriteToLogFile(exception?.ToString());
+            WriteToLogFile(line);
         }
 
         /// <summary>
