@@ -75,6 +75,7 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             var startUp = new StartUp();
             startUp.OnStartup(application);
             string copy = EvriTra.Revit.SmartBrowser.SBGlobalConstants.fullPathTemplateToCopy;
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.WriteAllText(copy, "");
 
             Assert.Equal(Result.Succeeded, startUp.OnShutdown(application));
