@@ -25,21 +25,14 @@ namespace EvriTra.SmartBrowser.DAL.XmlInformationReaders
         public AccessType Mode { get; private set; }
         public Dictionary<string, object> ExtendedProperties { get; set; } = new Dictionary<string, object>();
 
-        public XmlInformationProviderArgs(string path, FormState uiMode, AccessType accessMode)
+        public XmlInformationProviderArgs(string path, FormState uiMode = FormState.LibraryViewMode, AccessType accessMode = AccessType.Info)
         {
             Path = path;
             UiMode = uiMode;
             Mode = accessMode;
         }
 
-        /// <summary>
-        /// The information given, to be edited.
-        /// </summary>
-        public XmlInformationProviderArgs(XmlInformation xmlInfo) : this(xmlInfo, FormState.Edit, AccessType.ReadWrite)
-        {
-        }
-
-        public XmlInformationProviderArgs(XmlInformation xmlInfo, FormState uiMode, AccessType accessMode)
+        public XmlInformationProviderArgs(XmlInformation xmlInfo, FormState uiMode = FormState.LibraryViewMode, AccessType accessMode = AccessType.Info)
         {
             XmlInfo = xmlInfo;
             UiMode = uiMode;
