@@ -1,19 +1,25 @@
-using System;
-using System.IO;
-
 namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 {
     /// <summary>
-    /// Appends time-stamped lines to the add-in's log file (SBGlobalConstants.logFile). Logging
-    /// never throws.
+    /// Writes errors and messages to the add-in's log (Logger).
     /// </summary>
     public static class LoggingUtilities
     {
+        public static void WriteToLogFile(this Exception exception)
+        {
+            WriteToLogFile(exception?.ToString());
+        }
+
+        public static void WriteToLogFile(string message)
+        {
+            Logger.GetInstance().Log(message);
+        }
+
         /// <summary>
-        /// Logs a message, with the file it is about and the count of families read so far when
-        /// given.
+        /// Logs a message with the file it is about and, when given, the count of families read so
+        /// far.
         /// </summary>
-        public static void WriteToLogFile(string message, string filePath = "", int count = 0)
+        public static void WriteToLogFile(string message, string filePath, int count = 0)
         {
             var line = message;
             if (!string.IsNullOrEmpty(filePath))
@@ -24,12 +30,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             {
                 line += " | " + count;
             }
-            Append(line);
-        }
-
-        public static void WriteToLogFile(this Exception exception)
-        {
-            Append(exception?.ToString());
+            WriteToLogFile(line);
         }
 
         /// <summary>
@@ -37,24 +38,15 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         /// </summary>
         public static void WriteToLogFileMessage(string message, string filePath)
         {
-            Append($"{message} {filePath}");
+            WriteToLogFile($"{message} {filePath}");
         }
 
-        private static void Append(string line)
+        /// <summary>
+        /// Logs the name of a family loaded into the project.
+        /// </summary>
+        public static void WriteEntryOfLoadedFamily(string entry)
         {
-            try
-            {
-                var logFile = SBGlobalConstants.logFile;
-                var directory = Path.GetDirectoryName(logFile);
-                if (!string.IsNullOrEmpty(directory))
-                {
-                    Directory.CreateDirectory(directory);
-                }
-                File.AppendAllText(logFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {line}{Environment.NewLine}");
-            }
-            catch
-            {
-            }
+            WriteToLogFile(entry?.TrimEnd());
         }
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the host's RevitAPI: a view of a document, and the elements hidden in it. The
 // elements a view shows are the document's model elements (not types, not views) it does not hide.
+// A family file keeps its views as <Element Class="View3D" .../>; whether a view can be printed is
+// modelled too.
 namespace Autodesk.Revit.DB
 {
     public class View : Element
     {
         private readonly HashSet<ElementId> _hidden = new HashSet<ElementId>();
+
+        public bool CanBePrinted { get; set; } = true;
 
         /// <summary>Hides the elements in this view; needs a started Transaction.</summary>
         public void HideElements(ICollection<ElementId> elementIds)
@@ -32,8 +36,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class FamilyInstance : Element
+    public class View3D : View
     {
-        public FamilySymbol Symbol { get; set; }
     }
 }
