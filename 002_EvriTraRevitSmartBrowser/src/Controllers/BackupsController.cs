@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -8,44 +9,54 @@ using EvriTra.Revit.SmartBrowser.Interfaces;
 namespace EvriTra.Revit.SmartBrowser.Controllers
 {
     /// <summary>
-    /// The host's numbered backup copies (e.g. "Door.0001.rfa") in a library's folders and their
-    /// sub-folders: count, size and deletion.
+    /// The host's numbered backup copies (e.g. "Door.0001.rfa") under the library folders: how many,
+    /// how large, and deleting them.
     /// </summary>
     public class BackupsController : IBackupsController
     {
         /// <summary>
-        /// Deletes the backup copies matching the filter under the folder and returns the log
-        /// with a line for each deleted file.
+        /// Deletes the backup copies of the files that the filter names ("*.rfa", or several joined
+        /// by '|', e.g. "*.rvt|*.rte") under rootPath and its sub-folders. Each file that cannot be
+        /// deleted is added to the log, which is returned.
         /// </summary>
         public string DeleteBacupFiles(string rootPath, string filter, string log)
         {
-            foreach (var file in GetBackupFiles(new[] { rootPath }, filter))
+            foreach (string file in GetBackupFiles(rootPath, filter))
             {
-                File.Delete(file);
-                log += file + System.Environment.NewLine;
+                try
+                {
+                    File.Delete(file);
+                }
+                catch (Exception ex)
+                {
+                    log += string.Format("Backup file '{0}' delete error\r\n", file) + ex.Message + "\r\n";
+                }
             }
             return log;
         }
 
         public string GetBackupsInMB(ObservableCollection<string> rootPath)
         {
-            double bytes = GetBackupFiles(rootPath, "*").Sum(file => new FileInfo(file).Length);
-            return (bytes / (1024 * 1024)).ToString("0.##", CultureInfo.InvariantCulture);
+            long bytes = rootPath.SelectMany(path => GetBackupFiles(path, "*.rfa")).Sum(file => new FileInfo(file).Length);
+            return (bytes / (1024.0 * 1024.0)).ToString("0.00", CultureInfo.CurrentCulture);
         }
 
         public string GetBackupsNumber(ObservableCollection<string> rootPath)
         {
-            return GetBackupFiles(rootPath, "*").Count().ToString(CultureInfo.InvariantCulture);
+            return rootPath.SelectMany(path => GetBackupFiles(path, "*.rfa")).Count().ToString(CultureInfo.CurrentCulture);
         }
 
-        private static IEnumerable<string> GetBackupFiles(IEnumerable<string> folders, string filter)
+        private static IEnumerable<string> GetBackupFiles(string rootPath, string filter)
         {
-            return (folders ?? Enumerable.Empty<string>())
-                .Where(folder => !string.IsNullOrWhiteSpace(folder) && Directory.Exists(folder))
+            if (string.IsNullOrEmpty(rootPath) || !Directory.Exists(rootPath))
+            {
+                return Enumerable.Empty<string>();
+            }
+            return filter.Split('|')
+                .SelectMany(pattern => Directory.GetFiles(rootPath, pattern.Trim(), SearchOption.AllDirectories))
                 .Distinct()
-                .SelectMany(folder => Directory.GetFiles(folder, filter, SearchOption.AllDirectories))
                 .Where(CommonFunctions.CommonFunctions.CheckIfFileIsBackupFile)
-                .Distinct();
+                .ToList();
         }
     }
 }
