@@ -53,6 +53,12 @@ namespace Autodesk.Revit.UI
 
         internal void RaiseDockableFrameVisibilityChanged(Events.DockableFrameVisibilityChangedEventArgs args) => DockableFrameVisibilityChanged?.Invoke(this, args);
 
+        /// <summary>Raised when the host is idle; the sender is the session's UIApplication.</summary>
+        public event EventHandler<Events.IdlingEventArgs> Idling;
+
+        /// <summary>Stand-in only: the host becomes idle in the session.</summary>
+        public void RaiseIdling(UIApplication uiApplication) => Idling?.Invoke(uiApplication, new Events.IdlingEventArgs());
+
         /// <summary>Stand-in only: the user moves the focus to a dockable pane.</summary>
         public void RaiseDockableFrameFocusChanged(DockablePaneId id, bool focusGained) => DockableFrameFocusChanged?.Invoke(this, new Events.DockableFrameFocusChangedEventArgs(id, focusGained));
 

@@ -11,37 +11,57 @@ namespace EvriTra.Common.Excecutors.Implementations
     /// </summary>
     public class ActionExecutor : IExecutor<Action>
     {
+        private bool _running;
+
         public ActionExecutor(UIApplication uiApp)
         {
             UiApp = uiApp;
         }
 
-        public UIApplication UiApp { get; }
+        /// <summary>
+        /// At start-up the session is not there yet: it is taken from the host's idle event.
+        /// </summary>
+        public ActionExecutor(UIControlledApplication application)
+        {
+            application.Idling += OnIdling;
+        }
+
+        public UIApplication UiApp { get; private set; }
 
         public Queue<Action> Tasks { get; } = new Queue<Action>();
 
         public void Execute(Action task)
         {
             Tasks.Enqueue(task);
-            if (Tasks.Count == 1)
+            if (_running)
             {
-                RunTasks();
+                return;
+            }
+
+            _running = true;
+            try
+            {
+                while (Tasks.Count > 0)
+                {
+                    try
+                    {
+                        Tasks.Peek()();
+                    }
+                    finally
+                    {
+                        Tasks.Dequeue();
+                    }
+                }
+            }
+            finally
+            {
+                _running = false;
             }
         }
 
-        private void RunTasks()
+        private void OnIdling(object sender, Autodesk.Revit.UI.Events.IdlingEventArgs e)
         {
-            while (Tasks.Count > 0)
-            {
-                try
-                {
-                    Tasks.Peek()();
-                }
-                finally
-                {
-                    Tasks.Dequeue();
-                }
-            }
+            UiApp = sender as UIApplication;
         }
     }
 }
