@@ -14,5 +14,13 @@ namespace EvriTra.ElementUtils
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
+
+        /// <summary>
+        /// The element of the id in the document; null for a null or unknown id.
+        /// </summary>
+        public static Element GetElement(Document doc, ElementId id)
+        {
+            return id == null ? null : doc.GetElement(id);
+        }
     }
 }

@@ -3,6 +3,14 @@ using Ac.Mui;
 using Ac.Mui.Utils;
 using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Utilities.AppDomainUtils;
+using EvriTra.ElementUtils;
+using EvriTra.ElementUtils.TypeCatalogUtilities;
+using EvriTra.Revit.DwfxViewer.Forms;
+using EvriTra.Revit.SmartBrowser.Forms;
+using EvriTra.Revit.SmartBrowser.ParameterUtils;
+using Autodesk.Revit.DB;
+using System.Collections.Generic;
+using System.Windows.Forms;
 
 namespace EvriTra.Revit.SmartBrowser.Core
 {
@@ -71,20 +79,16 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Update Families from Library (ProjectFamiliesManager, SB_Reload_BidBrowser2)");
                     break;
                 case "UpdateFamily":
-                    // UpdateFamilyManager with FailureManagerForUpdate.
-                    NotAvailableYet("Update Family with Parameters (UpdateFamilyManager)");
+                    UpdateFamily();
                     break;
                 case "CommandTransferUnits":
-                    // FamilyVersionUpgrade.TransferUnits.
-                    NotAvailableYet("Transfer Units (FamilyVersionUpgrade)");
+                    TransferUnits();
                     break;
                 case "CommandUpgradeFamilies":
-                    // FamilyVersionUpgrade over "*.rfa".
-                    NotAvailableYet("Upgrade Families (FamilyVersionUpgrade)");
+                    UpgradeFiles("CommandUpgradeFamilies", "*.rfa");
                     break;
                 case "CommandUpgradeProjects":
-                    // FamilyVersionUpgrade over "*.rvt|*.rte".
-                    NotAvailableYet("Upgrade Projects (FamilyVersionUpgrade)");
+                    UpgradeFiles("CommandUpgradeProjects", "*.rvt|*.rte");
                     break;
                 case "PurgeFamily":
                     // CleanSettingsForm, then FamilyCleaner.CleanFamily.
@@ -94,18 +98,153 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Export Image for Sale");
                     break;
                 case "CommandExportFamilyToTypeCatalog":
-                    NotAvailableYet("Export Family to Type Catalog");
+                    ExportFamilyToTypeCatalog();
                     break;
                 case "CommandGeneralConfiguration":
                     NotAvailableYet("General Configuration");
                     break;
                 case "cImportDwfx":
-                    NotAvailableYet("Import DWFx");
+                    ImportDwfx();
                     break;
                 default:
                     TaskDialog.Show(Resources.SoftwareName, "Unknown action: " + action);
                     Result = Result.Failed;
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Stamps the version and update-date parameters into the families of a folder (UpdateFamilyManager).
+        /// </summary>
+        private void UpdateFamily()
+        {
+            using (FormResaveOptions form = new FormResaveOptions(Localization.GetString("commandUpdateFamilyWithParameter"), "*.rfa", false))
+            {
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                new UpdateFamilyManager(uiApp, new HashSet<string>(form.GetFilePaths()), form.DeleteBackupFiles, form.RootPath);
+                Result = Result.Succeeded;
+            }
+        }
+
+        /// <summary>
+        /// Resaves the files of a folder that match the filters in the running version (FamilyVersionUpgrade).
+        /// </summary>
+        private void UpgradeFiles(string titleKey, string filters)
+        {
+            using (FormResaveOptions form = new FormResaveOptions(Localization.GetString(titleKey), filters, false))
+            {
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                new FamilyVersionUpgrade(uiApp, form.GetFilePaths(), form.DeleteBackupFiles, form.RootPath, filters);
+                Result = Result.Succeeded;
+            }
+        }
+
+        /// <summary>
+        /// Copies the units of a template (the active document by default) into the families of a folder.
+        /// </summary>
+        private void TransferUnits()
+        {
+            using (FormResaveOptions form = new FormResaveOptions(Localization.GetString("CommandTransferUnits"), "*.rfa", true))
+            {
+                form.TemplatePath = uiApp.ActiveUIDocument?.Document.PathName ?? string.Empty;
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                bool opened = false;
+                Document templateDoc = DocumentUtils.FindOrOpenDocument(form.TemplatePath, uiApp.Application, ref opened);
+                new FamilyVersionUpgrade().TransferUnits(uiApp, templateDoc, form.GetFilePaths(), form.DeleteBackupFiles, form.RootPath, form.Filters);
+                if (!opened)
+                {
+                    templateDoc.Close(false);
+                }
+                Result = Result.Succeeded;
+            }
+        }
+
+        /// <summary>
+        /// Writes the type catalog (.txt beside the .rfa) of the active family document, or of a
+        /// chosen family file, from its types and type parameter values.
+        /// </summary>
+        private void ExportFamilyToTypeCatalog()
+        {
+            Document familyDocument = GetActiveOrChosenFamilyDocument(out bool openedHere);
+            if (familyDocument == null)
+            {
+                return;
+            }
+            TypeCatalogInfo typeCatalog = TypeCatalogInfo.GenerateTypeCatalog(familyDocument);
+            if (typeCatalog != null && typeCatalog.Export())
+            {
+                TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageTypeCatalogExported"), typeCatalog.FilePath));
+                Result = Result.Succeeded;
+            }
+            else
+            {
+                TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageTypeCatalogNotExported"), familyDocument.PathName));
+                Result = Result.Failed;
+            }
+            if (openedHere)
+            {
+                familyDocument.Close(false);
+            }
+        }
+
+        /// <summary>
+        /// The active document when it is a family; else a family file the user chooses, opened here
+        /// (openedHere). Null, after a message, when none is chosen or the file is not a family.
+        /// </summary>
+        private Document GetActiveOrChosenFamilyDocument(out bool openedHere)
+        {
+            openedHere = false;
+            Document document = uiApp.ActiveUIDocument?.Document;
+            if (document != null && document.IsFamilyDocument)
+            {
+                return document;
+            }
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "Revit family (*.rfa)|*.rfa";
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                document = uiApp.Application.OpenDocumentFile(dialog.FileName);
+                openedHere = true;
+            }
+            if (!document.IsFamilyDocument)
+            {
+                TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), Localization.GetString("message002"));
+                document.Close(false);
+                return null;
+            }
+            return document;
+        }
+
+        /// <summary>
+        /// Shows a chosen DWFx file in the DWFx viewer (part 012).
+        /// </summary>
+        private void ImportDwfx()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "DWFx (*.dwfx)|*.dwfx";
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                string captions = string.Join("+++++", Localization.GetString("cImportDwfx"), Localization.GetString("labelSelectDWFXFile"), Localization.GetString("labelSections"), Localization.GetString("buttonClose"));
+                using (DwfForm form = new DwfForm(new[] { captions, dialog.FileName }))
+                {
+                    form.ShowDialog();
+                }
+                Result = Result.Succeeded;
             }
         }
 

@@ -1,4 +1,3 @@
-using EvriTra.Revit.SmartBrowser.ModifyManager;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 

@@ -6,8 +6,6 @@ using EvriTra.Revit.SmartBrowser.CommonFunctions;
 using EvriTra.Revit.SmartBrowser.Controllers;
 using EvriTra.Revit.SmartBrowser.Interfaces;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
-using EvriTra.Revit.SmartBrowser.UI;
-using EvriTra.Revit.UI.Extentions.Forms;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
 using Autodesk.Revit.DB;
@@ -15,7 +13,6 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Ab = Autodesk.Revit;
-using Localization = Ac.Mui.Localization;
 using Progress = EvriTra.ProgressBar.Progress;
 using FilteredElementCollector = Autodesk.Revit.DB.FilteredElementCollector;
 using FamilyParameter = Autodesk.Revit.DB.FamilyParameter;
@@ -68,6 +65,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
 
         public FamilyVersionUpgrade()
         {
+            _backupsController = new BackupsController();
         }
 
         /// <summary>

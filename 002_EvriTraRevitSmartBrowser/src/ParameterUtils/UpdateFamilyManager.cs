@@ -1,4 +1,3 @@
-using EvriTra.CgRepository.CommonCgRep;
 using EvriTra.ElementExtentions;
 using EvriTra.ElementUtils;
 using EvriTra.ProgressBar;

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class Application
     {
-        internal readonly List<Document> Documents = new List<Document>();
+        public readonly List<Document> Documents = new List<Document>();
 
         public string VersionNumber { get; set; } = "2024";
         public string LoginUserId { get; set; } = "";

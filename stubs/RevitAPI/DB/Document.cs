@@ -34,6 +34,15 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
+        /// <summary>Deletes the element; returns the ids deleted.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            CheckModifiable();
+            if (elementId == null || !_elements.Remove(elementId))
+                throw new ArgumentException("The element does not exist in the document.");
+            return new List<ElementId> { elementId };
+        }
+
         public Element GetElement(ElementId id) =>
             id != null && _elements.TryGetValue(id, out var element) ? element : null;
 
@@ -78,6 +87,43 @@ namespace Autodesk.Revit.DB
         {
             if (OpenTransactions > 0)
                 throw new InvalidOperationException("The document has an open transaction.");
+        }
+
+        /// <summary>Raised after SaveAs wrote the document to its new path.</summary>
+        public event EventHandler<Events.DocumentSavedAsEventArgs> DocumentSavedAs;
+
+        /// <summary>The units the document shows values in (kept in its file).</summary>
+        internal Units Units { get; set; } = new Units();
+
+        private readonly DocumentPreviewSettings _previewSettings = new DocumentPreviewSettings();
+
+        public Units GetUnits() => Units.Copy();
+
+        public void SetUnits(Units units)
+        {
+            CheckModifiable();
+            Units = units.Copy();
+        }
+
+        public DocumentPreviewSettings GetDocumentPreviewSettings() => _previewSettings;
+
+        public void Save(SaveOptions options)
+        {
+            Save();
+            if (options?.PreviewViewId != null && options.PreviewViewId != ElementId.InvalidElementId)
+                _previewSettings.PreviewViewId = options.PreviewViewId;
+        }
+
+        /// <summary>Saves to the path; an existing file is overwritten only when the options allow it.</summary>
+        public void SaveAs(string path, SaveAsOptions options)
+        {
+            if (System.IO.File.Exists(path) && !(options?.OverwriteExistingFile ?? false))
+                throw new InvalidOperationException($"The file '{path}' already exists.");
+            string originalPath = PathName;
+            SaveAs(path);
+            if (options?.PreviewViewId != null && options.PreviewViewId != ElementId.InvalidElementId)
+                _previewSettings.PreviewViewId = options.PreviewViewId;
+            DocumentSavedAs?.Invoke(this, new Events.DocumentSavedAsEventArgs(this, originalPath));
         }
 
         internal string TakeSnapshot() => IsFamilyDocument ? FamilyFile.ToXml(this).ToString() : null;

@@ -66,6 +66,21 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in only: records a resolution tried on a failure.</summary>
         public void AddAttemptedResolution(FailureMessageAccessor failure, FailureResolutionType type) =>
             failure.AttemptedResolutions.Add(type);
+
+        /// <summary>Removes a warning from the transaction's failures.</summary>
+        public void DeleteWarning(FailureMessageAccessor failure)
+        {
+            if (failure.GetSeverity() != FailureSeverity.Warning)
+                throw new InvalidOperationException("Only warnings can be deleted.");
+            _messages.Remove(failure);
+        }
+
+        /// <summary>Resolves a failure with its default resolution, which removes it.</summary>
+        public void ResolveFailure(FailureMessageAccessor failure)
+        {
+            failure.AttemptedResolutions.Add(FailureResolutionType.Default);
+            _messages.Remove(failure);
+        }
     }
 
     public static class BuiltInFailures
@@ -73,6 +88,23 @@ namespace Autodesk.Revit.DB
         public static class FamilyFailures
         {
             public static readonly FailureDefinitionId CannotMakeTypeCB = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6c01"));
+            public static readonly FailureDefinitionId CannotMakeType = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6c02"));
+            public static readonly FailureDefinitionId FamilyParameterNoExist = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6c03"));
+            public static readonly FailureDefinitionId DeletingBadFamType = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6c04"));
+            public static readonly FailureDefinitionId DeletingBadFamTypeDumped = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6c05"));
+        }
+
+        public static class GroupFailures
+        {
+            public static readonly FailureDefinitionId CannotRemoveGroupMemberConstraint = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6d01"));
+            public static readonly FailureDefinitionId AtomViolationWhenMultiPlacedInstances = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6d02"));
+            public static readonly FailureDefinitionId AtomTouchedNotAllowed = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6d03"));
+            public static readonly FailureDefinitionId AtomTouchedNotAllowedDelete = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6d04"));
+        }
+
+        public static class ConstraintFailures
+        {
+            public static readonly FailureDefinitionId UndeletedConstraints = new FailureDefinitionId(new Guid("4c3b7a8e-0e52-4d0e-9a51-0a4f1f3e6e01"));
         }
     }
 }

@@ -39,6 +39,7 @@ namespace Autodesk.Revit.DB
             if (document.IsFamilyDocument)
             {
                 ReadFamily(document, root);
+                FamilyFileElements.Read(document, root);
             }
             else
             {
@@ -51,6 +52,7 @@ namespace Autodesk.Revit.DB
                         Category = ReadCategory(element),
                     });
                 }
+                FamilyFileElements.Read(document, root);
             }
             return document;
         }
@@ -110,7 +112,8 @@ namespace Autodesk.Revit.DB
                         new XAttribute("Name", t.Name ?? ""),
                         new XAttribute("FamilyName", t.FamilyName ?? ""),
                         new XAttribute("CategoryId", t.Category?.Id.Value ?? -1),
-                        new XAttribute("Category", t.Category?.Name ?? ""))));
+                        new XAttribute("Category", t.Category?.Name ?? ""))),
+                    FamilyFileElements.Write(document));
             }
 
             var manager = document.FamilyManager;
@@ -133,7 +136,8 @@ namespace Autodesk.Revit.DB
                     new XAttribute("Name", t.Name),
                     manager.ParameterList.Where(t.HasValue).Select(p => new XElement("Value",
                         new XAttribute("Parameter", p.Definition.Name),
-                        FormatValue(t.GetValue(p)))))));
+                        FormatValue(t.GetValue(p)))))),
+                FamilyFileElements.Write(document));
         }
 
         private static Category ReadCategory(XElement element, string idAttribute = "CategoryId", string nameAttribute = "Category")

@@ -49,6 +49,28 @@ namespace Autodesk.Revit.DB
             return type;
         }
 
+        /// <summary>Adds a family parameter; the spec decides what it stores.</summary>
+        public FamilyParameter AddParameter(string parameterName, ForgeTypeId groupTypeId, ForgeTypeId specTypeId, bool isInstance)
+        {
+            _document.CheckModifiable();
+            if (string.IsNullOrEmpty(parameterName) || get_Parameter(parameterName) != null)
+                throw new ArgumentException($"The parameter name '{parameterName}' is empty or already used.");
+            var parameter = new FamilyParameter(parameterName, FamilyParameter.StorageTypeOfSpec(specTypeId), isInstance);
+            parameter.Definition.DataType = specTypeId;
+            ParameterList.Add(parameter);
+            return parameter;
+        }
+
+        /// <summary>Deletes the current type; the first remaining type becomes current.</summary>
+        public void DeleteCurrentType()
+        {
+            _document.CheckModifiable();
+            if (TypeList.Count <= 1)
+                throw new InvalidOperationException("A family keeps at least one type.");
+            TypeList.Remove(CurrentType);
+            _currentType = null;
+        }
+
         public void Set(FamilyParameter parameter, string value) => SetValue(parameter, StorageType.String, value);
         public void Set(FamilyParameter parameter, double value) => SetValue(parameter, StorageType.Double, value);
         public void Set(FamilyParameter parameter, int value) => SetValue(parameter, StorageType.Integer, value);

@@ -21,6 +21,15 @@ namespace Autodesk.Revit.DB
         public bool IsReadOnly { get; internal set; }
         public BuiltInParameter BuiltInParameter { get; internal set; } = BuiltInParameter.INVALID;
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+
+        /// <summary>What a parameter of the spec stores: yes/no and integers as Integer, references as ElementId, text as String, other specs as Double.</summary>
+        internal static StorageType StorageTypeOfSpec(ForgeTypeId specTypeId)
+        {
+            if (specTypeId == SpecTypeId.String.Text) return StorageType.String;
+            if (specTypeId == SpecTypeId.Boolean.YesNo || specTypeId == SpecTypeId.Int) return StorageType.Integer;
+            if (specTypeId == SpecTypeId.Reference.Material || (specTypeId?.TypeId ?? "").StartsWith("autodesk.revit.category.family")) return StorageType.ElementId;
+            return StorageType.Double;
+        }
     }
 
     public abstract class Definition
@@ -28,6 +37,11 @@ namespace Autodesk.Revit.DB
         protected Definition(string name) { Name = name; }
 
         public string Name { get; internal set; }
+
+        /// <summary>The parameter's spec; when none was given, the spec of what it stores.</summary>
+        internal ForgeTypeId DataType { get; set; }
+
+        public ForgeTypeId GetDataType() => DataType ?? new ForgeTypeId();
     }
 
     public class InternalDefinition : Definition
