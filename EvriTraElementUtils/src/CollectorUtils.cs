@@ -22,5 +22,21 @@ namespace EvriTra.ElementUtils
         {
             return id == null ? null : doc.GetElement(id);
         }
+
+        /// <summary>
+        /// The type element of the element; null for an element without a type.
+        /// </summary>
+        public static Element GetObjectType(Element element)
+        {
+            return element.Document.GetElement(element.GetTypeId());
+        }
+
+        /// <summary>
+        /// The materials the element uses.
+        /// </summary>
+        public static List<Material> GetMaterials(Element element)
+        {
+            return element.GetMaterialIds(false).Select(id => element.Document.GetElement(id)).OfType<Material>().ToList();
+        }
     }
 }

@@ -11,5 +11,13 @@ namespace EvriTra.ElementUtils
         {
             return BuiltInParameter.OMNICLASS_DESCRIPTION;
         }
+
+        /// <summary>
+        /// The element's built-in parameter; null when the element has none.
+        /// </summary>
+        public static Parameter GetParameter(Element element, BuiltInParameter builtInParameter)
+        {
+            return element.get_Parameter(builtInParameter);
+        }
     }
 }

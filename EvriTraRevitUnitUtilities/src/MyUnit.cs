@@ -11,5 +11,13 @@ namespace EvriTra.Revit.UnitUtilities
         {
             return UnitUtils.IsUnit(unitType);
         }
+
+        /// <summary>
+        /// Whether the spec is a family type (a parameter whose value is a type of a loaded family).
+        /// </summary>
+        public static bool IsFamilyTypeForgeId(ForgeTypeId specTypeId)
+        {
+            return specTypeId != null && specTypeId.TypeId.StartsWith("autodesk.revit.category.family");
+        }
     }
 }

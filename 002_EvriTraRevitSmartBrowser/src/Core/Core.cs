@@ -91,8 +91,7 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     UpgradeFiles("CommandUpgradeProjects", "*.rvt|*.rte");
                     break;
                 case "PurgeFamily":
-                    // CleanSettingsForm, then FamilyCleaner.CleanFamily.
-                    NotAvailableYet("Purge Family (FamilyCleaner)");
+                    PurgeFamily();
                     break;
                 case "ExportImageForSell":
                     NotAvailableYet("Export Image for Sale");
@@ -163,6 +162,36 @@ namespace EvriTra.Revit.SmartBrowser.Core
                 if (!opened)
                 {
                     templateDoc.Close(false);
+                }
+                Result = Result.Succeeded;
+            }
+        }
+
+        /// <summary>
+        /// Purges the chosen family files with the options of the purge settings (FamilyCleaner);
+        /// each cleaned file replaces the original.
+        /// </summary>
+        private void PurgeFamily()
+        {
+            using (CleanSettingsForm cleanSettingsForm = new CleanSettingsForm())
+            {
+                if (cleanSettingsForm.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                using (OpenFileDialog dialog = new OpenFileDialog())
+                {
+                    dialog.Filter = "Revit family (*.rfa)|*.rfa";
+                    dialog.Multiselect = true;
+                    if (dialog.ShowDialog() != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    FamilyCleaner cleaner = new FamilyCleaner();
+                    foreach (string familyPath in dialog.FileNames)
+                    {
+                        cleaner.CleanFamily(uiApp, null, familyPath, cleanSettingsForm.CleanSettings, true);
+                    }
                 }
                 Result = Result.Succeeded;
             }

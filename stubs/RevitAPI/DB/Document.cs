@@ -34,17 +34,51 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
-        /// <summary>Deletes the element; returns the ids deleted.</summary>
+        /// <summary>Deletes the element (or sub-category); returns the ids deleted.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             CheckModifiable();
-            if (elementId == null || !_elements.Remove(elementId))
+            if (elementId != null && _elements.Remove(elementId))
+                return new List<ElementId> { elementId };
+            var subCategory = Settings.Categories.SelectMany(c => c.SubCategories).FirstOrDefault(c => c.Id == elementId);
+            if (subCategory == null)
                 throw new ArgumentException("The element does not exist in the document.");
+            subCategory.Parent.SubCategoryList.Remove(subCategory);
             return new List<ElementId> { elementId };
         }
 
-        public Element GetElement(ElementId id) =>
-            id != null && _elements.TryGetValue(id, out var element) ? element : null;
+        /// <summary>The document's settings: its categories and their sub-categories.</summary>
+        public Settings Settings { get; } = new Settings(new Categories());
+
+        /// <summary>Stand-in only: a new element number of this document.</summary>
+        internal ElementId NewId() => new ElementId(_nextId++);
+
+        /// <summary>Opens a family loaded in this document as a family document of its own.</summary>
+        public Document EditFamily(Family family)
+        {
+            if (OpenTransactions > 0)
+                throw new InvalidOperationException("The document has an open transaction.");
+            if (family == null || !family.IsEditable)
+                throw new ArgumentException("The family cannot be edited.");
+            var document = new Document { Title = family.Name, IsFamilyDocument = true, Application = Application };
+            var content = family.Content ?? new System.Xml.Linq.XElement("RevitDocument",
+                new System.Xml.Linq.XAttribute("Name", family.Name),
+                family.FamilyCategory == null ? null : new System.Xml.Linq.XElement("Category",
+                    new System.Xml.Linq.XAttribute("Id", family.FamilyCategory.Id.Value),
+                    new System.Xml.Linq.XAttribute("Name", family.FamilyCategory.Name ?? "")));
+            FamilyFile.ReadFamily(document, content);
+            FamilyFileElements.Read(document, content);
+            return document;
+        }
+
+        /// <summary>The element of the id; a sub-category's id gives an element named after it.</summary>
+        public Element GetElement(ElementId id)
+        {
+            if (id != null && _elements.TryGetValue(id, out var element))
+                return element;
+            var subCategory = Settings.Categories.SelectMany(c => c.SubCategories).FirstOrDefault(c => c.Id == id);
+            return subCategory == null ? null : new Element { Id = subCategory.Id, Name = subCategory.Name, Document = this, Category = subCategory };
+        }
 
         internal IEnumerable<Element> Elements => _elements.Values;
 

@@ -9,6 +9,21 @@ namespace Autodesk.Revit.DB
         public virtual string Name { get; set; } = "";
         public Category Category { get; set; }
         public bool IsValidObject => Document != null;
+
+        /// <summary>The element's type; invalid for an element without one.</summary>
+        internal ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+
+        internal readonly Dictionary<BuiltInParameter, Parameter> Parameters = new Dictionary<BuiltInParameter, Parameter>();
+
+        public ElementId GetTypeId() => TypeId;
+
+        /// <summary>The materials the element's parameters refer to.</summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) =>
+            Parameters.Values.Where(p => p.StorageType == StorageType.ElementId && Document?.GetElement(p.AsElementId()) is Material)
+                .Select(p => p.AsElementId()).Distinct().ToList();
+
+        public Parameter get_Parameter(BuiltInParameter builtInParameter) =>
+            Parameters.TryGetValue(builtInParameter, out var parameter) ? parameter : null;
     }
 
     public class ElementType : Element

@@ -6,6 +6,10 @@ namespace Autodesk.Revit.DB
     {
         public Category FamilyCategory { get; set; }
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
+        public bool IsEditable { get; set; } = true;
+
+        /// <summary>The family's own document as its file form (a nested family's content), if the file gave one.</summary>
+        internal System.Xml.Linq.XElement Content { get; set; }
     }
 
     public class FamilySymbol : ElementType

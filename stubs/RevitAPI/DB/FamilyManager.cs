@@ -105,6 +105,7 @@ namespace Autodesk.Revit.DB
         internal FamilyTypeSet(IEnumerable<FamilyType> types) { _types = types.ToList(); }
         public int Size => _types.Count;
         public bool IsEmpty => _types.Count == 0;
+        public FamilyTypeSetIterator ForwardIterator() => new FamilyTypeSetIterator(_types);
         public IEnumerator<FamilyType> GetEnumerator() => _types.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
