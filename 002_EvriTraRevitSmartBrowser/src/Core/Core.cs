@@ -8,6 +8,7 @@ using EvriTra.ElementUtils.TypeCatalogUtilities;
 using EvriTra.Revit.DwfxViewer.Forms;
 using EvriTra.Revit.SmartBrowser.Forms;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
+using EvriTra.Revit.SmartBrowser.SubCategories;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -59,10 +60,13 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Project Family Browser");
                     break;
                 case "CommandSubCategoriesDataLoadConfiguration":
-                    NotAvailableYet("Sub-categories Data Load Configuration");
+                    using (FormSubCategoriesConfiguration form = new FormSubCategoriesConfiguration(SubCategoriesTable.GetFilePath()))
+                    {
+                        Result = form.ShowDialog() == DialogResult.OK ? Result.Succeeded : Result.Cancelled;
+                    }
                     break;
                 case "CreateSubCategory":
-                    NotAvailableYet("Create Sub-category");
+                    CreateSubCategory();
                     break;
                 case "CreateSharedParameters":
                     NotAvailableYet("Create Shared Parameters");
@@ -195,6 +199,31 @@ namespace EvriTra.Revit.SmartBrowser.Core
                 }
                 Result = Result.Succeeded;
             }
+        }
+
+        /// <summary>
+        /// Creates the selected sub-categories of the table in the active family document, or in a
+        /// chosen family file, and saves it.
+        /// </summary>
+        private void CreateSubCategory()
+        {
+            Document familyDocument = GetActiveOrChosenFamilyDocument(out bool openedHere);
+            if (familyDocument == null)
+            {
+                return;
+            }
+            string log = string.Empty;
+            Transaction transaction = new Transaction(familyDocument);
+            transaction.Start(Localization.GetString("commandCreateSubCategory"));
+            int created = SubCategoriesTable.CreateSubCategories(familyDocument, SubCategoriesTable.Read(SubCategoriesTable.GetFilePath()), ref log);
+            transaction.Commit();
+            familyDocument.Save();
+            if (openedHere)
+            {
+                familyDocument.Close(false);
+            }
+            TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageSubCategoriesCreated"), created) + (string.IsNullOrEmpty(log) ? string.Empty : "\r\n" + log));
+            Result = Result.Succeeded;
         }
 
         /// <summary>

@@ -35,6 +35,22 @@ namespace Autodesk.Revit.DB
         internal ElementId LinePatternId { get; set; } = ElementId.InvalidElementId;
 
         public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => LinePatternId;
+
+        internal readonly Dictionary<GraphicsStyleType, int> LineWeights = new Dictionary<GraphicsStyleType, int>();
+
+        /// <summary>The line weight (1 to 16) of projection or cut lines; null when not set.</summary>
+        public int? GetLineWeight(GraphicsStyleType graphicsStyleType) =>
+            LineWeights.TryGetValue(graphicsStyleType, out var weight) ? weight : (int?)null;
+
+        public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType)
+        {
+            if (lineWeight < 1 || lineWeight > 16)
+                throw new ArgumentOutOfRangeException(nameof(lineWeight), "A line weight is from 1 to 16.");
+            LineWeights[graphicsStyleType] = lineWeight;
+        }
+
+        public Color LineColor { get; set; } = new Color(0, 0, 0);
+        public Material Material { get; set; }
     }
 
     public class CategoryNameMap : IEnumerable<Category>

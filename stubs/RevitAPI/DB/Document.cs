@@ -48,7 +48,8 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The document's settings: its categories and their sub-categories.</summary>
-        public Settings Settings { get; } = new Settings(new Categories());
+        public Settings Settings => _settings ??= new Settings(new Categories { Document = this });
+        private Settings _settings;
 
         /// <summary>Stand-in only: a new element number of this document.</summary>
         internal ElementId NewId() => new ElementId(_nextId++);

@@ -4,7 +4,8 @@
 //
 //   <Units><Format Spec="autodesk.spec.aec:length-2.0.0" Unit="autodesk.unit.unit:millimeters-1.0.1" /></Units>
 //   <CategoryStyle Category="-2000151" Name="Generic Models" LinePattern="lp1" Visible="true" />
-//   <SubCategory Key="s1" Parent="-2000023" Name="Frame" LinePattern="lp1" Visible="true" />
+//   <SubCategory Key="s1" Parent="-2000023" Name="Frame" LinePattern="lp1" Visible="true"
+//                LineWeight="3" CutLineWeight="5" Color="255,0,0" Material="m1" />
 //   <Element Class="View3D" Key="v1" Name="{3D}" Printable="true" />
 //   <Element Class="FillPatternElement" Key="fp1" Name="Diagonal" />
 //   <Element Class="Material" Key="m1" Name="Oak" Appearance="a1" Structural="" Thermal="" />
@@ -67,6 +68,11 @@ namespace Autodesk.Revit.DB
                 }
                 category.IsVisibleInUI = (bool?)entry.Attribute("Visible") ?? true;
                 category.LinePatternId = Reference(keys, entry, "LinePattern");
+                if (entry.Attribute("LineWeight") != null) category.LineWeights[GraphicsStyleType.Projection] = (int)entry.Attribute("LineWeight");
+                if (entry.Attribute("CutLineWeight") != null) category.LineWeights[GraphicsStyleType.Cut] = (int)entry.Attribute("CutLineWeight");
+                var color = ((string)entry.Attribute("Color") ?? "0,0,0").Split(',').Select(byte.Parse).ToArray();
+                category.LineColor = new Color(color[0], color[1], color[2]);
+                category.Material = document.GetElement(Reference(keys, entry, "Material")) as Material;
             }
 
             for (int i = 0; i < entries.Count; i++)
@@ -136,7 +142,11 @@ namespace Autodesk.Revit.DB
                         new XAttribute("Parent", category.Id.Value),
                         new XAttribute("Name", subCategory.Name ?? ""),
                         Attribute("LinePattern", subCategory.LinePatternId),
-                        new XAttribute("Visible", subCategory.IsVisibleInUI));
+                        new XAttribute("Visible", subCategory.IsVisibleInUI),
+                        subCategory.GetLineWeight(GraphicsStyleType.Projection) is int weight ? new XAttribute("LineWeight", weight) : null,
+                        subCategory.GetLineWeight(GraphicsStyleType.Cut) is int cutWeight ? new XAttribute("CutLineWeight", cutWeight) : null,
+                        new XAttribute("Color", $"{subCategory.LineColor.Red},{subCategory.LineColor.Green},{subCategory.LineColor.Blue}"),
+                        Attribute("Material", subCategory.Material?.Id));
                 }
             }
 

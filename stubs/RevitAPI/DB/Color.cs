@@ -1,0 +1,18 @@
+// Stand-in for the host's RevitAPI: a colour (of a category's lines).
+namespace Autodesk.Revit.DB
+{
+    public class Color
+    {
+        public Color(byte red, byte green, byte blue)
+        {
+            Red = red;
+            Green = green;
+            Blue = blue;
+        }
+
+        public byte Red { get; }
+        public byte Green { get; }
+        public byte Blue { get; }
+        public bool IsValid => true;
+    }
+}
