@@ -98,7 +98,11 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     PurgeFamily();
                     break;
                 case "ExportImageForSell":
-                    NotAvailableYet("Export Image for Sale");
+                    using (SellForm form = new SellForm(uiApp))
+                    {
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "CommandExportFamilyToTypeCatalog":
                     ExportFamilyToTypeCatalog();
