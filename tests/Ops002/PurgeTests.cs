@@ -8,6 +8,7 @@ using Xunit;
 
 namespace EvriTra.SmartBrowser.Tests.Ops002
 {
+    [Collection("Ops002 windows")]
     public class PurgeTests
     {
         private const string Chair = @"<RevitDocument Kind=""Family"" Name=""Chair"">
