@@ -15,7 +15,8 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
             {
                 timer.Tick += (sender, args) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                    // Only this test's windows: tests running beside it have their own.
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired).ToList())
                     {
                         if (!answer(form))
                         {

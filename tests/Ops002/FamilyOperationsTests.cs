@@ -7,7 +7,7 @@ using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.Revit.SmartBrowser.Forms;
 using Xunit;
 using Application = Autodesk.Revit.ApplicationServices.Application;
-using Core = EvriTra.Revit.SmartBrowser.Core.Core;
+using Core002 = EvriTra.Revit.SmartBrowser.Core.Core;
 
 namespace EvriTra.SmartBrowser.Tests.Ops002
 {
@@ -64,7 +64,7 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
 
         private static Result RunAction(UIApplication uiApp, string action)
         {
-            var core = new Core { uiApp = uiApp, action = action, actionParam = "" };
+            var core = new Core002 { uiApp = uiApp, action = action, actionParam = "" };
             core.Start();
             return core.Result;
         }

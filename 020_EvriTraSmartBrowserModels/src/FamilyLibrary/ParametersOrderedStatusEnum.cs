@@ -7,8 +7,8 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         /// </summary>
         NeverOrdered,
         Ordered,
-        OrderedAndDisabled
-        ,
-        AlphabeticalParameters
+        OrderedAndDisabled,
+        AlphabeticalParameters,
+        Unordered = NeverOrdered
     }
 }

@@ -24,6 +24,8 @@ namespace Autodesk.Revit.DB
 
         public Parameter get_Parameter(BuiltInParameter builtInParameter) =>
             Parameters.TryGetValue(builtInParameter, out var parameter) ? parameter : null;
+
+        public bool IsHidden(View view) => view.Hides(Id);
     }
 
     public class ElementType : Element
