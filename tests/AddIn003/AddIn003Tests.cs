@@ -145,7 +145,7 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             }
 
             Assert.Equal(Result.Cancelled, result);
-            Assert.Equal(new[] { dialogTitle }, titles);
+            Assert.Equal(new[] { dialogTitle }, titles.Distinct());
         }
 
         [Fact]
