@@ -103,7 +103,6 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
         }
 
         [Theory]
-        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
         [InlineData(typeof(cOpenAndModifyFamilies), "Open and Modify Families (SB_BidBrowser2)")]
         public void CommandBehindTheCheck_HandsOnToPart002sCommand(Type commandType, string job)
         {
@@ -123,6 +122,7 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
         [InlineData(typeof(cTransferUnits), "Transfer Units")]
         [InlineData(typeof(cSubCategoriesDataLoadConfiguration), "Sub-categories Data Load Configuration")]
         [InlineData(typeof(commandPurgeFamily), "Purge Family")]
+        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
         public void CommandBehindTheCheck_OpensTheDialogOfPart002sJob(Type commandType, string dialogTitle)
         {
             var command = (ICommandStart)Activator.CreateInstance(commandType);

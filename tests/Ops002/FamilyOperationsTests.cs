@@ -179,6 +179,42 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
         }
 
         [Fact]
+        public void CreateSharedParameters_AddsTheTickedDefinitionsOfTheFileToEachFamily()
+        {
+            string chair = Family("Chair.rfa");
+            string table = Family(@"Sub/Table.rfa");
+            string sharedParameters = Write("Shared.txt", "# This is a Revit shared parameter file.\n*GROUP\tID\tNAME\nGROUP\t1\tIdentity\n"
+                + "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\n"
+                + "PARAM\t3f2b6a9e-1c4d-4e5f-8a7b-0c1d2e3f4a5b\tManufacturer\tTEXT\t\t1\t1\n"
+                + "PARAM\t9d8c7b6a-5e4f-4a3b-2c1d-0e9f8a7b6c5d\tDepth\tLENGTH\t\t1\t1\n");
+
+            Result result = Dialogs.Run(() => new CommandCreateSharedParameters().Start(new UIApplication(new Application())), form =>
+            {
+                if (form is EvriTra.Revit.SmartBrowser.SharedParameterCreationManager.SharedParameterCreationManagerForm picker)
+                {
+                    picker.LoadFile(sharedParameters);
+                    ((System.Data.DataTable)Dialogs.Control<DataGridView>(form, "dataGridView").DataSource).Rows[0]["Select"] = true;
+                    form.AcceptButton.PerformClick();
+                    return true;
+                }
+                if (form is FormResaveOptions options)
+                {
+                    options.RootPath = Path.Combine(_folder, "Sub");
+                    Dialogs.Control<Button>(form, "buttonOK").PerformClick();
+                    return true;
+                }
+                return false;
+            });
+
+            Assert.Equal(Result.Succeeded, result);
+            FamilyParameter manufacturer = new Application().OpenDocumentFile(table).FamilyManager.get_Parameter("Manufacturer");
+            Assert.True(manufacturer.IsShared);
+            Assert.Equal(new Guid("3f2b6a9e-1c4d-4e5f-8a7b-0c1d2e3f4a5b"), manufacturer.GUID);
+            Assert.Null(new Application().OpenDocumentFile(table).FamilyManager.get_Parameter("Depth"));
+            Assert.Null(new Application().OpenDocumentFile(chair).FamilyManager.get_Parameter("Manufacturer"));
+        }
+
+        [Fact]
         public void CreateSubCategory_CreatesTheSelectedRowsOfTheFamilysCategory()
         {
             string chair = Family("Chair.rfa");

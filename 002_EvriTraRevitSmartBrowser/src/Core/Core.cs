@@ -9,6 +9,11 @@ using EvriTra.Revit.DwfxViewer.Forms;
 using EvriTra.Revit.SmartBrowser.Forms;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.SubCategories;
+using EvriTra.Revit.SmartBrowser.SharedParameterCreationManager;
+using EvriTra.Utilities;
+using System;
+using System.Data;
+using System.Linq;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -69,7 +74,7 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     CreateSubCategory();
                     break;
                 case "CreateSharedParameters":
-                    NotAvailableYet("Create Shared Parameters");
+                    CreateSharedParameters();
                     break;
                 case "CommandModifyFamilies":
                     // SB_BidBrowser2 with XMLController, ConfigController and FormNamingConfiguration.
@@ -227,6 +232,80 @@ namespace EvriTra.Revit.SmartBrowser.Core
                 familyDocument.Close(false);
             }
             TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageSubCategoriesCreated"), created) + (string.IsNullOrEmpty(log) ? string.Empty : "\r\n" + log));
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Adds the shared parameters ticked in a shared-parameter file to the families of a
+        /// folder, and remembers the rows created (SBGlobalConstants.File_SharedParametersSelectedRowsFile).
+        /// </summary>
+        private void CreateSharedParameters()
+        {
+            string title = Localization.GetString("commandCreateSharedParameters");
+            List<DataRow> rows;
+            using (SharedParameterCreationManagerForm form = new SharedParameterCreationManagerForm(uiApp, new List<string>(), null) { ReturnOnlySelectedRows = true, Text = title })
+            {
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                rows = form.GetSelectedRowsForCreation.ToList();
+            }
+            if (rows.Count == 0)
+            {
+                TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), Localization.GetString("messageNoSharedParametersSelected"));
+                return;
+            }
+            List<string> familyPaths;
+            using (FormResaveOptions options = new FormResaveOptions(title, "*.rfa", false))
+            {
+                if (options.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                familyPaths = options.GetFilePaths().Where(path => !CommonFunctions.CommonFunctions.CheckIfFileIsBackupFile(path)).ToList();
+            }
+
+            string log = string.Empty;
+            int changedFamilies = 0;
+            foreach (string familyPath in familyPaths)
+            {
+                Document familyDocument = null;
+                try
+                {
+                    familyDocument = uiApp.Application.OpenDocumentFile(familyPath);
+                    Transaction transaction = new Transaction(familyDocument);
+                    transaction.Start(title);
+                    foreach (DataRow row in rows)
+                    {
+                        ExternalDefinition definition = (ExternalDefinition)row[SharedCreationManagerConstants.column_ParameterDefinition];
+                        if (familyDocument.FamilyManager.get_Parameter(definition.Name) == null)
+                        {
+                            familyDocument.FamilyManager.AddParameter(definition, GroupTypeId.IdentityData, (bool)row[SharedCreationManagerConstants.column_IsInstance]);
+                        }
+                    }
+                    transaction.Commit();
+                    familyDocument.Save();
+                    changedFamilies++;
+                }
+                catch (Exception ex)
+                {
+                    log += string.Format("{0}: {1}\r\n", familyPath, ex.Message);
+                }
+                finally
+                {
+                    familyDocument?.Close(false);
+                }
+            }
+
+            SelectedRowsToRemember remembered = new SelectedRowsToRemember(rows.Select(row => new List<ColumnNameValue>
+            {
+                new ColumnNameValue(SharedCreationManagerConstants.column_ParameterName, Convert.ToString(row[SharedCreationManagerConstants.column_ParameterName])),
+                new ColumnNameValue(SharedCreationManagerConstants.column_FilePath, Convert.ToString(row[SharedCreationManagerConstants.column_FilePath])),
+            }).ToList());
+            ApplicationData.SerializeXml(remembered, SBGlobalConstants.File_SharedParametersSelectedRowsFile);
+
+            TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageSharedParametersCreated"), rows.Count, changedFamilies, familyPaths.Count) + (string.IsNullOrEmpty(log) ? string.Empty : "\r\n" + log));
             Result = Result.Succeeded;
         }
 

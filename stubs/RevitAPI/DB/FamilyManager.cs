@@ -61,6 +61,22 @@ namespace Autodesk.Revit.DB
             return parameter;
         }
 
+        /// <summary>Adds a shared parameter of a definition of a shared-parameter file.</summary>
+        public FamilyParameter AddParameter(ExternalDefinition familyDefinition, ForgeTypeId groupTypeId, bool isInstance)
+        {
+            _document.CheckModifiable();
+            if (familyDefinition == null || get_Parameter(familyDefinition.Name) != null)
+                throw new ArgumentException($"The parameter name '{familyDefinition?.Name}' is empty or already used.");
+            var parameter = new FamilyParameter(familyDefinition.Name, FamilyParameter.StorageTypeOfSpec(familyDefinition.GetDataType()), isInstance)
+            {
+                IsShared = true,
+                GUID = familyDefinition.GUID,
+            };
+            parameter.Definition.DataType = familyDefinition.GetDataType();
+            ParameterList.Add(parameter);
+            return parameter;
+        }
+
         /// <summary>Deletes the current type; the first remaining type becomes current.</summary>
         public void DeleteCurrentType()
         {
