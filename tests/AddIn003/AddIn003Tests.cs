@@ -104,14 +104,7 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
         }
 
         [Theory]
-        [InlineData(typeof(cUpgradeFamilies), "Upgrade Families (FamilyVersionUpgrade)")]
-        [InlineData(typeof(cUpgradeProjects), "Upgrade Projects (FamilyVersionUpgrade)")]
-        [InlineData(typeof(cTransferUnits), "Transfer Units (FamilyVersionUpgrade)")]
-        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
-        [InlineData(typeof(cSubCategoriesDataLoadConfiguration), "Sub-categories Data Load Configuration")]
-        [InlineData(typeof(cCreateSubCategory), "Create Sub-category")]
         [InlineData(typeof(cOpenAndModifyFamilies), "Open and Modify Families (SB_BidBrowser2)")]
-        [InlineData(typeof(commandPurgeFamily), "Purge Family (FamilyCleaner)")]
         public void CommandBehindTheCheck_HandsOnToPart002sCommand(Type commandType, string job)
         {
             var command = (ICommandStart)Activator.CreateInstance(commandType);
@@ -121,6 +114,39 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
 
             Assert.Equal(Result.Failed, result);
             Assert.Contains(job + " is not available yet.", printed);
+        }
+
+        /// <summary>Part 002's job opens its first dialog; cancelling it cancels the command.</summary>
+        [Theory]
+        [InlineData(typeof(cUpgradeFamilies), "Upgrade Families")]
+        [InlineData(typeof(cUpgradeProjects), "Upgrade Projects")]
+        [InlineData(typeof(cTransferUnits), "Transfer Units")]
+        [InlineData(typeof(cSubCategoriesDataLoadConfiguration), "Sub-categories Data Load Configuration")]
+        [InlineData(typeof(commandPurgeFamily), "Purge Family")]
+        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
+        public void CommandBehindTheCheck_OpensTheDialogOfPart002sJob(Type commandType, string dialogTitle)
+        {
+            var command = (ICommandStart)Activator.CreateInstance(commandType);
+            commandType.GetProperty("UiApp").SetValue(command, new UIApplication(new Autodesk.Revit.ApplicationServices.Application()));
+            var titles = new List<string>();
+
+            Result result;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, args) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal && !f.InvokeRequired).ToList())
+                    {
+                        titles.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                result = command.Start();
+            }
+
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Equal(new[] { dialogTitle }, titles.Distinct());
         }
 
         [Fact]

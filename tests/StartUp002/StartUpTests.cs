@@ -323,7 +323,7 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
             {
                 timer.Tick += (sender, args) =>
                 {
-                    foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => !f.InvokeRequired).ToList())
                         form.Close();
                 };
                 timer.Start();

@@ -1,19 +1,15 @@
-using System.Collections.Generic;
-using System.Linq;
-using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.Utilities.WebUtils;
+using System;
 
 namespace EvriTra.Revit.SmartBrowser.CgTraderWeb
 {
     public static class Functions
     {
         /// <summary>
-        /// The first of the families that comes from the web (its path is a web address); null
-        /// when none does.
+        /// Milliseconds since 1 January 1970 (UTC) of the given time.
         /// </summary>
-        public static oFamily GetFamilyFromWeb(List<oFamily> families)
+        public static long GetTimestampWithMiliseconds(DateTime dateTime)
         {
-            return families?.FirstOrDefault(f => f != null && URLUtils.IsValidURL(f.Path));
+            return (long)(dateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
         }
     }
 }
