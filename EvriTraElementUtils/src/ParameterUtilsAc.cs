@@ -13,6 +13,14 @@ namespace EvriTra.ElementUtils
         }
 
         /// <summary>
+        /// The element's built-in parameter; null when the element has none.
+        /// </summary>
+        public static Parameter GetParameter(Element element, BuiltInParameter builtInParameter)
+        {
+            return element.get_Parameter(builtInParameter);
+        }
+
+        /// <summary>
         /// The family's parameter of that built-in parameter; null when it has none.
         /// </summary>
         public static FamilyParameter GetParameter(this FamilyManager familyManager, BuiltInParameter builtInParameter)

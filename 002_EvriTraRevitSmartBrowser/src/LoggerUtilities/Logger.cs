@@ -16,6 +16,8 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             return _instance ??= new Logger();
         }
 
+        public string FilePath => ApplicationData.GetFilePath("Log.txt");
+
         /// <summary>
         /// A log that cannot be written loses the line; the caller goes on.
         /// </summary>
@@ -23,7 +25,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         {
             try
             {
-                File.AppendAllText(ApplicationData.GetFilePath("Log.txt"), $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {message}{Environment.NewLine}");
+                File.AppendAllText(FilePath, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {message}{Environment.NewLine}");
             }
             catch (IOException)
             {

@@ -48,5 +48,22 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         {
             WriteToLogFile(entry?.TrimEnd());
         }
+
+        /// <summary>
+        /// Opens the log in the program the system shows text files with, if there is a log.
+        /// </summary>
+        public static void ViewLogFile()
+        {
+            try
+            {
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
+                {
+                    System.Diagnostics.Process.Start(Logger.GetInstance().FilePath);
+                }
+            }
+            catch
+            {
+            }
+        }
     }
 }

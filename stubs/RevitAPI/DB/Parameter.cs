@@ -1,5 +1,6 @@
-// Stand-in for the host's RevitAPI: a parameter of an element in a project (Parameter) with its
-// value, e.g. a type parameter of a loaded family's symbol.
+// Stand-in for the host's RevitAPI: a parameter of an element with its value: in a project, e.g. a type
+// parameter of a loaded family's symbol; or a built-in one that a file gives as <Param BuiltIn="..." Ref="key"/>
+// (an element reference) or <Param BuiltIn="..." Value="..."/> inside the element.
 namespace Autodesk.Revit.DB
 {
     public class Parameter
@@ -9,6 +10,13 @@ namespace Autodesk.Revit.DB
         public Parameter(string name, StorageType storageType, object value)
         {
             Definition = new InternalDefinition(name);
+            StorageType = storageType;
+            _value = value;
+        }
+
+        internal Parameter(BuiltInParameter builtInParameter, StorageType storageType, object value)
+        {
+            Definition = new InternalDefinition(builtInParameter.ToString()) { BuiltInParameter = builtInParameter };
             StorageType = storageType;
             _value = value;
         }
