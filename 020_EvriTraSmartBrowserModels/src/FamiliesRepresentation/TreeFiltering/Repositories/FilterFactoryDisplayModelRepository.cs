@@ -1,4 +1,3 @@
-<<<<<<< HEAD
 using System.Collections.Generic;
 using EvriTra.ElementExtentions;
 using EvriTra.Repository.Repositories.Interfaces;
@@ -38,15 +37,5 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Repos
                 new FilterFactoryDisplayModel(VersionFilterFactoryGUID, SmartBrowserMui.GetString("treeFilterVersion", "Version"), new VersionFilterFactory(), FilterSource.Predefined),
             };
         }
-=======
-namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Repositories
-{
-    /// <summary>
-    /// The predefined grouping-tree filters; the category filter is the default grouping.
-    /// </summary>
-    public class FilterFactoryDisplayModelRepository
-    {
-        public const string CategoryFilterFactoryGUID = "3a9484c1-b09a-4eef-8169-ccc177038d09";
->>>>>>> dal
     }
 }
