@@ -1,15 +1,9 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
-using EvriTra.Revit.AcListView.Models;
 using EvriTra.Revit.Extentions.Common;
 using EvriTra.Revit.Extentions.Common.Controls;
-using EvriTra.Revit.SmartBrowser.TypeMapping;
 using EvriTra.SmartBrowser.Common;
-using EvriTra.SmartBrowser.Common.Interfaces;
-using EvriTra.SmartBrowser.Common.Models;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.T4RAdds.Models;
 using EvriTra.Utilities;
 using EvriTra.Wpf.Controls;
 using EvriTra.Wpf.Styles;
@@ -25,7 +19,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
     /// Paints and locks each grid cell by the state of the parameter behind it. It works on the
     /// cells of dataGridView, the columns of _dataTable and the families in UserFamilies.
     /// </summary>
-    public class SB_BidBrowser2 : BidBrowserModify2
+    public partial class SB_BidBrowser2 : BidBrowserModify2
     {
         /// <summary>
         /// Searched by the row's FullPath value to decide whether that row's parameter-order

@@ -5,19 +5,13 @@ using EvriTra.CommonControls.UI.GetValueViews;
 using EvriTra.DataAnalytics.GoogleAnalytics;
 using EvriTra.Revit.Extentions.Common;
 using EvriTra.Revit.Extentions.Common.Controls;
-using EvriTra.Revit.Extentions.FamilyLibrary;
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
-using EvriTra.Revit.SmartBrowser.Extentions;
 using EvriTra.Revit.SmartBrowser.Forms;
-using EvriTra.Revit.SmartBrowser.Handlers;
-using EvriTra.Revit.SmartBrowser.HelpClasses;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using Autodesk.Revit.DB;
-using CButtonLib;
-using helpClass = EvriTra.Revit.SmartBrowser.Extentions.HelpClass;
 using MessageBox = System.Windows.Forms.MessageBox;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
@@ -30,7 +24,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
     /// then appends a timestamped entry to a duplicate of the modification notes and hands that
     /// duplicate to ReininBrowserData.
     /// </summary>
-    public class SB_BidBrowser2 : BidBrowserModify2
+    public partial class SB_BidBrowser2 : BidBrowserModify2
     {
         private XMLController _xmlController;
         private System.Windows.Forms.ToolStripMenuItem menuItemRenameFamilyName;
@@ -41,7 +35,6 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         /// them.
         /// </summary>
         public int steps;
-        public Families UserFamilies;
         /// <summary>
         /// Passed by reference to every DataManager.UpdateDataTableEntries call alongside
         /// _dataTable.

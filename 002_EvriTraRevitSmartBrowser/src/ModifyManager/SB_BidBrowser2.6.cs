@@ -21,22 +21,16 @@ using EvriTra.SmartBrowser.Models.FamilyLibrary;
 
 using EvriTra.ElementUtils;
 using EvriTra.ProgressBar;
-using EvriTra.Utilities.IO;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.Extentions.Utilities.ElementData.ElementData;
 
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.Extentions.Common.Controls;
 
 using EvriTra.DataAnalytics.GoogleAnalytics;
-using EvriTra.Revit.Extentions.Utilities.Logger.Records;
-using EvriTra.Revit.Extentions.Utilities.Logger.Info;
-using EvriTra.Revit.Extentions.Utilities.Logger.Record_Managers;
 
 using EvriTra.Revit.SmartBrowser.SharedParameterCreationManager;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using Autodesk.Revit.Exceptions;
-using Autodesk.Revit.DB.Architecture;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager

@@ -2,8 +2,6 @@ using EvriTra.ElementExtentions;
 using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.Extentions.Common.Controls.DataSerializations;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.Utilities.Collection;
-using EvriTra.Utilities.Type;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,18 +1,10 @@
 using Ac.Revit.Menu;
-using EvriTra.AcListView;
-using EvriTra.AcListView.Settings;
 using EvriTra.ElementExtentions;
 using EvriTra.Repository;
 using EvriTra.Revit.Extentions;
 using EvriTra.Revit.Extentions.Common.Controls;
-using EvriTra.Revit.Extentions.Common.Extentions.WinForms;
-using EvriTra.Revit.Extentions.Common.Extentions.WinForms.TextBoxExt;
-using EvriTra.Revit.Extentions.Common.Models;
-using EvriTra.Revit.SmartBrowser.FlaotingForms;
-using EvriTra.Revit.SmartBrowser.SB_Settings;
 using EvriTra.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.T4RAdds;
 using EvriTra.Utilities;
 using System;
 using System.Collections.Generic;
@@ -20,23 +12,14 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
-using copyValueNameSpace = EvriTra.Revit.SmartBrowser.CopyValue;
 using System.Windows.Forms;
-using EvriTra.Repository.Models;
 using Microsoft.Win32;
 using Parameter = Autodesk.Revit.DB.Parameter;
-using EvriTra.SmartBrowser.Common.Settings;
 using EvriTra.Wpf.Controls;
 using EvriTra.Wpf.Styles;
 using ComboBox = System.Windows.Forms.ComboBox;
-using EvriTra.Revit.SmartBrowser.EditFormula;
-using EvriTra.Revit.SmartBrowser.SB_Settings.UnitSymbol;
 using EvriTra.Revit.UnitUtilities;
-using Autodesk.Revit.DB.Electrical;
-using EvriTra.SmartBrowser.Models.DimensionTypes;
-using DataGridViewAutoFilter;
 using CheckedListBox = System.Windows.Forms.CheckedListBox;
-using EvriTra.Revit.Extentions.Common.Controls.AGMForm;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

@@ -3,7 +3,6 @@ using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.Extentions.Common.Controls.DataSerializations;
 using EvriTra.Revit.Extentions.Common.Controls.Modify2.Controllers;
 using EvriTra.Utilities;
-using EvriTra.Utilities.Type;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using Ac.Mui;
 
 using EvriTra.ProgressBar;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.BackgroundProcesses;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;

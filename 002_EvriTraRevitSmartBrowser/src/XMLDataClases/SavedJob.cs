@@ -5,7 +5,7 @@ using EvriTra.Utilities;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using static EvriTra.SmartBrowser.Common.SBGlobalConstants;
+using static EvriTra.Revit.SmartBrowser.SBGlobalConstants;
 
 namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 {
