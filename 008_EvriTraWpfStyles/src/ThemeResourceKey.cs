@@ -5,6 +5,32 @@ namespace EvriTra.Wpf.Styles
     /// </summary>
     public enum ThemeResourceKey
     {
-        ErrorBrush
+        ErrorBrush,
+        AICeilingLighterBlue,
+        AddSubCategory,
+        AndroidGreenLight,
+        BackGroundMemberColor,
+        ChangingValue,
+        ComparisonDifferentBuiltInParameterColor,
+        ComparisonDifferentIsInstanceColor,
+        ComparisonDifferentIsSharedColor,
+        ComparisonDifferentParameterGroupColor,
+        ComparisonDifferentParameterTypeColor,
+        ComparisonDifferentValueForegroundColor,
+        ComparisonParameterNotFoundColor,
+        ComparisonSharedParameterNotFoundColor,
+        DataGridCellPale,
+        FamilyParameter,
+        FamilyTypeParameterColor,
+        ForumlaParameter,
+        GroupFamilyTemplate,
+        MissingParameter,
+        NewDraftParameter,
+        NewSharedParameter,
+        ParameterMissingColor,
+        SharedMapping,
+        SharedParameterColor,
+        UniquedIDValue,
+        UpdateSharedParameter
     }
 }

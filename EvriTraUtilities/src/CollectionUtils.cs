@@ -33,6 +33,14 @@ namespace EvriTra.Utilities
         /// <summary>
         /// True for an existing collection with no items; a null collection is not empty.
         /// </summary>
+        /// <summary>
+        /// True for an empty sequence (a null one is not empty).
+        /// </summary>
+        public static bool IsEmpty<T>(this IEnumerable<T> items)
+        {
+            return items != null && !items.Any();
+        }
+
         public static bool IsEmptyIList<T>(this IEnumerable<T> items)
         {
             return items != null && !items.Any();

@@ -17,5 +17,35 @@ namespace EvriTra.Utilities
                 .DefaultIfEmpty(0).Max() + SystemInformation.VerticalScrollBarWidth;
             box.DropDownWidth = Math.Max(box.Width, width);
         }
+    
+        /// <summary>
+        /// The index of the menu's first separator; -1 when it has none.
+        /// </summary>
+        public static int GetFirstMenuSeparatorIndex(ToolStripItemCollection items)
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i] is ToolStripSeparator)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The index of the menu's last separator; -1 when it has none.
+        /// </summary>
+        public static int GetLastMenuSeparatorIndex(ToolStripItemCollection items)
+        {
+            for (int i = items.Count - 1; i >= 0; i--)
+            {
+                if (items[i] is ToolStripSeparator)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
     }
 }

@@ -140,6 +140,22 @@ namespace EvriTra.Utilities
         }
 
         /// <summary>
+        /// Opens the file in the program the system opens it with; false when it cannot.
+        /// </summary>
+        public static bool RunFile(string path)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(path);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// True when the name can be a file name: not empty and without characters a file name
         /// cannot hold.
         /// </summary>

@@ -31,6 +31,18 @@ namespace EvriTra.Utilities
             }
 
             /// <summary>
+            /// The object written as XML text.
+            /// </summary>
+            public static string SerializeXml(object item)
+            {
+                using (StringWriter writer = new StringWriter())
+                {
+                    new XmlSerializer(item.GetType()).Serialize(writer, item);
+                    return writer.ToString();
+                }
+            }
+
+            /// <summary>
             /// A deep copy made by writing the object as XML and reading it back.
             /// </summary>
             public static T CloneObjectByXmlSerialization<T>(T item)

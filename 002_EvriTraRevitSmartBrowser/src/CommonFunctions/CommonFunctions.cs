@@ -57,6 +57,20 @@ namespace EvriTra.Revit.SmartBrowser.CommonFunctions
         }
 
         /// <summary>
+        /// The host type of a family as the library shows it: "Wall based" rather than "Wall"; a
+        /// point (unhosted) family has none.
+        /// </summary>
+        public static string CorrectBasedMessage(string hostType)
+        {
+            if (string.IsNullOrWhiteSpace(hostType) || hostType.Trim() == "Point")
+            {
+                return string.Empty;
+            }
+            string text = hostType.Trim();
+            return text.EndsWith(" based", StringComparison.OrdinalIgnoreCase) ? text : text + " based";
+        }
+
+        /// <summary>
         /// True for the host's numbered backup copies, e.g. "Door.0001.rfa".
         /// </summary>
         public static bool CheckIfFileIsBackupFile(string filePath)

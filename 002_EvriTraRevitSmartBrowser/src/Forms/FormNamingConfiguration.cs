@@ -675,7 +675,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
       this.dataGridViewTextBoxColumn4 = new DataGridViewTextBoxColumn();
       this.tableLayoutPanelMain.SuspendLayout();
       this.tableLayoutPanel1.SuspendLayout();
-      this.dataGridViewMark.BeginInit();
+      ((ISupportInitialize)this.dataGridViewMark).BeginInit();
       this.TableLayoutPanelMove.SuspendLayout();
       this.groupBoxConfigurations.SuspendLayout();
       base.SuspendLayout();
@@ -927,7 +927,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
       this.tableLayoutPanelMain.PerformLayout();
       this.tableLayoutPanel1.ResumeLayout(false);
       this.tableLayoutPanel1.PerformLayout();
-      this.dataGridViewMark.EndInit();
+      ((ISupportInitialize)this.dataGridViewMark).EndInit();
       this.TableLayoutPanelMove.ResumeLayout(false);
       this.TableLayoutPanelMove.PerformLayout();
       this.groupBoxConfigurations.ResumeLayout(false);

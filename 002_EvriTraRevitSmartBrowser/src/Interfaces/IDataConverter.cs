@@ -2,7 +2,6 @@ using EvriTra.Revit.SmartBrowser.Interfaces;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using LiveCharts;
 using System.Data;
 using System.Windows.Forms;
 

@@ -1,4 +1,5 @@
 using Ac;
+using Mui = Ac.Mui;
 using EvriTra.CommonControls;
 using EvriTra.ElementExtentions;
 using EvriTra.ElementUtils;

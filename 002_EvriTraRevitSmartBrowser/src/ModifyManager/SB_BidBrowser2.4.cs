@@ -22,6 +22,8 @@ using EvriTra.CommonControls;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.DataAnalytics;
+using GoogleAnalytics = EvriTra.DataAnalytics.GoogleAnalytics;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

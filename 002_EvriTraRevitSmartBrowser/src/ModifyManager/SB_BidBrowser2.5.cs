@@ -15,6 +15,8 @@ using Autodesk.Revit.DB;
 using MessageBox = System.Windows.Forms.MessageBox;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using EvriTra.Revit.SmartBrowser.Forms.NamingConfiguration;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

@@ -32,6 +32,8 @@ using EvriTra.Revit.SmartBrowser.SharedParameterCreationManager;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using Autodesk.Revit.Exceptions;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
+using static EvriTra.Utilities.SerializationUtils;
+using AppDomainUtils = EvriTra.Utilities.AppDomainUtils;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

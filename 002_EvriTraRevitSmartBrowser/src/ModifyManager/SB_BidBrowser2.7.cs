@@ -33,6 +33,7 @@ using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.ElementExtentions;
 using EvriTra.Revit.ExcelReader.ExcelExportImport;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.Utilities;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {
@@ -411,7 +412,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
             // The rearrange column is added only when some family is not Unordered. It is never
             // removed here.
-            if (UserFamilies.Family.Any(x => x.ParametersOrderedStatus != ParametersOrderedStatus.Unordered))
+            if (UserFamilies.Family.Any(x => x.ParametersOrderedStatus != ParametersOrderedStatusEnum.Unordered))
             {
                 if (!_visibleColumns.Contains(SBGlobalConstants.ColumnName_RearrangeParams))
                 {

@@ -6,6 +6,7 @@ using EvriTra.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppDomainUtils = EvriTra.Utilities.AppDomainUtils;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.IO;
 using System.Data;
 using System.Windows.Forms;
 
@@ -17,6 +18,7 @@ using Microsoft.VisualBasic.Devices;
 using static EvriTra.Revit.SmartBrowser.ModifyManager.FormModifyFamilies;
 
 using ApplicationData = EvriTra.Utilities.AppDomainUtils.ApplicationData;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

@@ -190,7 +190,7 @@ namespace EvriTra.Revit.SmartBrowser.ProjectManager
             {
                 dresult = MessageBox.Show(
                 Localization.GetString("messageOverwirteParameterValues"),
-                Common.Variables.CurrentComponent.Component.DisplayName,
+                Common.CurrentComponent.Component.DisplayName,
                 MessageBoxButtons.YesNoCancel,
                 MessageBoxIcon.Question);
             }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using static EvriTra.Revit.SmartBrowser.SBGlobalConstants;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 {

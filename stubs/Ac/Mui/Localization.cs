@@ -31,6 +31,9 @@ namespace Ac.Mui
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetString(string key, string defaultValue) => GetString(Assembly.GetCallingAssembly(), key, defaultValue);
 
+        /// <summary>The text of the key with the arguments put into its {0}, {1}, ... places.</summary>
+        public static string GetString(string key, string[] args) => string.Format(GetString(Assembly.GetCallingAssembly(), key, key), (object[])args);
+
         public static string GetString(Assembly assembly, string key, string defaultValue)
         {
             if (key != null && StringsOf(assembly).TryGetValue(key, out var text))

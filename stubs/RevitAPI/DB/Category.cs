@@ -31,5 +31,7 @@ namespace Autodesk.Revit.DB
     {
         INVALID = -1,
         OMNICLASS_DESCRIPTION = -1002503,
+        UNIFORMAT_DESCRIPTION = -1002501,
+        LOOKUP_CLASSIFICATION_NUMBER = -1140414,
     }
 }

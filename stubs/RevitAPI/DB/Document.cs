@@ -34,6 +34,14 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
+        /// <summary>Loads a family file into this project (see ProjectFamilies); false when the family is
+        /// there and the options keep it.</summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            CheckModifiable();
+            return ProjectFamilies.Load(this, FamilyFile.Read(filename), familyLoadOptions, out family);
+        }
+
         /// <summary>Deletes the element; returns the ids deleted.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {

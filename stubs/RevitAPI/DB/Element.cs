@@ -9,6 +9,10 @@ namespace Autodesk.Revit.DB
         public virtual string Name { get; set; } = "";
         public Category Category { get; set; }
         public bool IsValidObject => Document != null;
+        /// <summary>The element's parameters.</summary>
+        public List<Parameter> Parameters { get; } = new List<Parameter>();
+
+        public ParameterSet ParametersSet() => new ParameterSet(Parameters);
     }
 
     public class ElementType : Element

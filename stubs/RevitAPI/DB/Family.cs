@@ -6,6 +6,8 @@ namespace Autodesk.Revit.DB
     {
         public Category FamilyCategory { get; set; }
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
+        public bool IsEditable { get; set; } = true;
+        public FamilyHostingBehavior HostingBehavior { get; set; } = FamilyHostingBehavior.None;
     }
 
     public class FamilySymbol : ElementType

@@ -52,6 +52,7 @@ namespace Autodesk.Revit.DB
                         Category = ReadCategory(element),
                     });
                 }
+                ProjectFamilies.Read(document, root);
                 FamilyFileElements.Read(document, root);
             }
             return document;

@@ -5,6 +5,8 @@ namespace Autodesk.Revit.DB
     public class FamilyInstance : Element
     {
         public FamilySymbol Symbol { get; set; }
+
+        public IList<Parameter> GetOrderedParameters() => Parameters;
     }
 
     public class Material : Element

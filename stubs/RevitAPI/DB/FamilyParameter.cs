@@ -20,6 +20,7 @@ namespace Autodesk.Revit.DB
         public bool IsDeterminedByFormula => !string.IsNullOrEmpty(Formula);
         public bool IsReadOnly { get; internal set; }
         public BuiltInParameter BuiltInParameter { get; internal set; } = BuiltInParameter.INVALID;
+
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
 
         /// <summary>What a parameter of the spec stores: yes/no and integers as Integer, references as ElementId, text as String, other specs as Double.</summary>
@@ -42,11 +43,16 @@ namespace Autodesk.Revit.DB
         internal ForgeTypeId DataType { get; set; }
 
         public ForgeTypeId GetDataType() => DataType ?? new ForgeTypeId();
+
+        /// <summary>The group the parameter is shown in.</summary>
+        public ForgeTypeId ParameterGroup { get; set; }
     }
 
     public class InternalDefinition : Definition
     {
         internal InternalDefinition(string name) : base(name) { }
+
+        public ElementId Id => new ElementId((long)BuiltInParameter);
 
         public BuiltInParameter BuiltInParameter { get; internal set; } = BuiltInParameter.INVALID;
     }

@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace Autodesk.Revit.DB
 {
-    public class FilteredElementCollector : IEnumerable<Element>
+    public class FilteredElementCollector : IEnumerable<Element>, IDisposable
     {
         private IEnumerable<Element> _elements;
 
@@ -18,6 +18,8 @@ namespace Autodesk.Revit.DB
         public IList<Element> ToElements() => _elements.ToList();
         public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
         public Element FirstElement() => _elements.FirstOrDefault();
+        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
+        public void Dispose() { }
 
         public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -8,6 +8,9 @@ namespace Autodesk.Revit.DB
             { BuiltInParameter.OMNICLASS_DESCRIPTION, "OmniClass Title" },
         };
 
+        public static string GetLabelForGroup(ForgeTypeId groupTypeId) =>
+            GroupTypeId.GetLabel(groupTypeId);
+
         public static string GetLabelFor(BuiltInParameter parameter) =>
             Labels.TryGetValue(parameter, out var label) ? label : parameter.ToString();
     }

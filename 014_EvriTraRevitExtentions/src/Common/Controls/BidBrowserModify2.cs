@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using EvriTra.ElementExtentions;
 using EvriTra.Revit.Extentions.Common.Controls.DataSerializations;
+using EvriTra.Revit.Extentions.Utilities;
 
 namespace EvriTra.Revit.Extentions.Common.Controls
 {
@@ -21,12 +22,12 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         #region FIELDS
         public DataTable _dataTable;
         protected DataView _dataView;
-        protected Dictionary<TreeNode, List<DataRow>> _treeRows = new Dictionary<TreeNode, List<DataRow>>();
+        public Dictionary<TreeNode, List<DataRow>> _treeRows = new Dictionary<TreeNode, List<DataRow>>();
         protected List<string> _visibleColumns = new List<string>();
         protected List<string> _groupFields = new List<string>();
         protected ElementFilter _filter;
         protected ElementFilterSelected _filterSelected;
-        protected BidBrowserControler _controler;
+        public BidBrowserControler _controler;
         protected DocumentContainer _docH;
         private Func<object, bool> _rowsFilter;
 
@@ -34,6 +35,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         public TreeView treeView;
         public ContextMenuStrip cmGrid;
         public ToolStripMenuItem menuItemDeleteRows;
+        public ToolStripMenuItem menuItemCopyCells;
         public Button GenericButton;
         public Button buttonConfigureGrouping;
         public Button buttonDrawTable;
@@ -69,7 +71,10 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             set { _groupFields = value; }
         }
 
-        public Dictionary<string, bool> TreeStates { get; set; }
+        /// <summary>
+        /// The tree's expanded and selected nodes to restore at the next rebuild (then cleared).
+        /// </summary>
+        public Dictionary<string, TreeState> TreeStates { get; set; }
 
         public bool ConfigureGroupingOK { get; set; }
 
@@ -95,6 +100,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             treeView = new TreeView();
             cmGrid = new ContextMenuStrip();
             menuItemDeleteRows = new ToolStripMenuItem();
+            menuItemCopyCells = new ToolStripMenuItem();
             GenericButton = new Button();
             buttonConfigureGrouping = new Button();
             buttonDrawTable = new Button();
@@ -106,6 +112,10 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             menuItemDeleteRows.Name = "menuItemDeleteRows";
             menuItemDeleteRows.Text = Ac.Mui.Localization.GetString("menuItemDeleteRows");
             menuItemDeleteRows.Click += menuItemDeleteRows_Click;
+            menuItemCopyCells.Name = "menuItemCopyCells";
+            menuItemCopyCells.Text = Ac.Mui.Localization.GetString("menuItemCopyCells");
+            menuItemCopyCells.Click += menuItemCopyCells_Click;
+            cmGrid.Items.Add(menuItemCopyCells);
             cmGrid.Items.Add(new ToolStripSeparator());
             cmGrid.Items.Add(menuItemDeleteRows);
 
@@ -191,13 +201,13 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         /// </summary>
         public void CollectUiData()
         {
-            DataView gridView = dataGridView.DataSource as DataView;
+            DataView gridView = (dataGridView.DataSource as DataTable)?.DefaultView;
             if (gridView != null)
             {
                 Sort = gridView.Sort;
                 RowFilterGrid = gridView.RowFilter;
             }
-            TreeStates = SaveTreeStates();
+            TreeStates = TreeViewUtilities.SaveTreeState(treeView);
         }
 
         /// <summary>
@@ -235,7 +245,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             {
                 _dataView = new DataView(_dataTable);
             }
-            Dictionary<string, bool> states = TreeStates ?? SaveTreeStates();
+            Dictionary<string, TreeState> states = TreeStates ?? TreeViewUtilities.SaveTreeState(treeView);
             treeView.BeginUpdate();
             treeView.Nodes.Clear();
             _treeRows.Clear();
@@ -248,7 +258,11 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             List<string> fields = (_groupFields ?? new List<string>()).Where(x => _dataTable.Columns.Contains(x)).ToList();
             AddTreeLevel(root, rows, fields, 0);
 
-            RestoreTreeStates(states);
+            if (states.Count == 0)
+            {
+                root.Expand();
+            }
+            TreeViewUtilities.RestoreTreeState(treeView, states);
             TreeStates = null;
             treeView.EndUpdate();
             if (treeView.SelectedNode == null)
@@ -276,36 +290,6 @@ namespace EvriTra.Revit.Extentions.Common.Controls
                 List<DataRow> groupRows = group.ToList();
                 _treeRows[node] = groupRows;
                 AddTreeLevel(node, groupRows, fields, level + 1);
-            }
-        }
-
-        private Dictionary<string, bool> SaveTreeStates()
-        {
-            Dictionary<string, bool> states = new Dictionary<string, bool>();
-            foreach (TreeNode node in AllNodes(treeView.Nodes))
-            {
-                states[node.FullPath] = node.IsExpanded;
-                if (node == treeView.SelectedNode)
-                {
-                    states["\u0001" + node.FullPath] = true;
-                }
-            }
-            return states;
-        }
-
-        private void RestoreTreeStates(Dictionary<string, bool> states)
-        {
-            foreach (TreeNode node in AllNodes(treeView.Nodes))
-            {
-                bool expanded;
-                if (states.Count == 0 ? node.Level == 0 : states.TryGetValue(node.FullPath, out expanded) && expanded)
-                {
-                    node.Expand();
-                }
-                if (states.ContainsKey("\u0001" + node.FullPath))
-                {
-                    treeView.SelectedNode = node;
-                }
             }
         }
 
@@ -355,7 +339,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             {
                 table.ImportRow(row);
             }
-            DataView gridView = new DataView(table);
+            DataView gridView = table.DefaultView;
             try
             {
                 gridView.Sort = Sort ?? string.Empty;
@@ -369,7 +353,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
                 gridView.RowFilter = string.Empty;
             }
             table.ColumnChanged += gridTable_ColumnChanged;
-            dataGridView.DataSource = gridView;
+            dataGridView.DataSource = table;
             foreach (DataGridViewColumn column in dataGridView.Columns)
             {
                 column.Visible = _visibleColumns == null || _visibleColumns.Count == 0 || _visibleColumns.Contains(column.Name);
@@ -410,6 +394,15 @@ namespace EvriTra.Revit.Extentions.Common.Controls
                 return null;
             }
             return rows[index];
+        }
+
+        private void menuItemCopyCells_Click(object sender, EventArgs e)
+        {
+            DataObject content = dataGridView.GetClipboardContent();
+            if (content != null)
+            {
+                Clipboard.SetDataObject(content);
+            }
         }
 
         private void menuItemDeleteRows_Click(object sender, EventArgs e)

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Ac.Mui;
+using Autodesk.Revit.UI;
+using EvriTra.Revit.SmartBrowser.XMLDataClases;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
+
+namespace EvriTra.Revit.SmartBrowser.ModifyManager
+{
+    /// <summary>
+    /// The window of a modification job: the job's XML versions (XMLController) and saved grid
+    /// configurations (ConfigController) above the family grid (SB_BidBrowser2). The statics name
+    /// the job the window works on; the caller sets them before the window is built.
+    /// </summary>
+    public class FormModifyFamilies : Form
+    {
+        /// <summary>
+        /// The job's settings folder under the application data folder: library name \ job name.
+        /// </summary>
+        public static string TopFolder = string.Empty;
+
+        public static string JobName = string.Empty;
+
+        /// <summary>
+        /// The folder holding the job file and its XML versions.
+        /// </summary>
+        public static string JobDirectory = string.Empty;
+
+        public static string OpendFileNameWithoutExtension = string.Empty;
+
+        public static bool Saving;
+
+        /// <summary>
+        /// The type parameters of each grid row (by row GUID) as the grid was last built.
+        /// </summary>
+        public static Dictionary<string, List<ParameterData>> FamilyTypesAndParameters = new Dictionary<string, List<ParameterData>>();
+
+        private readonly object _invoker;
+        private TableLayoutPanel tableLayoutPanelMain;
+        private TableLayoutPanel tableLayoutPanelTop;
+        public SB_BidBrowser2 bidBrowser;
+        private ConfigController _configController;
+        private XMLController _xmlController;
+        private XmlInformation _xmlInformation;
+        private string _originalFilePath = string.Empty;
+
+        public XMLController XmlController
+        {
+            get { return _xmlController; }
+        }
+
+        public XmlInformation XmlInformation
+        {
+            get { return _xmlInformation; }
+            set { _xmlInformation = value; }
+        }
+
+        /// <summary>
+        /// The job file the window edits.
+        /// </summary>
+        public string OriginalFilePath
+        {
+            get { return _originalFilePath; }
+            set { _originalFilePath = value; }
+        }
+
+        public FormModifyFamilies(object invoker, string jobName, Families families)
+            : this(invoker, jobName, families, null)
+        {
+        }
+
+        public FormModifyFamilies(object invoker, string jobName, Families families, UIApplication uiApp)
+        {
+            _invoker = invoker;
+            JobName = jobName;
+            OpendFileNameWithoutExtension = jobName;
+            Name = "FormModifyFamilies";
+            Text = Localization.GetString("FormModifyFamilies");
+            Width = 1100;
+            Height = 700;
+            StartPosition = FormStartPosition.CenterScreen;
+
+            tableLayoutPanelMain = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 2 };
+            tableLayoutPanelMain.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            tableLayoutPanelMain.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            tableLayoutPanelMain.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+            tableLayoutPanelTop = new TableLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, ColumnCount = 2, RowCount = 1 };
+            tableLayoutPanelTop.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            tableLayoutPanelTop.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            tableLayoutPanelMain.Controls.Add(tableLayoutPanelTop, 0, 0);
+
+            bidBrowser = new SB_BidBrowser2 { Dock = DockStyle.Fill, Name = "bidBrowser" };
+            bidBrowser.UserFamilies = families;
+            bidBrowser.DocH = new ElementExtentions.DocumentContainer(uiApp);
+            tableLayoutPanelMain.Controls.Add(bidBrowser, 0, 1);
+            Controls.Add(tableLayoutPanelMain);
+        }
+
+        /// <summary>
+        /// Builds the version and configuration controls, then the grid from the job's families:
+        /// the grid settings are the job's own (sp_/sg_ files named after the job).
+        /// </summary>
+        public void InitializeConfiguration()
+        {
+            SB_CommonControlers.selectedParametersFileName = SBGlobalConstants.Prefix__sp + JobName + ".xml";
+            SB_CommonControlers.groupingFileName = SBGlobalConstants.Prefix__sg + JobName + ".xml";
+            SBGlobalConstants.Folder_CurrentMultiConfig = TopFolder + "\\" + SBGlobalConstants.Folder_MultiConfig;
+            SBGlobalConstants.Folder_CurrentSortFilter = TopFolder + "\\" + SBGlobalConstants.Folder_SortFilter;
+
+            _configController = new ConfigController(bidBrowser);
+            _configController.OriginalFilePath = _originalFilePath;
+            _configController.ConfigurationFolder = SBGlobalConstants.Folder_CurrentMultiConfig;
+            _configController.SortFilterController = new SB_SortFilterContr(SBGlobalConstants.Folder_CurrentSortFilter);
+            _configController.Initialize(tableLayoutPanelTop, 0, 1);
+
+            _xmlController = new XMLController(tableLayoutPanelTop, 0, 0, _configController);
+            _xmlController.BidBrowser = bidBrowser;
+            _xmlController.JobDirectory = string.IsNullOrEmpty(JobDirectory) ? Path.GetDirectoryName(_originalFilePath) : JobDirectory;
+            _xmlController.OriginalFilePath = _originalFilePath;
+            _xmlController.XmlInformation = _xmlInformation ?? bidBrowser.UserFamilies.XmlInformation ?? new XmlInformation();
+
+            bidBrowser.OriginalFilePath = _originalFilePath;
+            bidBrowser.ConfigurationController = _configController;
+            bidBrowser.XmlController = _xmlController;
+            bidBrowser._controler = new SB_CommonControlers(SB_CommonControlers.groupingFileName, SB_CommonControlers.selectedParametersFileName);
+            bidBrowser.RefillData(bidBrowser.UserFamilies.Family ?? new List<oFamily>());
+
+            _xmlController.FillComboBoxWithSavedBackUps();
+            // The version controls start disabled; they are usable once the grid holds the job.
+            _xmlController.ComboBoxSaved.Enabled = true;
+            _xmlController.ButtonDelete.Enabled = true;
+            _xmlController.ButtonShowEdit.Enabled = true;
+            _xmlController.DisableControl(false);
+            _configController.InvokeConfiguration();
+        }
+
+        /// <summary>
+        /// Opens the window on a saved job: its latest XML version when it has one, else its job file.
+        /// </summary>
+        public static FormModifyFamilies OpenSavedJob(UIApplication uiApp, SavedJob savedJob)
+        {
+            string jobDirectory = Path.GetDirectoryName(savedJob.JobOriginalFilePath);
+            Families families = FamiliesUtils.OpenFamiliesLibraryFromPath(savedJob.JobOriginalFilePath, true);
+            if (families == null)
+            {
+                return null;
+            }
+            TopFolder = Path.GetFileName(Path.GetDirectoryName(jobDirectory)) + "\\" + savedJob.JobName;
+            JobName = savedJob.JobName;
+            JobDirectory = jobDirectory;
+            FormModifyFamilies form = new FormModifyFamilies(null, savedJob.JobName, families, uiApp);
+            form.OriginalFilePath = savedJob.JobOriginalFilePath;
+            form.XmlInformation = families.XmlInformation;
+            form.Text = form.Text + " - " + savedJob.JobName + ".xml";
+            form.InitializeConfiguration();
+            return form;
+        }
+    }
+}

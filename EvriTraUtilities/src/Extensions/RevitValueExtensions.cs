@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Autodesk.Revit.DB;
+
+namespace EvriTra.Utilities.Extensions
+{
+    public static class RevitValueExtensions
+    {
+        /// <summary>
+        /// The id's value (a long since the host's 2024 ids).
+        /// </summary>
+        public static long IntOrLong(this ElementId elementId)
+        {
+            return elementId?.Value ?? ElementId.InvalidElementId.Value;
+        }
+
+        /// <summary>
+        /// Equal within the host's tolerance for lengths (1e-9).
+        /// </summary>
+        public static bool IsDoublesEqual(this double value, double other)
+        {
+            return Math.Abs(value - other) < 1e-9;
+        }
+
+        /// <summary>
+        /// The text without characters other than letters, digits, spaces, '_' and '-'.
+        /// </summary>
+        public static string RemoveSpecialCharacters(this string text)
+        {
+            return text == null ? null : Regex.Replace(text, @"[^\p{L}\p{Nd} _\-]", string.Empty);
+        }
+    }
+}
