@@ -68,11 +68,12 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Create Shared Parameters");
                     break;
                 case "CommandModifyFamilies":
-                    // SB_BidBrowser2 with XMLController, ConfigController and FormNamingConfiguration.
-                    NotAvailableYet("Modify Families (SB_BidBrowser2)");
+                    // A new modification job on a library, in the family editor (SB_BidBrowser2).
+                    Result = ModifyManager.FormModifyFamilies.ShowForNewJob(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "CommandOpenAndModifyFamilies":
-                    NotAvailableYet("Open and Modify Families (SB_BidBrowser2)");
+                    // A saved job, picked from the saved jobs, in the family editor.
+                    Result = ModifyManager.FormModifyFamilies.ShowForSavedJob(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "CommandUpdateFamiliesFromModifyForm":
                     // ProjectFamiliesManager.SearchForSameFamiliesForRealoadInProject, SB_Reload_BidBrowser2.

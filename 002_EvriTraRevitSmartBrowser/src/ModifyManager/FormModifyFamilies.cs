@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using Ac.Mui;
 using Autodesk.Revit.UI;
+using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
+using EvriTra.Utilities;
+using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
@@ -125,7 +130,8 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             bidBrowser.ConfigurationController = _configController;
             bidBrowser.XmlController = _xmlController;
             bidBrowser._controler = new SB_CommonControlers(SB_CommonControlers.groupingFileName, SB_CommonControlers.selectedParametersFileName);
-            bidBrowser.RefillData(bidBrowser.UserFamilies.Family ?? new List<oFamily>());
+            // RefillData empties the list it replaces, so it is given a copy of the job's list.
+            bidBrowser.RefillData(new List<oFamily>(bidBrowser.UserFamilies.Family ?? new List<oFamily>()));
 
             _xmlController.FillComboBoxWithSavedBackUps();
             // The version controls start disabled; they are usable once the grid holds the job.
@@ -156,6 +162,115 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             form.Text = form.Text + " - " + savedJob.JobName + ".xml";
             form.InitializeConfiguration();
             return form;
+        }
+    
+        /// <summary>
+        /// A new job on a library: asks for the library file and the job's name (a valid file name,
+        /// asked again otherwise), creates the job (its folder in the jobs folder under the library's
+        /// name, the job file, the saved-jobs entry) and opens the window on it.
+        /// </summary>
+        public static bool ShowForNewJob(UIApplication uiApp)
+        {
+            string libraryPath;
+            using (OpenFileDialog openFileDialog = new OpenFileDialog { Filter = "XML (*.xml)|*.xml", Title = Localization.GetString("FormModifyFamilies") })
+            {
+                if (openFileDialog.ShowDialog() != DialogResult.OK)
+                {
+                    return false;
+                }
+                libraryPath = openFileDialog.FileName;
+            }
+            Families library = FamiliesUtils.OpenFamiliesLibraryFromPath(libraryPath, true);
+            if (library == null)
+            {
+                return false;
+            }
+            string jobName;
+            while (true)
+            {
+                using (FormGetValue formGetValue = new FormGetValue(Localization.GetString("FormEnterModificationName"), typeof(string), Localization.GetString("labelEnterModificationName")))
+                {
+                    if (formGetValue.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                    jobName = formGetValue.ReturnValue.Trim();
+                }
+                if (FileNameUtils.IsFileNameValid(jobName, true))
+                {
+                    break;
+                }
+            }
+            SavedJob savedJob = CreateJob(library, libraryPath, jobName);
+            using (FormModifyFamilies form = OpenSavedJob(uiApp, savedJob))
+            {
+                form?.ShowDialog();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the job file (the library's families under the job's name) in the jobs folder and
+        /// lists the job among the saved jobs (once per name and file).
+        /// </summary>
+        public static SavedJob CreateJob(Families library, string libraryPath, string jobName)
+        {
+            string jobDirectory = Path.Combine(SBGlobalConstants.InitialDirectory, Path.GetFileNameWithoutExtension(libraryPath), jobName);
+            Directory.CreateDirectory(jobDirectory);
+            string jobFilePath = Path.Combine(jobDirectory, jobName + ".xml");
+            ApplicationData.SerializeXmlWithPath(library, jobFilePath);
+            SavedJob savedJob = new SavedJob(jobName, jobFilePath, libraryPath);
+            SavedJobsData savedJobsData = SavedJobsData.GetExistingSavedJobs();
+            if (!savedJobsData.SavedJobs.Any(j => j.JobName == jobName && j.JobOriginalFilePath == jobFilePath))
+            {
+                savedJobsData.SavedJobs.Add(savedJob);
+                ApplicationData.SerializeXml(savedJobsData, SBGlobalConstants.File_SavedJobs);
+            }
+            return savedJob;
+        }
+
+        /// <summary>
+        /// The saved jobs to pick one from (with their history and Delete); null when there are none
+        /// or none was picked.
+        /// </summary>
+        public static SavedJob SelectSavedJob()
+        {
+            DataTable savedJobsTable = FormSelectItem.FormDataTableForSavedJobsForFormSelectItem(SavedJobsData.GetExistingSavedJobs());
+            if (savedJobsTable == null || savedJobsTable.Rows.Count == 0)
+            {
+                return null;
+            }
+            Dictionary<string, DataTable> categories = new Dictionary<string, DataTable> { { Localization.GetString("globalCaptionSavedJobs"), savedJobsTable } };
+            using (FormSelectItem formSelectItem = new FormSelectItem(categories, savedJobsTable.Clone().DefaultView, Localization.GetString("FormSelectItem"), DataGridViewSelectionMode.FullRowSelect,
+                       new bool[9] { false, false, false, false, true, true, true, true, true }, new int[9] { 10, 10, 10, 10, 50, 160, 120, 120, 180 },
+                       new string[9] { SBGlobalConstants.ColumnName_SavedJob, SBGlobalConstants.ColumnName_FullPath, SBGlobalConstants.ColumnName_JobFolder, SBGlobalConstants.ColumnName_OriginailFilePath, " ", SBGlobalConstants.ColumnName_OriginalFileName, SBGlobalConstants.ColumnName_Name, SBGlobalConstants.ColumnName_Date, SBGlobalConstants.ColumnName_ModificationRunDate }))
+            {
+                formSelectItem.ButtonShowHistory.Visible = true;
+                if (formSelectItem.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                DataGridViewRow row = formSelectItem.dataGrid.GetDataGridViewRows().FirstOrDefault(r => r.Cells[SBGlobalConstants.ColumnName_Select].Value is bool selected && selected)
+                                      ?? formSelectItem.dataGrid.GetSelectedRows().FirstOrDefault();
+                return row?.Cells[SBGlobalConstants.ColumnName_SavedJob].Value as SavedJob;
+            }
+        }
+
+        /// <summary>
+        /// The window on a saved job picked from the list of saved jobs.
+        /// </summary>
+        public static bool ShowForSavedJob(UIApplication uiApp)
+        {
+            SavedJob savedJob = SelectSavedJob();
+            if (savedJob == null)
+            {
+                return false;
+            }
+            using (FormModifyFamilies form = OpenSavedJob(uiApp, savedJob))
+            {
+                form?.ShowDialog();
+            }
+            return true;
         }
     }
 }

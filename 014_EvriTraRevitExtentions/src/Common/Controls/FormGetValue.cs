@@ -52,6 +52,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             AcceptButton = buttonOK;
             CancelButton = buttonCancel;
             buttonOK.Click += buttonOK_Click;
+            Shown += (s, e) => ActiveControl = TexBoxValue;
         }
 
         private void buttonOK_Click(object sender, EventArgs e)
