@@ -15,8 +15,10 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
 {
     /// <summary>
     /// The family editor's jobs on a small library of two door families (two types and one type),
-    /// each case in a job of its own name.
+    /// each case in a job of its own name. The editor keeps the open job in statics, so the cases run one
+    /// after another.
     /// </summary>
+    [Collection("Modify002")]
     public class ModifyJobTests
     {
         internal static ParameterData Parameter(string name, string value, StorageType storageType)

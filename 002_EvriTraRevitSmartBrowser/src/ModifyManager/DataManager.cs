@@ -10,7 +10,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
     /// <summary>
     /// The grid table of the family editor: one row per family type, the family's fixed columns
     /// (category, family, type, ...), hidden columns holding the row's objects (GUID, paths, the type,
-    /// its FamilyTypeInfo, the family parameters) and one column per parameter name with the type's
+    /// its FamilyTypeInfo, the family parameters), whether the family's parameters are to be ordered and one column per parameter name with the type's
     /// value (a family-level parameter gives its value to every type of the family).
     /// </summary>
     public static class DataManager
@@ -103,7 +103,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             {
                 dataTable.Columns.Add(SBGlobalConstants.ColumnName_OmniClassTitle, typeof(string));
             }
-            dataTable.Columns.Add(SBGlobalConstants.ColumnName_RearrangeParams, typeof(string));
+            dataTable.Columns.Add(SBGlobalConstants.ColumnName_RearrangeParams, typeof(bool));
         }
 
         private static void AddParameterColumn(DataTable dataTable, string parameterName)
@@ -154,7 +154,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                 row[SBGlobalConstants.ColumnName_InsertType] = family.HostType;
                 row[SBGlobalConstants.ColumnName_UnitSystem] = family.UnitType;
                 row[SBGlobalConstants.ColumnName_OmniClassTitle] = family.OmniclassTitle;
-                row[SBGlobalConstants.ColumnName_RearrangeParams] = family.ParametersOrderedStatus.ToString();
+                row[SBGlobalConstants.ColumnName_RearrangeParams] = family.ParametersOrdered;
                 foreach (ParameterData parameterData in (family.FamilyParameters ?? new List<ParameterData>()).Concat(type.Parameters))
                 {
                     if (parameterData == null)
