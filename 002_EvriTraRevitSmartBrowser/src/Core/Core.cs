@@ -76,8 +76,8 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = ModifyManager.FormModifyFamilies.ShowForSavedJob(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "CommandUpdateFamiliesFromModifyForm":
-                    // ProjectFamiliesManager.SearchForSameFamiliesForRealoadInProject, SB_Reload_BidBrowser2.
-                    NotAvailableYet("Update Families from Library (ProjectFamiliesManager, SB_Reload_BidBrowser2)");
+                    // The project's families that differ from a library's, reloaded from it.
+                    Result = ProjectManager.FormReloadFamilies.ShowForActiveProject(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "UpdateFamily":
                     UpdateFamily();
