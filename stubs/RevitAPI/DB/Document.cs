@@ -4,7 +4,7 @@
 // in the stand-in's file form (see FamilyFile.cs).
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1;
@@ -24,6 +24,9 @@ namespace Autodesk.Revit.DB
         public FamilyManager FamilyManager => IsFamilyDocument ? _familyManager ??= new FamilyManager(this) : null;
 
         internal int OpenTransactions { get; set; }
+
+        /// <summary>The view the user works in; null while the document has none.</summary>
+        public View ActiveView { get; set; }
 
         /// <summary>Stand-in only: puts an element into the document and numbers it.</summary>
         public T AddElement<T>(T element) where T : Element

@@ -9,6 +9,9 @@ namespace Autodesk.Revit.DB
         public virtual string Name { get; set; } = "";
         public Category Category { get; set; }
         public bool IsValidObject => Document != null;
+
+        public bool IsHidden(View view) => view.Hides(Id);
+
         /// <summary>The element's parameters.</summary>
         public List<Parameter> Parameters { get; } = new List<Parameter>();
 
