@@ -1,6 +1,8 @@
 using Autodesk.Revit.UI;
 using Ac.Mui;
 using Ac.Mui.Utils;
+using System.Windows.Forms;
+using EvriTra.Revit.SmartBrowser.Forms;
 using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Utilities.AppDomainUtils;
 
@@ -48,7 +50,7 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Family Browser (external window)");
                     break;
                 case "ProjectFamilyBrowser":
-                    NotAvailableYet("Project Family Browser");
+                    StartProjectFamilyBrowser();
                     break;
                 case "CommandSubCategoriesDataLoadConfiguration":
                     NotAvailableYet("Sub-categories Data Load Configuration");
@@ -97,7 +99,10 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     NotAvailableYet("Export Family to Type Catalog");
                     break;
                 case "CommandGeneralConfiguration":
-                    NotAvailableYet("General Configuration");
+                    using (var form = new FormGeneralConfiguration())
+                    {
+                        Result = form.ShowDialog() == DialogResult.OK ? Result.Succeeded : Result.Cancelled;
+                    }
                     break;
                 case "cImportDwfx":
                     NotAvailableYet("Import DWFx");
@@ -107,6 +112,24 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = Result.Failed;
                     break;
             }
+        }
+
+        /// <summary>
+        /// The families of the open project; without an open project there is nothing to browse.
+        /// </summary>
+        private void StartProjectFamilyBrowser()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new FormProjectFamilyBrowser(uiApp))
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
         }
 
         /// <summary>
