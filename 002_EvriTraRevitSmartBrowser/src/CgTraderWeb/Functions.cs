@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
@@ -14,6 +15,14 @@ namespace EvriTra.Revit.SmartBrowser.CgTraderWeb
         public static oFamily GetFamilyFromWeb(List<oFamily> families)
         {
             return families?.FirstOrDefault(f => f != null && URLUtils.IsValidURL(f.Path));
+        }
+
+        /// <summary>
+        /// Milliseconds since 1 January 1970 (UTC) of the given time.
+        /// </summary>
+        public static long GetTimestampWithMiliseconds(DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
         }
     }
 }

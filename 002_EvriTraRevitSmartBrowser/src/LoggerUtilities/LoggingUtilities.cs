@@ -40,6 +40,23 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             Append($"{message} {filePath}");
         }
 
+        /// <summary>
+        /// Opens the log file in the program the system shows text files with, if there is a log.
+        /// </summary>
+        public static void ViewLogFile()
+        {
+            try
+            {
+                if (File.Exists(SBGlobalConstants.logFile))
+                {
+                    System.Diagnostics.Process.Start(SBGlobalConstants.logFile);
+                }
+            }
+            catch
+            {
+            }
+        }
+
         private static void Append(string line)
         {
             try
