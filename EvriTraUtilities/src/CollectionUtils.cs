@@ -30,6 +30,11 @@ namespace EvriTra.Utilities
             return IsNullOrEmptyIList(items);
         }
 
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return IsNullOrEmptyIList(items);
+        }
+
         /// <summary>
         /// True for an existing collection with no items; a null collection is not empty.
         /// </summary>

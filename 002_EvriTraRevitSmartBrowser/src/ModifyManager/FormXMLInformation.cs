@@ -1,4 +1,3 @@
-using EvriTra.Revit.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.AppDomainUtils;
 using System;

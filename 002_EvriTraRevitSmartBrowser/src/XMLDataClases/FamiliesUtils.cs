@@ -18,7 +18,7 @@ using System.Xml.Linq;
 
 namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 {
-	public class FamiliesUtils
+	public static class FamiliesUtils
 	{
 		/// <summary>
 		/// Sorts the list in place on the object, and only when it has at least one family.
@@ -35,7 +35,7 @@ namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 		/// Returns the first family whose name equals text exactly and whose PNG path occurs inside
 		/// path. Any exception during the scan ends it and returns null.
 		/// </summary>
-		public static oFamily GetSelectedFamily(string text, string path, List<oFamily> families)
+		public static oFamily GetSelectedFamily(this string text, string path, List<oFamily> families)
 		{
 			oFamily result = null;
 			if (families != null && families.Count > 0)

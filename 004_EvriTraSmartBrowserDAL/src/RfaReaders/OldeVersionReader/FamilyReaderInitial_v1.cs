@@ -8,13 +8,9 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using EvriTra.ElementExtentions;
-using EvriTra.Revit.SmartBrowser.AdditionalDBFileUtilities;
-using EvriTra.Revit.SmartBrowser.AnalyzerUtilities;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
-using EvriTra.ElementUtils.Converters;
-using EvriTra.ElementUtils.Filters;
 using EvriTra.ProgressBar;
 using EvriTra.Repository.Repositories;
 using EvriTra.SmartBrowser.Common;
@@ -22,11 +18,8 @@ using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.Utilities;
-using Global = EvriTra.SmartBrowser.Common.Global;
-using Point = Autodesk.Revit.DB.Point;
 using Autodesk.Revit.DB;
 using EvriTra.Utilities.AppDomainUtils;
-using PageSetup = Autodesk.Revit.DB.PageSetup;
 using EvriTra.CommonControls.UI.DialogService;
 
 namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
@@ -35,9 +28,9 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
     /// Builds and refreshes the catalogue XML at _xml from family files. It saves at checkpoints
     /// during long runs so that a cancel or crash keeps earlier work.
     /// </summary>
-    public class FamilyReaderInitial_v1
+    public partial class FamilyReader
     {
-        private IMessageDialogService _messageService;
+        private IMessageDialogService _messageService = EvriTra.SmartBrowser.Common.Services.MessageDialogService.Dialog.MessageDialogService;
         public DocumentContainer _docH { get; set; }
 
         private bool _exportDwfx;
@@ -57,7 +50,7 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
         private string _xml;
 
 
-        public FamilyReaderInitial_v1(DocumentContainer docH, string xmlVersion, string XMLFilePath, HashSet<string> rfaFilePaths, string rootFolder, string rootPath, bool exportDwfx, string pngDwfxFolder)
+        public FamilyReader(DocumentContainer docH, string xmlVersion, string XMLFilePath, HashSet<string> rfaFilePaths, string rootFolder, string rootPath, bool exportDwfx, string pngDwfxFolder)
         {
             _docH = docH;
             _xmlVersion = xmlVersion;
@@ -84,7 +77,7 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
                 {
                     if (!string.IsNullOrEmpty(path) && InputOutputUtilities.FileExists(path))
                     {
-                        FamilyReaderInitial_v1 familyReader = new FamilyReaderInitial_v1(_docH, _xmlVersion, path, null, "", "", false, "");
+                        FamilyReader familyReader = new FamilyReader(_docH, _xmlVersion, path, null, "", "", false, "");
                         bool wasTerminated = false;
                         if (familyReader.SynchriniseFamilies(ref wasTerminated, false, false, false, false, true) && !wasTerminated)
                         {
@@ -607,7 +600,7 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
 
         private bool FillXmlInformation(ref XmlInformation xmlInformation)
         {
-            return false;
+            return XmlInformationDataFill(ref xmlInformation, false, string.Empty, true);
         }
 
 
