@@ -20,6 +20,8 @@ using Ac.Mui;
 using EvriTra.Revit.Extentions.Common;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
+using EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader;
+using EvriTra.SmartBrowser;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.AppDomainUtils;
 

@@ -57,8 +57,26 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             }
         }
 
+        /// <summary>
+        /// Starts a new log: the log file is deleted.
+        /// </summary>
+        public static void DeleteLogFile()
+        {
+            try
+            {
+                if (File.Exists(SBGlobalConstants.logFile))
+                {
+                    File.Delete(SBGlobalConstants.logFile);
+                }
+            }
+            catch
+            {
+            }
+        }
+
         private static void Append(string line)
         {
+            LoggerByDataTable.Add(line);
             try
             {
                 var logFile = SBGlobalConstants.logFile;
