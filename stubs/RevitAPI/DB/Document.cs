@@ -4,7 +4,7 @@
 // in the stand-in's file form (see FamilyFile.cs).
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1;
