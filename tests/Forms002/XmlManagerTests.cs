@@ -1,5 +1,5 @@
 using Autodesk.Revit.UI;
-using EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader;
+using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using Xunit;
 using CommonFunctionsClass = EvriTra.Revit.SmartBrowser.CommonFunctions.CommonFunctions;

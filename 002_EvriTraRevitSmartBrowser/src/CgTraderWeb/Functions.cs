@@ -9,6 +9,11 @@ namespace EvriTra.Revit.SmartBrowser.CgTraderWeb
     public static class Functions
     {
         /// <summary>
+        /// The form of a save time in a file name (GetTimestampWithHoursAndMinutesS for a file).
+        /// </summary>
+        public const string TimestampForFileNameFormat = "yyyy-MM-dd_HH-mm-ss";
+
+        /// <summary>
         /// The first of the families that comes from the web (its path is a web address); null
         /// when none does.
         /// </summary>
@@ -23,6 +28,22 @@ namespace EvriTra.Revit.SmartBrowser.CgTraderWeb
         public static long GetTimestampWithMiliseconds(DateTime dateTime)
         {
             return (long)(dateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// "yyyy-MM-dd H:mm"; for a file name "yyyy-MM-dd_H-mm".
+        /// </summary>
+        public static string GetTimestampWithHoursAndMinutes(DateTime dateTime, bool forFileName = false)
+        {
+            return EvriTra.Utilities.StringUtils.GetTimestampWithHoursAndMinutes(dateTime, forFileName);
+        }
+
+        /// <summary>
+        /// With seconds: "yyyy-MM-dd HH:mm:ss"; for a file name "yyyy-MM-dd_HH-mm-ss".
+        /// </summary>
+        public static string GetTimestampWithHoursAndMinutesS(DateTime dateTime, bool forFileName = false)
+        {
+            return dateTime.ToString(forFileName ? TimestampForFileNameFormat : "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }

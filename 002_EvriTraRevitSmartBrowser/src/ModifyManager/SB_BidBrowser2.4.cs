@@ -11,25 +11,19 @@ using EvriTra.Revit.Extentions.Common.Controls;
 using Ac.Mui;
 using Ac.Revit.Menu;
 using Ac.Products;
-using EvriTra.Revit.Extentions.Members.Common;
-using EvriTra.Revit.Extentions.DB.FamilySymbols;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.Extentions.DB.Parameters;
 using EvriTra.Revit.Extentions;
-using EvriTra.Revit.Extentions.Members.Categories;
-using EvriTra.Revit.Extentions.BID;
-using EvriTra.Revit.Extentions.Members.Files;
-using EvriTra.Revit.Extentions.DB.Families;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.Extensions;
 using System.Drawing;
 using EvriTra.Common;
 using Ac.Gui;
 using EvriTra.CommonControls;
-using EvriTra.Wpf.Extensions.Win32;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.DataAnalytics;
+using GoogleAnalytics = EvriTra.DataAnalytics.GoogleAnalytics;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

@@ -3,10 +3,10 @@ using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.Extentions.Common.Controls.DataSerializations;
 using EvriTra.Revit.Extentions.Common.Controls.Modify2.Controllers;
 using EvriTra.Utilities;
-using EvriTra.Utilities.Type;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppDomainUtils = EvriTra.Utilities.AppDomainUtils;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

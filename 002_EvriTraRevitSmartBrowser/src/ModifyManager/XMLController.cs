@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.IO;
 using System.Data;
 using System.Windows.Forms;
 
@@ -6,7 +7,6 @@ using Ac.Mui;
 
 using EvriTra.ProgressBar;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.BackgroundProcesses;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
@@ -18,6 +18,7 @@ using Microsoft.VisualBasic.Devices;
 using static EvriTra.Revit.SmartBrowser.ModifyManager.FormModifyFamilies;
 
 using ApplicationData = EvriTra.Utilities.AppDomainUtils.ApplicationData;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {

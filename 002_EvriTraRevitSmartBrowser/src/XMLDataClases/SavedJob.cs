@@ -5,7 +5,8 @@ using EvriTra.Utilities;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using static EvriTra.SmartBrowser.Common.SBGlobalConstants;
+using static EvriTra.Revit.SmartBrowser.SBGlobalConstants;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 {

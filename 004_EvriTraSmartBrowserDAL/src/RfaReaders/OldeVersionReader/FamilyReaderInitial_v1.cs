@@ -22,7 +22,7 @@ using Autodesk.Revit.DB;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.CommonControls.UI.DialogService;
 
-namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
+namespace EvriTra.Revit.SmartBrowser.ParameterUtils
 {
     /// <summary>
     /// Builds and refreshes the catalogue XML at _xml from family files. It saves at checkpoints
@@ -109,7 +109,7 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders.OldeVersionReader
                 bool armAssigned = true;
                 // An older-format catalogue with entries must be upgraded before new files are
                 // appended to it.
-                if (oFamilies != null && oFamilies.Family != null && oFamilies.Family.Count > 0 && CommonFunctions.CheckIfXmlIsOldVersion(oFamilies.XmlInformation))
+                if (oFamilies != null && oFamilies.Family != null && oFamilies.Family.Count > 0 && CommonFunctions.CommonFunctions.CheckIfXmlIsOldVersion(oFamilies.XmlInformation))
                 {
                     if (!CheckForSynchronizationAppliance(_xml))
                     {
