@@ -30,6 +30,72 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
         private static string Width(Families library) =>
             library.Family.Single(f => f.FamilyName == "Single Door").Types.Single().Parameters.Single(p => p.ParameterName == "Width").ParameterValue;
 
+        private static void Set(object form, string field, string text) =>
+            ((System.Windows.Forms.ComboBox)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Text = text;
+
+        private static void Click(object form, string handler) =>
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+
+        /// <summary>
+        /// Runs the action and answers every message box it shows with its default button; the
+        /// texts of the messages are returned.
+        /// </summary>
+        private static List<string> AnsweringMessages(Action action)
+        {
+            var messages = new List<string>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                                 .Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    {
+                        messages.Add(string.Join(" ", box.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)) + " " + box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return messages;
+        }
+
+        [Fact]
+        public void XmlManager_ReadsTheChosenFolderIntoTheNamedLibrary_AndAFolderWithoutFamiliesIsRefused()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "forms002-xmlform-" + Guid.NewGuid().ToString("N"));
+            var root = Path.Combine(folder, "Families");
+            var empty = Path.Combine(folder, "Empty");
+            var libraries = Path.Combine(folder, "Libraries");
+            foreach (var directory in new[] { root, empty, libraries })
+                Directory.CreateDirectory(directory);
+            File.WriteAllText(Path.Combine(root, "Single Door.rfa"), Door("900"));
+            File.WriteAllText(Path.Combine(root, "Casement Window.rfa"), Window);
+            var library = Path.Combine(libraries, "Office.xml");
+            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
+                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+
+            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            {
+                form.InitializeBrowserOptions();
+                Set(form, "comboBoxDirectories", libraries);
+                Set(form, "comboBoxPNGDWF", libraries);
+                Set(form, "comboBoxFileName", "Office");
+                Set(form, "comboBoxRootFolders", empty);
+                var refused = AnsweringMessages(() => Click(form, "buttonAdd_Click"));
+                Assert.Single(refused);
+                Assert.Empty(ReadLibrary(library).Family);
+
+                Set(form, "comboBoxRootFolders", root);
+                AnsweringMessages(() => Click(form, "buttonAdd_Click"));
+            }
+
+            Assert.Equal(new[] { "Casement Window", "Single Door" }, ReadLibrary(library).Family.Select(f => f.FamilyName).OrderBy(n => n));
+            Assert.Equal(library, CommonFunctionsClass.GetCurrentXMLFilePath());
+            Assert.Contains(library, CommonFunctionsClass.GetXMLConfiguration().Paths);
+        }
+
         [Fact]
         public void ReadFamilies_PutsTheFolderIntoTheLibrary_AndSynchronizationTakesChangedAndRemovedFiles()
         {

@@ -185,15 +185,13 @@ namespace EvriTra.Revit.SmartBrowser.CommonFunctions
 
         /// <summary>
         /// The family files under the root folder (archive folders and backup copies left out) and
-        /// their overall size in megabytes. False, with a message, when there are none.
+        /// their overall size in megabytes. False when there are none.
         /// </summary>
         public static bool CollectRfaFilePathsFromRootPath(string rootPath, ref HashSet<string> rfaFilePaths, ref string overallSize)
         {
             rfaFilePaths = new HashSet<string>(CollectFilesByPattern(new[] { rootPath }, "*.rfa"), StringComparer.OrdinalIgnoreCase);
             if (rfaFilePaths.Count == 0)
             {
-                MessageBox.Show(Ac.Mui.Localization.GetString("messageNoFamiliesInFolder"), ConfigAppDomain.GetComponentDisplayName(),
-                    MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
             long bytes = rfaFilePaths.Sum(f => new FileInfo(f).Length);

@@ -40,8 +40,13 @@ namespace EvriTra.Revit.SmartBrowser.Core
             switch (action)
             {
                 case "XMLManager":
-                    // FormBrowserOptions(uiApp): InitializeBrowserOptions(), InitializeBrowserOptionsCompany(), ShowDialog().
-                    NotAvailableYet("XML Manager (FormBrowserOptions)");
+                    using (var form = new FormBrowserOptions(uiApp))
+                    {
+                        form.InitializeBrowserOptions();
+                        form.InitializeBrowserOptionsCompany();
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "InternalFamilyBrowser":
                     // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB).
