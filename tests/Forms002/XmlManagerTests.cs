@@ -10,6 +10,7 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
     /// The XML manager's reading of a folder of family files into a library, and its
     /// synchronization after the files changed.
     /// </summary>
+    [Collection("Forms002 settings")]
     public class XmlManagerTests
     {
         private static string Door(string width) =>

@@ -180,8 +180,9 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
         }
 
         [Theory]
-        [InlineData(nameof(CommandInternalSmartBrowser), "Internal Family Browser (InternalFamilyLoadAndSearchForm)")]
-        [InlineData(nameof(CommandUpdateFamiliesFromLibrary), "(InternalFamilyLoadAndSearchForm, reload mode)")]
+        // Without an open project both jobs refuse to start.
+        [InlineData(nameof(CommandProjectFamilyBrowser), "Open a project first.")]
+        [InlineData(nameof(CommandUpdateFamiliesFromLibrary), "Open a project first.")]
         public void Core_RoutesTheCommandsActionToItsJob(string command, string job)
         {
             using (var addIn = new InstalledAddIn("Power"))
@@ -190,7 +191,7 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 var run = addIn.Runner.Run(Commands + command);
 
                 Assert.Equal("Failed", run[0]);
-                Assert.Contains(job + " is not available yet.", run[1]);
+                Assert.Contains(job, run[1]);
             }
         }
 

@@ -1,6 +1,7 @@
 using Autodesk.Revit.UI;
 using Ac.Mui;
 using Ac.Mui.Utils;
+using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.ElementUtils;
@@ -49,16 +50,17 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = Result.Succeeded;
                     break;
                 case "InternalFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB).
-                    NotAvailableYet("Internal Family Browser (InternalFamilyLoadAndSearchForm)");
+                    using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB))
+                    {
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "CommandUpdateFamiliesFromLibraryWithSmartFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) with FamilyReloadMode = true.
-                    NotAvailableYet("Update Families from Library (InternalFamilyLoadAndSearchForm, reload mode)");
+                    StartFamilyReload();
                     break;
                 case "FamilyBrowser":
-                    // The external browser window, closed again by Utilities.FamilyBrowserFormShutDown.
-                    NotAvailableYet("Family Browser (external window)");
+                    StartFamilyBrowser();
                     break;
                 case "ProjectFamilyBrowser":
                     StartProjectFamilyBrowser();
@@ -119,6 +121,43 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = Result.Failed;
                     break;
             }
+        }
+
+        /// <summary>
+        /// The browser in reload mode: the library's families that differ from the open project's,
+        /// to reload them. Without an open project there is nothing to reload.
+        /// </summary>
+        private void StartFamilyReload()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) { FamilyReloadMode = true })
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The browser in a window of its own beside the host, one at a time; the start-up's
+        /// shutdown closes it.
+        /// </summary>
+        private void StartFamilyBrowser()
+        {
+            if (Applications.Utilities.FamilyBrowserForm == null || Applications.Utilities.FamilyBrowserForm.IsDisposed)
+            {
+                Applications.Utilities.FamilyBrowserForm = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB);
+                Applications.Utilities.FamilyBrowserForm.Show();
+            }
+            else
+            {
+                Applications.Utilities.FamilyBrowserForm.Activate();
+            }
+            Result = Result.Succeeded;
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Common;
+using EvriTra.SmartBrowser;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.AppDomainUtils;
 using Ac;

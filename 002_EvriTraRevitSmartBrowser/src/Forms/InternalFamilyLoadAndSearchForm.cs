@@ -16,6 +16,8 @@ using EvriTra.Revit.Extentions.Utilities;
 using Ac.Mui;
 using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
+using EvriTra.SmartBrowser;
+using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
 using Autodesk.Revit.Attributes;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;

@@ -115,6 +115,9 @@ public partial class FamilyUtility
                         familyParameter.IsInstance, familyParameter.StorageType == StorageType.Double)
                     {
                         BuiltInStorageType = familyParameter.StorageType,
+                        BuiltInParameterType = familyParameter.Definition.GetDataType(),
+                        BuiltInParamGroup = EvriTra.ElementUtils.ParameterUtilsAc.GetParameterGroupForgeId(familyParameter.Definition),
+                        ParameterGroup = LabelUtils.GetLabelForGroup(EvriTra.ElementUtils.ParameterUtilsAc.GetParameterGroupForgeId(familyParameter.Definition)),
                         BuiltInParam = familyParameter.BuiltInParameter,
                         Guid = familyParameter.IsShared ? familyParameter.GUID.ToString() : null,
                         isShared = familyParameter.IsShared,

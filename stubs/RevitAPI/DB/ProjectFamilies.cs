@@ -55,11 +55,14 @@ namespace Autodesk.Revit.DB
                                  : familyParameter.StorageType == StorageType.Double ? (object)type.AsDouble(familyParameter)
                                  : familyParameter.StorageType == StorageType.Integer ? (object)type.AsInteger(familyParameter)
                                  : type.AsElementId(familyParameter);
-                    symbol.Parameters.Add(new Parameter(familyParameter.Definition.Name, familyParameter.StorageType, value)
+                    var parameter = new Parameter(familyParameter.Definition.Name, familyParameter.StorageType, value)
                     {
                         IsShared = familyParameter.IsShared,
                         GUID = familyParameter.GUID,
-                    });
+                    };
+                    parameter.Definition.DataType = familyParameter.Definition.DataType;
+                    parameter.Definition.ParameterGroup = familyParameter.Definition.ParameterGroup;
+                    symbol.Parameters.Add(parameter);
                 }
             }
             project.IsModified = true;
