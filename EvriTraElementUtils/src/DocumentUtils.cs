@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 
 namespace EvriTra.ElementUtils
 {
@@ -21,6 +22,22 @@ namespace EvriTra.ElementUtils
         public static void DeleteElement(Document document, ElementId elementId)
         {
             document.Delete(elementId);
+        }
+
+        /// <summary>
+        /// Loads one type of a family file into the document (the transaction is the caller's).
+        /// </summary>
+        public static bool LoadFamilySymbol(Document document, string filePath, string symbolName, IFamilyLoadOptions familyLoadOptions, out FamilySymbol familySymbol)
+        {
+            return document.LoadFamilySymbol(filePath, symbolName, familyLoadOptions, out familySymbol);
+        }
+
+        /// <summary>
+        /// Opens the file in the host and makes it the active document.
+        /// </summary>
+        public static UIDocument OpenAndActivateDocument(UIApplication uiApplication, string filePath)
+        {
+            return uiApplication.OpenAndActivateDocument(filePath);
         }
     }
 }

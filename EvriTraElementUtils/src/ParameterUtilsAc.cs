@@ -13,6 +13,15 @@ namespace EvriTra.ElementUtils
         }
 
         /// <summary>
+        /// The element's built-in parameter; null when the element has none.
+        /// </summary>
+        public static Parameter GetParameter(Element element, BuiltInParameter builtInParameter)
+        {
+            return element?.get_Parameter(builtInParameter)
+                ?? element?.Parameters.FirstOrDefault(p => p.Definition is InternalDefinition d && d.BuiltInParameter == builtInParameter);
+        }
+
+        /// <summary>
         /// The family's parameter of that built-in parameter; null when it has none.
         /// </summary>
         public static FamilyParameter GetParameter(this FamilyManager familyManager, BuiltInParameter builtInParameter)
@@ -29,7 +38,7 @@ namespace EvriTra.ElementUtils
             var comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             return familyManager.GetParameters().FirstOrDefault(p => string.Equals(p.Definition.Name, name, comparison));
         }
-    
+
         /// <summary>
         /// The built-in parameter that holds an element's assembly (Uniformat) description.
         /// </summary>
@@ -44,14 +53,6 @@ namespace EvriTra.ElementUtils
         public static Parameter GetParameter(Element element, string name)
         {
             return element?.Parameters.FirstOrDefault(p => p.Definition.Name == name);
-        }
-
-        /// <summary>
-        /// The element's parameter of that built-in parameter; null when it has none.
-        /// </summary>
-        public static Parameter GetParameter(Element element, BuiltInParameter builtInParameter)
-        {
-            return element?.Parameters.FirstOrDefault(p => p.Definition is InternalDefinition d && d.BuiltInParameter == builtInParameter);
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using EvriTra.Revit.AcListView;
 using EvriTra.Revit.SmartBrowser;
-using Applications = EvriTra.Revit.SmartBrowser.Applications;
+using BrowserApplications = EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.Forms;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.Properties;
@@ -152,18 +152,18 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             var library = MakeLibrary();
             var core = new EvriTra.Revit.SmartBrowser.Core.Core { uiApp = library.UiApp, action = "FamilyBrowser", actionParam = "" };
             core.Start();
-            var window = Applications.Utilities.FamilyBrowserForm;
+            var window = BrowserApplications.Utilities.FamilyBrowserForm;
             System.Windows.Forms.Application.DoEvents();
             Assert.Equal(Result.Succeeded, core.Result);
             Assert.True(window.Visible);
             Assert.IsType<InternalFamilyLoadAndSearchForm>(window);
 
             new EvriTra.Revit.SmartBrowser.Core.Core { uiApp = library.UiApp, action = "FamilyBrowser", actionParam = "" }.Start();
-            Assert.Same(window, Applications.Utilities.FamilyBrowserForm);
+            Assert.Same(window, BrowserApplications.Utilities.FamilyBrowserForm);
 
-            Applications.Utilities.FamilyBrowserFormShutDown();
+            BrowserApplications.Utilities.FamilyBrowserFormShutDown();
             Assert.True(window.IsDisposed);
-            Assert.Null(Applications.Utilities.FamilyBrowserForm);
+            Assert.Null(BrowserApplications.Utilities.FamilyBrowserForm);
         }
 
         [Fact]

@@ -1,66 +1,37 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Ac.Mui;
+using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
+using EvriTra.Utilities.AppDomainUtils;
 
 namespace EvriTra.Revit.SmartBrowser.Forms
 {
     /// <summary>
-    /// Asks what Smart-Clean purges from the families: one check box per kind of unused item.
+    /// The purge options: what a purge removes (annotation symbols, nested families, fill and line
+    /// patterns, materials, sub-categories), whether only unused items go and whether nested
+    /// families are purged too. The last options used are kept in the settings folder.
     /// </summary>
     public class CleanSettingsForm : Form
     {
-        private readonly CheckBox checkBoxAnnotationSymbols = new CheckBox();
-        private readonly CheckBox checkBoxNestedFamilies = new CheckBox();
-        private readonly CheckBox checkBoxFillPatterns = new CheckBox();
-        private readonly CheckBox checkBoxLinePatterns = new CheckBox();
-        private readonly CheckBox checkBoxMaterials = new CheckBox();
-        private readonly CheckBox checkBoxSubCategories = new CheckBox();
-        private readonly CheckBox checkBoxDeleteUnusedItems = new CheckBox();
-        private readonly CheckBox checkBoxPurgeInsideNestedFamilies = new CheckBox();
-        private readonly Button buttonOK = new Button();
-        private readonly Button buttonCancel = new Button();
+        private CheckBox checkBoxAnnotationSymbols;
+        private CheckBox checkBoxNestedFamilies;
+        private CheckBox checkBoxFillPatterns;
+        private CheckBox checkBoxLinePatterns;
+        private CheckBox checkBoxMaterials;
+        private CheckBox checkBoxSubCategories;
+        private CheckBox checkBoxDeleteUnusedItems;
+        private CheckBox checkBoxPurgeInsideNestedFamilies;
+        private Button buttonOK;
+        private Button buttonCancel;
 
         public CleanSettingsForm()
         {
-            Text = Localization.GetString("CleanSettingsForm");
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(300, 290);
-
-            var checkBoxes = new[] { checkBoxAnnotationSymbols, checkBoxNestedFamilies, checkBoxFillPatterns, checkBoxLinePatterns,
-                checkBoxMaterials, checkBoxSubCategories, checkBoxDeleteUnusedItems, checkBoxPurgeInsideNestedFamilies };
-            var names = new[] { "checkBoxAnnotationSymbols", "checkBoxNestedFamilies", "checkBoxFillPatterns", "checkBoxLinePatterns",
-                "checkBoxMaterials", "checkBoxSubCategories", "checkBoxDeleteUnusedItems", "checkBoxPurgeInsideNestedFamilies" };
-            for (int i = 0; i < checkBoxes.Length; i++)
-            {
-                checkBoxes[i].Name = names[i];
-                checkBoxes[i].Text = Localization.GetString(names[i]);
-                checkBoxes[i].Location = new Point(12, 12 + i * 28);
-                checkBoxes[i].Size = new Size(276, 24);
-                checkBoxes[i].Checked = true;
-                Controls.Add(checkBoxes[i]);
-            }
-            checkBoxPurgeInsideNestedFamilies.Checked = false;
-
-            buttonOK.Text = Localization.GetString("buttonOK");
-            buttonOK.DialogResult = DialogResult.OK;
-            buttonOK.Location = new Point(132, 255);
-            buttonCancel.Text = Localization.GetString("buttonCancel");
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.Location = new Point(213, 255);
-            Controls.Add(buttonOK);
-            Controls.Add(buttonCancel);
-            AcceptButton = buttonOK;
-            CancelButton = buttonCancel;
+            InitializeComponent();
+            PurgeSettingsXML saved = ApplicationData.DeserializeXml(typeof(PurgeSettingsXML), Resources.SmartBrowser_CleanSettings) as PurgeSettingsXML;
+            CleanSettings = saved ?? new PurgeSettingsXML { AnnotationSymbols = true, NestedFamilies = true, FillPatterns = true, LinePatterns = true, Materials = true, SubCategories = true, DeleteUnusedItems = true };
         }
 
-        /// <summary>
-        /// What to purge, as the check boxes stand.
-        /// </summary>
         public PurgeSettingsXML CleanSettings
         {
             get
@@ -77,6 +48,74 @@ namespace EvriTra.Revit.SmartBrowser.Forms
                     PurgeInsideNestedFamilies = checkBoxPurgeInsideNestedFamilies.Checked,
                 };
             }
+            set
+            {
+                checkBoxAnnotationSymbols.Checked = value.AnnotationSymbols;
+                checkBoxNestedFamilies.Checked = value.NestedFamilies;
+                checkBoxFillPatterns.Checked = value.FillPatterns;
+                checkBoxLinePatterns.Checked = value.LinePatterns;
+                checkBoxMaterials.Checked = value.Materials;
+                checkBoxSubCategories.Checked = value.SubCategories;
+                checkBoxDeleteUnusedItems.Checked = value.DeleteUnusedItems;
+                checkBoxPurgeInsideNestedFamilies.Checked = value.PurgeInsideNestedFamilies;
+            }
+        }
+
+        private void buttonOK_Click(object sender, EventArgs e)
+        {
+            ApplicationData.SerializeXml(CleanSettings, Resources.SmartBrowser_CleanSettings);
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        private CheckBox NewCheckBox(string name, int top)
+        {
+            CheckBox checkBox = new CheckBox();
+            checkBox.AutoSize = true;
+            checkBox.Location = new Point(12, top);
+            checkBox.Name = name;
+            checkBox.Text = Localization.GetString(name);
+            checkBox.TabIndex = top / 24;
+            return checkBox;
+        }
+
+        private void InitializeComponent()
+        {
+            this.checkBoxAnnotationSymbols = NewCheckBox("checkBoxAnnotationSymbols", 12);
+            this.checkBoxNestedFamilies = NewCheckBox("checkBoxNestedFamilies", 36);
+            this.checkBoxFillPatterns = NewCheckBox("checkBoxFillPatterns", 60);
+            this.checkBoxLinePatterns = NewCheckBox("checkBoxLinePatterns", 84);
+            this.checkBoxMaterials = NewCheckBox("checkBoxMaterials", 108);
+            this.checkBoxSubCategories = NewCheckBox("checkBoxSubCategories", 132);
+            this.checkBoxDeleteUnusedItems = NewCheckBox("checkBoxDeleteUnusedItems", 166);
+            this.checkBoxPurgeInsideNestedFamilies = NewCheckBox("checkBoxPurgeInsideNestedFamilies", 190);
+            this.buttonOK = new Button();
+            this.buttonCancel = new Button();
+            this.SuspendLayout();
+            this.buttonOK.Location = new Point(132, 224);
+            this.buttonOK.Name = "buttonOK";
+            this.buttonOK.Size = new Size(75, 23);
+            this.buttonOK.Text = Localization.GetString("buttonOK");
+            this.buttonOK.TabIndex = 20;
+            this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
+            this.buttonCancel.DialogResult = DialogResult.Cancel;
+            this.buttonCancel.Location = new Point(213, 224);
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.Size = new Size(75, 23);
+            this.buttonCancel.Text = Localization.GetString("buttonCancel");
+            this.buttonCancel.TabIndex = 21;
+            this.AcceptButton = this.buttonOK;
+            this.CancelButton = this.buttonCancel;
+            this.ClientSize = new Size(300, 259);
+            this.Controls.AddRange(new Control[] { this.checkBoxAnnotationSymbols, this.checkBoxNestedFamilies, this.checkBoxFillPatterns, this.checkBoxLinePatterns, this.checkBoxMaterials, this.checkBoxSubCategories, this.checkBoxDeleteUnusedItems, this.checkBoxPurgeInsideNestedFamilies, this.buttonOK, this.buttonCancel });
+            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "CleanSettingsForm";
+            this.Text = Localization.GetString("commandPurgeFamily");
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }

@@ -1,19 +1,26 @@
-using System;
-using System.IO;
-
 namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 {
     /// <summary>
-    /// Appends time-stamped lines to the add-in's log file (SBGlobalConstants.logFile). Logging
-    /// never throws.
+    /// Writes errors and messages to the add-in's log (Logger).
     /// </summary>
     public static class LoggingUtilities
     {
+        public static void WriteToLogFile(this Exception exception)
+        {
+            WriteToLogFile(exception?.ToString());
+        }
+
+        public static void WriteToLogFile(string message)
+        {
+            LoggerByDataTable.Add(message);
+            Logger.GetInstance().Log(message);
+        }
+
         /// <summary>
-        /// Logs a message, with the file it is about and the count of families read so far when
-        /// given.
+        /// Logs a message with the file it is about and, when given, the count of families read so
+        /// far.
         /// </summary>
-        public static void WriteToLogFile(string message, string filePath = "", int count = 0)
+        public static void WriteToLogFile(string message, string filePath, int count = 0)
         {
             var line = message;
             if (!string.IsNullOrEmpty(filePath))
@@ -24,12 +31,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             {
                 line += " | " + count;
             }
-            Append(line);
-        }
-
-        public static void WriteToLogFile(Exception exception)
-        {
-            Append(exception?.ToString());
+            WriteToLogFile(line);
         }
 
         /// <summary>
@@ -37,24 +39,15 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         /// </summary>
         public static void WriteToLogFileMessage(string message, string filePath)
         {
-            Append($"{message} {filePath}");
+            WriteToLogFile($"{message} {filePath}");
         }
 
         /// <summary>
-        /// Opens the log file in the program the system shows text files with, if there is a log.
+        /// Logs the name of a family loaded into the project.
         /// </summary>
-        public static void ViewLogFile()
+        public static void WriteEntryOfLoadedFamily(string entry)
         {
-            try
-            {
-                if (File.Exists(SBGlobalConstants.logFile))
-                {
-                    System.Diagnostics.Process.Start(SBGlobalConstants.logFile);
-                }
-            }
-            catch
-            {
-            }
+            WriteToLogFile(entry?.TrimEnd());
         }
 
         /// <summary>
@@ -64,9 +57,9 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         {
             try
             {
-                if (File.Exists(SBGlobalConstants.logFile))
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
                 {
-                    File.Delete(SBGlobalConstants.logFile);
+                    System.IO.File.Delete(Logger.GetInstance().FilePath);
                 }
             }
             catch
@@ -74,18 +67,17 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
             }
         }
 
-        private static void Append(string line)
+        /// <summary>
+        /// Opens the log in the program the system shows text files with, if there is a log.
+        /// </summary>
+        public static void ViewLogFile()
         {
-            LoggerByDataTable.Add(line);
             try
             {
-                var logFile = SBGlobalConstants.logFile;
-                var directory = Path.GetDirectoryName(logFile);
-                if (!string.IsNullOrEmpty(directory))
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
                 {
-                    Directory.CreateDirectory(directory);
+                    System.Diagnostics.Process.Start(Logger.GetInstance().FilePath);
                 }
-                File.AppendAllText(logFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {line}{Environment.NewLine}");
             }
             catch
             {

@@ -8,14 +8,6 @@ namespace EvriTra.Utilities.Extensions
     public static class RevitValueExtensions
     {
         /// <summary>
-        /// The id's value (a long since the host's 2024 ids).
-        /// </summary>
-        public static long IntOrLong(this ElementId elementId)
-        {
-            return elementId?.Value ?? ElementId.InvalidElementId.Value;
-        }
-
-        /// <summary>
         /// Equal within the host's tolerance for lengths (1e-9).
         /// </summary>
         public static bool IsDoublesEqual(this double value, double other)

@@ -19,4 +19,14 @@ namespace Autodesk.Revit.DB
         public override bool PassesElement(Element element) =>
             element is FamilyInstance instance && instance.Symbol != null && instance.Symbol.Id.Value == _familySymbolId.Value;
     }
+
+    /// <summary>Passes elements of any of the given classes (or classes derived from them).</summary>
+    public class ElementMulticlassFilter : ElementFilter
+    {
+        private readonly List<Type> _types;
+
+        public ElementMulticlassFilter(IList<Type> typeList) { _types = typeList.ToList(); }
+
+        public override bool PassesElement(Element element) => _types.Any(t => t.IsInstanceOfType(element));
+    }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the host's RevitAPI: a placed instance of a family type in a project, and a
-// material.
+// Stand-in for the host's RevitAPI: a placed instance of a family type in a project or, nested, in a family.
 namespace Autodesk.Revit.DB
 {
     public class FamilyInstance : Element
@@ -7,9 +6,5 @@ namespace Autodesk.Revit.DB
         public FamilySymbol Symbol { get; set; }
 
         public IList<Parameter> GetOrderedParameters() => Parameters;
-    }
-
-    public class Material : Element
-    {
     }
 }

@@ -37,7 +37,7 @@ namespace EvriTra.SmartBrowser.Models.Services.FilterByProviders
         {
             return new ParameterData(SmartBrowserMui.GetString("globalCaptionParameterSortMarkNumber", "Sort Mark Number"), StorageType.Integer, new ForgeTypeId(), new ForgeTypeId(), new ForgeTypeId(), BuiltInParameter.INVALID, string.Empty, true, false, CalculatedSortMarkParamGuid, true)
             {
-                Source = ParameterSource.RevitShared,
+                Source = ParameterSource.AdditionalCalculatedParameters,
                 IsDummy = true
             };
         }
