@@ -103,20 +103,37 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             Assert.DoesNotContain("Upgrade Families", printed);
         }
 
+        /// <summary>Part 002's job opens its first dialog; cancelling it cancels the command.</summary>
         [Theory]
-        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
+        [InlineData(typeof(cUpgradeFamilies), "Upgrade Families")]
+        [InlineData(typeof(cUpgradeProjects), "Upgrade Projects")]
+        [InlineData(typeof(cTransferUnits), "Transfer Units")]
         [InlineData(typeof(cSubCategoriesDataLoadConfiguration), "Sub-categories Data Load Configuration")]
-        [InlineData(typeof(cCreateSubCategory), "Create Sub-category")]
-        [InlineData(typeof(commandPurgeFamily), "Purge Family (FamilyCleaner)")]
-        public void CommandBehindTheCheck_HandsOnToPart002sCommand(Type commandType, string job)
+        [InlineData(typeof(commandPurgeFamily), "Purge Family")]
+        [InlineData(typeof(cCreateSharedParameters), "Create Shared Parameters")]
+        public void CommandBehindTheCheck_OpensTheDialogOfPart002sJob(Type commandType, string dialogTitle)
         {
             var command = (ICommandStart)Activator.CreateInstance(commandType);
             commandType.GetProperty("UiApp").SetValue(command, new UIApplication(new Autodesk.Revit.ApplicationServices.Application()));
+            var titles = new List<string>();
 
-            var (result, printed) = Printed(command.Start);
+            Result result;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, args) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal && !f.InvokeRequired).ToList())
+                    {
+                        titles.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                result = command.Start();
+            }
 
-            Assert.Equal(Result.Failed, result);
-            Assert.Contains(job + " is not available yet.", printed);
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Equal(new[] { dialogTitle }, titles.Distinct());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using Autodesk.Revit.UI;
 using Ac.Mui;
 using Ac.Mui.Utils;
+using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.ElementUtils;
@@ -8,6 +9,12 @@ using EvriTra.ElementUtils.TypeCatalogUtilities;
 using EvriTra.Revit.DwfxViewer.Forms;
 using EvriTra.Revit.SmartBrowser.Forms;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
+using EvriTra.Revit.SmartBrowser.SubCategories;
+using EvriTra.Revit.SmartBrowser.SharedParameterCreationManager;
+using EvriTra.Utilities;
+using System;
+using System.Data;
+using System.Linq;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -40,32 +47,41 @@ namespace EvriTra.Revit.SmartBrowser.Core
             switch (action)
             {
                 case "XMLManager":
-                    // FormBrowserOptions(uiApp): InitializeBrowserOptions(), InitializeBrowserOptionsCompany(), ShowDialog().
-                    NotAvailableYet("XML Manager (FormBrowserOptions)");
+                    using (var form = new FormBrowserOptions(uiApp))
+                    {
+                        form.InitializeBrowserOptions();
+                        form.InitializeBrowserOptionsCompany();
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "InternalFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB).
-                    NotAvailableYet("Internal Family Browser (InternalFamilyLoadAndSearchForm)");
+                    using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB))
+                    {
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "CommandUpdateFamiliesFromLibraryWithSmartFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) with FamilyReloadMode = true.
-                    NotAvailableYet("Update Families from Library (InternalFamilyLoadAndSearchForm, reload mode)");
+                    StartFamilyReload();
                     break;
                 case "FamilyBrowser":
-                    // The external browser window, closed again by Utilities.FamilyBrowserFormShutDown.
-                    NotAvailableYet("Family Browser (external window)");
+                    StartFamilyBrowser();
                     break;
                 case "ProjectFamilyBrowser":
-                    NotAvailableYet("Project Family Browser");
+                    StartProjectFamilyBrowser();
                     break;
                 case "CommandSubCategoriesDataLoadConfiguration":
-                    NotAvailableYet("Sub-categories Data Load Configuration");
+                    using (FormSubCategoriesConfiguration form = new FormSubCategoriesConfiguration(SubCategoriesTable.GetFilePath()))
+                    {
+                        Result = form.ShowDialog() == DialogResult.OK ? Result.Succeeded : Result.Cancelled;
+                    }
                     break;
                 case "CreateSubCategory":
-                    NotAvailableYet("Create Sub-category");
+                    CreateSubCategory();
                     break;
                 case "CreateSharedParameters":
-                    NotAvailableYet("Create Shared Parameters");
+                    CreateSharedParameters();
                     break;
                 case "CommandModifyFamilies":
                     // A new modification job on a library, in the family editor (SB_BidBrowser2).
@@ -92,17 +108,23 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     UpgradeFiles("CommandUpgradeProjects", "*.rvt|*.rte");
                     break;
                 case "PurgeFamily":
-                    // CleanSettingsForm, then FamilyCleaner.CleanFamily.
-                    NotAvailableYet("Purge Family (FamilyCleaner)");
+                    PurgeFamily();
                     break;
                 case "ExportImageForSell":
-                    NotAvailableYet("Export Image for Sale");
+                    using (SellForm form = new SellForm(uiApp))
+                    {
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "CommandExportFamilyToTypeCatalog":
                     ExportFamilyToTypeCatalog();
                     break;
                 case "CommandGeneralConfiguration":
-                    NotAvailableYet("General Configuration");
+                    using (var form = new FormGeneralConfiguration())
+                    {
+                        Result = form.ShowDialog() == DialogResult.OK ? Result.Succeeded : Result.Cancelled;
+                    }
                     break;
                 case "cImportDwfx":
                     ImportDwfx();
@@ -112,6 +134,61 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = Result.Failed;
                     break;
             }
+        }
+
+        /// <summary>
+        /// The browser in reload mode: the library's families that differ from the open project's,
+        /// to reload them. Without an open project there is nothing to reload.
+        /// </summary>
+        private void StartFamilyReload()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) { FamilyReloadMode = true })
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The browser in a window of its own beside the host, one at a time; the start-up's
+        /// shutdown closes it.
+        /// </summary>
+        private void StartFamilyBrowser()
+        {
+            if (Applications.Utilities.FamilyBrowserForm == null || Applications.Utilities.FamilyBrowserForm.IsDisposed)
+            {
+                Applications.Utilities.FamilyBrowserForm = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB);
+                Applications.Utilities.FamilyBrowserForm.Show();
+            }
+            else
+            {
+                Applications.Utilities.FamilyBrowserForm.Activate();
+            }
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The families of the open project; without an open project there is nothing to browse.
+        /// </summary>
+        private void StartProjectFamilyBrowser()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new FormProjectFamilyBrowser(uiApp))
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
         }
 
         /// <summary>
@@ -167,6 +244,135 @@ namespace EvriTra.Revit.SmartBrowser.Core
                 }
                 Result = Result.Succeeded;
             }
+        }
+
+        /// <summary>
+        /// Purges the chosen family files with the options of the purge settings (FamilyCleaner);
+        /// each cleaned file replaces the original.
+        /// </summary>
+        private void PurgeFamily()
+        {
+            using (CleanSettingsForm cleanSettingsForm = new CleanSettingsForm())
+            {
+                if (cleanSettingsForm.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                using (OpenFileDialog dialog = new OpenFileDialog())
+                {
+                    dialog.Filter = "Revit family (*.rfa)|*.rfa";
+                    dialog.Multiselect = true;
+                    if (dialog.ShowDialog() != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    FamilyCleaner cleaner = new FamilyCleaner();
+                    foreach (string familyPath in dialog.FileNames)
+                    {
+                        cleaner.CleanFamily(uiApp, null, familyPath, cleanSettingsForm.CleanSettings, true);
+                    }
+                }
+                Result = Result.Succeeded;
+            }
+        }
+
+        /// <summary>
+        /// Creates the selected sub-categories of the table in the active family document, or in a
+        /// chosen family file, and saves it.
+        /// </summary>
+        private void CreateSubCategory()
+        {
+            Document familyDocument = GetActiveOrChosenFamilyDocument(out bool openedHere);
+            if (familyDocument == null)
+            {
+                return;
+            }
+            string log = string.Empty;
+            Transaction transaction = new Transaction(familyDocument);
+            transaction.Start(Localization.GetString("commandCreateSubCategory"));
+            int created = SubCategoriesTable.CreateSubCategories(familyDocument, SubCategoriesTable.Read(SubCategoriesTable.GetFilePath()), ref log);
+            transaction.Commit();
+            familyDocument.Save();
+            if (openedHere)
+            {
+                familyDocument.Close(false);
+            }
+            TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageSubCategoriesCreated"), created) + (string.IsNullOrEmpty(log) ? string.Empty : "\r\n" + log));
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Adds the shared parameters ticked in a shared-parameter file to the families of a
+        /// folder, and remembers the rows created (SBGlobalConstants.File_SharedParametersSelectedRowsFile).
+        /// </summary>
+        private void CreateSharedParameters()
+        {
+            string title = Localization.GetString("commandCreateSharedParameters");
+            List<DataRow> rows;
+            using (SharedParameterCreationManagerForm form = new SharedParameterCreationManagerForm(uiApp, new List<string>(), null) { ReturnOnlySelectedRows = true, Text = title })
+            {
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                rows = form.GetSelectedRowsForCreation.ToList();
+            }
+            if (rows.Count == 0)
+            {
+                TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), Localization.GetString("messageNoSharedParametersSelected"));
+                return;
+            }
+            List<string> familyPaths;
+            using (FormResaveOptions options = new FormResaveOptions(title, "*.rfa", false))
+            {
+                if (options.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                familyPaths = options.GetFilePaths().Where(path => !CommonFunctions.CommonFunctions.CheckIfFileIsBackupFile(path)).ToList();
+            }
+
+            string log = string.Empty;
+            int changedFamilies = 0;
+            foreach (string familyPath in familyPaths)
+            {
+                Document familyDocument = null;
+                try
+                {
+                    familyDocument = uiApp.Application.OpenDocumentFile(familyPath);
+                    Transaction transaction = new Transaction(familyDocument);
+                    transaction.Start(title);
+                    foreach (DataRow row in rows)
+                    {
+                        ExternalDefinition definition = (ExternalDefinition)row[SharedCreationManagerConstants.column_ParameterDefinition];
+                        if (familyDocument.FamilyManager.get_Parameter(definition.Name) == null)
+                        {
+                            familyDocument.FamilyManager.AddParameter(definition, GroupTypeId.IdentityData, (bool)row[SharedCreationManagerConstants.column_IsInstance]);
+                        }
+                    }
+                    transaction.Commit();
+                    familyDocument.Save();
+                    changedFamilies++;
+                }
+                catch (Exception ex)
+                {
+                    log += string.Format("{0}: {1}\r\n", familyPath, ex.Message);
+                }
+                finally
+                {
+                    familyDocument?.Close(false);
+                }
+            }
+
+            SelectedRowsToRemember remembered = new SelectedRowsToRemember(rows.Select(row => new List<ColumnNameValue>
+            {
+                new ColumnNameValue(SharedCreationManagerConstants.column_ParameterName, Convert.ToString(row[SharedCreationManagerConstants.column_ParameterName])),
+                new ColumnNameValue(SharedCreationManagerConstants.column_FilePath, Convert.ToString(row[SharedCreationManagerConstants.column_FilePath])),
+            }).ToList());
+            ApplicationData.SerializeXml(remembered, SBGlobalConstants.File_SharedParametersSelectedRowsFile);
+
+            TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageSharedParametersCreated"), rows.Count, changedFamilies, familyPaths.Count) + (string.IsNullOrEmpty(log) ? string.Empty : "\r\n" + log));
+            Result = Result.Succeeded;
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 
         public static void WriteToLogFile(string message)
         {
+            LoggerByDataTable.Add(message);
             Logger.GetInstance().Log(message);
         }
 
@@ -50,15 +51,32 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         }
 
         /// <summary>
-        /// Opens the log file in the program the system shows text files with, if there is a log.
+        /// Starts a new log: the log file is deleted.
+        /// </summary>
+        public static void DeleteLogFile()
+        {
+            try
+            {
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
+                {
+                    System.IO.File.Delete(Logger.GetInstance().FilePath);
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Opens the log in the program the system shows text files with, if there is a log.
         /// </summary>
         public static void ViewLogFile()
         {
             try
             {
-                if (System.IO.File.Exists(SBGlobalConstants.logFile))
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
                 {
-                    System.Diagnostics.Process.Start(SBGlobalConstants.logFile);
+                    System.Diagnostics.Process.Start(Logger.GetInstance().FilePath);
                 }
             }
             catch

@@ -8,6 +8,9 @@ namespace Autodesk.Revit.DB
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsEditable { get; set; } = true;
         public FamilyHostingBehavior HostingBehavior { get; set; } = FamilyHostingBehavior.None;
+
+        /// <summary>The family's own document as its file form (a nested family's content), if the file gave one.</summary>
+        internal System.Xml.Linq.XElement Content { get; set; }
     }
 
     public class FamilySymbol : ElementType
