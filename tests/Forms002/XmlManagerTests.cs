@@ -129,10 +129,20 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             Assert.True(File.Exists(Path.Combine(previews, "Single Door.rfa.png")));
             Assert.Equal("Tester", read.XmlInformation.PersonCreated);
 
-            // The door changes (written later than the library records), the window is removed.
+            bool updated = false, missing = false;
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(read, ref updated, ref missing);
+            Assert.False(updated || missing);
+
+            // The door changes (written a day later than the library records), the window is removed:
+            // the check that lights the XML manager's synchronize sign finds both.
             File.WriteAllText(door, Door("1000"));
-            File.SetLastWriteTime(door, DateTime.Now.AddMinutes(5));
+            File.SetLastWriteTime(door, DateTime.Now.AddDays(1));
             File.Delete(window);
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(read, ref updated, ref missing);
+            Assert.True(updated);
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(
+                new Families { Family = read.Family.Where(f => f.FamilyName == "Casement Window").ToList() }, ref updated, ref missing);
+            Assert.True(missing);
             bool terminated = false;
             Assert.True(new FamilyReader(uiApp, library, null, "", root, false, previews).SynchriniseFamilies(ref terminated, false, false, false, false, false));
 

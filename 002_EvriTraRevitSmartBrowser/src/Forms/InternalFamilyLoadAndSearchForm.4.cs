@@ -278,7 +278,6 @@ namespace EvriTra.Revit.SmartBrowser.Forms
         private void StartModifyJob()
         {
             new Core.Core { uiApp = _uiApp, action = "CommandModifyFamilies", actionParam = string.Empty }.Start();
-            Show();
         }
     }
 }
