@@ -134,7 +134,7 @@ namespace EvriTra.SmartBrowser
                 case nameof(cCreateSubCategory): return SmartBrowserMui.GetString("commandCreateSubCategory");
                 case nameof(cEHelpWeb): return SmartBrowserMui.GetString("commandHelp");
                 case nameof(cLogin): return SmartBrowserMui.GetString("CommandLogin");
-                case "cModifyFamilies": return SmartBrowserMui.GetString("CommandModifyFamilies");
+                case nameof(cModifyFamilies): return SmartBrowserMui.GetString("CommandModifyFamilies");
                 case nameof(cAbout): return SmartBrowserMui.GetString("commandAbout");
                 // This case is a literal string, so renaming a class will not keep it in step.
                 case "commandPurgeFamily": return SmartBrowserMui.GetString("commandPurgeFamily");
@@ -142,7 +142,7 @@ namespace EvriTra.SmartBrowser
                 case nameof(cProjectBrowser): return SmartBrowserMui.GetString("commandProjectFamilyBrowser");
                 case nameof(cSubCategoriesDataLoadConfiguration): return SmartBrowserMui.GetString("commandSubCategoriesDataLoadConfiguration");
                 case nameof(cTransferUnits): return SmartBrowserMui.GetString("CommandTransferUnits");
-                case "cUpdateFamiliesFromLibrary": return SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary");
+                case nameof(cUpdateFamiliesFromLibrary): return SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary");
                 case nameof(cUpgradeFamilies): return SmartBrowserMui.GetString("CommandUpgradeFamilies");
                 case nameof(cUpgradeProjects): return SmartBrowserMui.GetString("CommandUpgradeProjects");
                 default: return commandName;

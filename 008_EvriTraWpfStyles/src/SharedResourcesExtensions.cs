@@ -36,6 +36,16 @@ namespace EvriTra.Wpf.Styles
             { ThemeResourceKey.SharedParameterColor, System.Drawing.Color.FromArgb(255, 189, 215, 238) },
             { ThemeResourceKey.UniquedIDValue, System.Drawing.Color.FromArgb(255, 255, 255, 204) },
             { ThemeResourceKey.UpdateSharedParameter, System.Drawing.Color.FromArgb(255, 155, 194, 230) },
+            { ThemeResourceKey.GridRowBackground, System.Drawing.Color.FromArgb(255, 255, 255, 255) },
+            { ThemeResourceKey.ExportRowBackground, System.Drawing.Color.FromArgb(255, 255, 255, 255) },
+            { ThemeResourceKey.GridModifiedCellBackground, System.Drawing.Color.FromArgb(255, 255, 235, 156) },
+            { ThemeResourceKey.ExportModifiedCellBackground, System.Drawing.Color.FromArgb(255, 255, 242, 204) },
+            { ThemeResourceKey.GridReadOnlyCellBackground, System.Drawing.Color.FromArgb(255, 211, 211, 211) },
+            { ThemeResourceKey.ExportReadOnlyCellBackground, System.Drawing.Color.FromArgb(255, 242, 242, 242) },
+            { ThemeResourceKey.GridAlternateRowBackground, System.Drawing.Color.FromArgb(255, 245, 245, 245) },
+            { ThemeResourceKey.ExportAlternateRowBackground, System.Drawing.Color.FromArgb(255, 250, 250, 250) },
+            { ThemeResourceKey.GridSelectedCellBackground, System.Drawing.Color.FromArgb(255, 0, 120, 215) },
+            { ThemeResourceKey.ExportSelectedCellBackground, System.Drawing.Color.FromArgb(255, 204, 229, 255) },
         };
 
         public static System.Drawing.Color GetColor(this ThemeResourceKey key)

@@ -31,6 +31,16 @@ namespace EvriTra.Wpf.Styles
         SharedMapping,
         SharedParameterColor,
         UniquedIDValue,
-        UpdateSharedParameter
+        UpdateSharedParameter,
+        GridRowBackground,
+        ExportRowBackground,
+        GridModifiedCellBackground,
+        ExportModifiedCellBackground,
+        GridReadOnlyCellBackground,
+        ExportReadOnlyCellBackground,
+        GridAlternateRowBackground,
+        ExportAlternateRowBackground,
+        GridSelectedCellBackground,
+        ExportSelectedCellBackground
     }
 }

@@ -40,6 +40,22 @@ namespace EvriTra.ElementUtils
         }
 
         /// <summary>
+        /// The built-in parameter that holds an element's classification (OmniClass) number.
+        /// </summary>
+        public static BuiltInParameter GetClassificationCode()
+        {
+            return BuiltInParameter.OMNICLASS_CODE;
+        }
+
+        /// <summary>
+        /// The built-in parameter that holds an element's assembly (Uniformat) code.
+        /// </summary>
+        public static BuiltInParameter GetAssemblyCode()
+        {
+            return BuiltInParameter.UNIFORMAT_CODE;
+        }
+
+        /// <summary>
         /// The built-in parameter that holds an element's assembly (Uniformat) description.
         /// </summary>
         public static BuiltInParameter GetAssemblyDescription()

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Ac.Mui;
 using Autodesk.Revit.UI;
 using EvriTra.Revit.Extentions.Common.Controls;
+using EvriTra.Revit.SmartBrowser.Interfaces;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
@@ -41,6 +42,13 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         /// The type parameters of each grid row (by row GUID) as the grid was last built.
         /// </summary>
         public static Dictionary<string, List<ParameterData>> FamilyTypesAndParameters = new Dictionary<string, List<ParameterData>>();
+
+        /// <summary>
+        /// What the grid exports through and numbers Sort and Mark through (part 003 sets them).
+        /// </summary>
+        public static IDataConverter DataConverter;
+
+        public static ILibraryElements LibraryElements;
 
         private readonly object _invoker;
         private TableLayoutPanel tableLayoutPanelMain;
@@ -99,6 +107,8 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             bidBrowser = new SB_BidBrowser2 { Dock = DockStyle.Fill, Name = "bidBrowser" };
             bidBrowser.UserFamilies = families;
             bidBrowser.DocH = new ElementExtentions.DocumentContainer(uiApp);
+            bidBrowser.DataConverter = DataConverter;
+            bidBrowser.LibraryElements = LibraryElements;
             tableLayoutPanelMain.Controls.Add(bidBrowser, 0, 1);
             Controls.Add(tableLayoutPanelMain);
         }

@@ -10,6 +10,8 @@ using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
 using EvriTra.Revit.SmartBrowser.Interfaces;
+using EvriTra.Revit.SmartBrowser.ModifyManager.RearrangeParameters.ViewModels;
+using EvriTra.Revit.SmartBrowser.ModifyManager.RearrangeParameters.Views;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 
@@ -604,10 +606,18 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         /// </summary>
         private void menuItemRearrangeParameter_Click(object sender, EventArgs e)
         {
-            List<oFamily> families = GetSelectedFamilies();
+            List<oFamily> families = GetSelectedFamilies().Take(1).ToList();
             foreach (oFamily family in families)
             {
+                DragDropListingViewModel viewModel = new DragDropListingViewModel(family.FamilyParameters);
+                if (new RearrangeParametersWindow(viewModel).ShowDialog() != true)
+                {
+                    return;
+                }
+                family.FamilyParameters = viewModel.FamilyParameters.Select(p => p.Parameter).ToList();
                 family.ParametersOrderEnabled = true;
+                family.ParametersOrdered = true;
+                family.ParametersOrderedStatus = ParametersOrderedStatusEnum.Ordered;
             }
             FinishFamilyChanges("messageModifiedFamilies", families, families.Select(f => f.FamilyName + " -> " + SBGlobalConstants.ColumnName_RearrangeParams.Replace(Environment.NewLine, " ")).ToList());
         }

@@ -7,12 +7,12 @@ using EvriTra.CommonControls.UI.Progress;
 using EvriTra.ElementExtentions;
 using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
+using EvriTra.Revit.SmartBrowser.ModifyManager;
 using EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering;
 using EvriTra.SmartBrowser.BusinessLogic.ModifyFamilies;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.DAL.BrowserSettingsRepository;
-using EvriTra.SmartBrowser.Interfaces;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.SmartBrowser.Mui;
@@ -89,10 +89,11 @@ namespace EvriTra.SmartBrowser.Commands
                     if (DataConverter == null)
                         DataConverter = new DataConverter();
 
-                    // One storage location is passed per configured library, in configuration
-                    // order, duplicates included.
-                    var folderPaths = settings.AvailableLibraries.Select(x => x.StorageLocation).ToList();
-                    return ExternalCommandModifyFamilies.ModifyFamilies(this, folderPaths);
+                    // Part 002's job editor exports its grid through the converter and numbers
+                    // through the library elements.
+                    FormModifyFamilies.DataConverter = DataConverter;
+                    FormModifyFamilies.LibraryElements = LibraryElements;
+                    return new CommandModifyFamilies().Start(UiApp);
                 }
             }
             catch { }

@@ -1,9 +1,8 @@
 using EvriTra.Common.Authorization;
 using EvriTra.Common.Authorization.IdentityManager;
-using EvriTra.Common.Command;
 using EvriTra.Repository.Repositories.Interfaces;
 using EvriTra.Revit.Extentions.Utilities;
-using EvriTra.Revit.SmartBrowser.ExternalCommands;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.BusinessLogic.SmartBrowserViewModelsProviders;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.DAL.BrowserSettingsRepository;
@@ -82,14 +81,8 @@ namespace EvriTra.SmartBrowser.Commands
             // empty library list cancels the command without showing the form.
             if (!CollectionUtils.IsNullOrEmptyIList(browserLibrariesConfiguration?.AvailableLibraries))
             {
-                var message = string.Empty;
-                // The update form receives null elements, the merged configuration and a factory
-                // for reading family XML libraries.
-                return ExternalCommandUpdateFamiliesFromModifyForm.ZALTEZAExecute(UiApp,
-                                                                              ref message,
-                                                                              null,
-                                                                              browserLibrariesConfiguration,
-                                                                              familiesXmlLibraryRepositoryFactory);
+                // Part 002's update of the project's families from a library file.
+                return new CommandUpdateFamiliesFromModifyForm().Start(UiApp);
 
             }
             return Result.Cancelled;

@@ -220,8 +220,8 @@ namespace EvriTra.SmartBrowser.Menu
                     if (Core.SmartBrowserVersion == SmartBrowserType.Team_Member || Core.SmartBrowserVersion == SmartBrowserType.Team_Leader)
                     {
                         //Update Families in Project
-                        PushButtonData updateFamiliesInProjectButtonData = new PushButtonData("EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary",
-                            SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrarySplit", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary")), assemblyPath, "EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary");
+                        PushButtonData updateFamiliesInProjectButtonData = new PushButtonData(typeof(cUpdateFamiliesFromLibrary).FullName,
+                            SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrarySplit", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary")), assemblyPath, typeof(cUpdateFamiliesFromLibrary).FullName);
                         updateFamiliesInProjectButtonData.ToolTip = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltip");
                         updateFamiliesInProjectButtonData.LongDescription = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltipLong");
                         SetBitmapForPushData(updateFamiliesInProjectButtonData, Resources.UpdateFamiliesin_Project32, Resources.UpdateFamiliesin_Project32, false);
@@ -236,8 +236,8 @@ namespace EvriTra.SmartBrowser.Menu
                     SmartBrowserPanel.CreatedPanel.AddSeparator();
 
                     PushButtonData modifyFamiliesData = GetDataFromCreatedMenuItem(
-                        new Command("EvriTra.SmartBrowser.Commands.cModifyFamilies", SmartBrowserMui.GetString("CommandModifyFamilies"),
-                        assemblyPath, "EvriTra.SmartBrowser.Commands.cModifyFamilies", Resources.ModifyFamilies16)
+                        new Command(typeof(cModifyFamilies).FullName, SmartBrowserMui.GetString("CommandModifyFamilies"),
+                        assemblyPath, typeof(cModifyFamilies).FullName, Resources.ModifyFamilies16)
                         {
                             ToolTip = SmartBrowserMui.GetString("CommandModifyFamiliesTooltip"),
                         });
@@ -258,8 +258,8 @@ namespace EvriTra.SmartBrowser.Menu
 
 
                     PushButtonData updateFamiliesFromLibraries = GetDataFromCreatedMenuItem(
-                        new Command("EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"),
-                        assemblyPath, "EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", Resources.UpdateFamiliesin_Project16)
+                        new Command(typeof(cUpdateFamiliesFromLibrary).FullName, SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"),
+                        assemblyPath, typeof(cUpdateFamiliesFromLibrary).FullName, Resources.UpdateFamiliesin_Project16)
                         {
                             ToolTip = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltip"),
                             LongDescription = SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibraryTooltipLong"),

@@ -65,7 +65,7 @@ namespace EvriTra.SmartBrowser.Menu
                 if (Core.SmartBrowserVersion == Models.SmartBrowserType.YearBased || Core.SmartBrowserVersion == Models.SmartBrowserType.CloudPublicOnly)
                 {
 
-                    DockableMenuItem _item_for_CModifyFamilies = new DockableMenuItem("EvriTra.SmartBrowser.Commands.cModifyFamilies", SmartBrowserMui.GetString("CommandModifyFamilies"), assemblyLocation, "EvriTra.SmartBrowser.Commands.cModifyFamilies", null);
+                    DockableMenuItem _item_for_CModifyFamilies = new DockableMenuItem(typeof(cModifyFamilies).FullName, SmartBrowserMui.GetString("CommandModifyFamilies"), assemblyLocation, typeof(cModifyFamilies).FullName, null);
                     _group_for_CModifyFamilies.MenuItems.Add(_item_for_CModifyFamilies);
 
                     DockableMenuItem _item_for_cOpenAndModifyFamilies = new DockableMenuItem(typeof(cOpenAndModifyFamilies).FullName, SmartBrowserMui.GetString("CommandOpenAndModifyFamilies"), assemblyLocation, typeof(cOpenAndModifyFamilies).FullName, null);
@@ -74,7 +74,7 @@ namespace EvriTra.SmartBrowser.Menu
 
                 // Offered to all four editions that reach this block, placed between the
                 // edition-limited items.
-                DockableMenuItem _item_for_cUpdateFamiliesFromLibrary = new DockableMenuItem("EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"), assemblyLocation, "EvriTra.SmartBrowser.Commands.cUpdateFamiliesFromLibrary", null);
+                DockableMenuItem _item_for_cUpdateFamiliesFromLibrary = new DockableMenuItem(typeof(cUpdateFamiliesFromLibrary).FullName, SmartBrowserMui.GetString("CommandUpdateFamiliesFromLibrary"), assemblyLocation, typeof(cUpdateFamiliesFromLibrary).FullName, null);
                 _group_for_CModifyFamilies.MenuItems.Add(_item_for_cUpdateFamiliesFromLibrary);
 
                 // Same two-edition rule as above; the order of these checks fixes the order items
