@@ -236,6 +236,8 @@ public class ModifyFamiliesInvoker : IModifyFamiliesInvoker
                         // reading them while the form starts up sees this job's folder.
                         SBGlobalConstants.Folder_CurrentMultiConfig = FormModifyFamilies.TopFolder + "\\" + SBGlobalConstants.Folder_MultiConfig;
                         SBGlobalConstants.Folder_CurrentSortFilter = FormModifyFamilies.TopFolder + "\\" + SBGlobalConstants.Folder_SortFilter;
+                        FormModifyFamilies.DataConverter = DataConverter;
+                        FormModifyFamilies.LibraryElements = LibraryElements;
                         FormModifyFamilies formModifyFamilies = new FormModifyFamilies(this, jobName, families2);
                         formModifyFamilies.OriginalFilePath = name;
                         formModifyFamilies.bidBrowser.OriginalFilePath = name;
