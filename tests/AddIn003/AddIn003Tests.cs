@@ -103,19 +103,6 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             Assert.DoesNotContain("Upgrade Families", printed);
         }
 
-        [Theory]
-        [InlineData(typeof(cOpenAndModifyFamilies), "Open and Modify Families (SB_BidBrowser2)")]
-        public void CommandBehindTheCheck_HandsOnToPart002sCommand(Type commandType, string job)
-        {
-            var command = (ICommandStart)Activator.CreateInstance(commandType);
-            commandType.GetProperty("UiApp").SetValue(command, new UIApplication(new Autodesk.Revit.ApplicationServices.Application()));
-
-            var (result, printed) = Printed(command.Start);
-
-            Assert.Equal(Result.Failed, result);
-            Assert.Contains(job + " is not available yet.", printed);
-        }
-
         /// <summary>Part 002's job opens its first dialog; cancelling it cancels the command.</summary>
         [Theory]
         [InlineData(typeof(cUpgradeFamilies), "Upgrade Families")]

@@ -1,6 +1,7 @@
 using Autodesk.Revit.UI;
 using Ac.Mui;
 using Ac.Mui.Utils;
+using EvriTra.Revit.SmartBrowser.Applications;
 using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.Utilities.AppDomainUtils;
 using EvriTra.ElementUtils;
@@ -46,23 +47,29 @@ namespace EvriTra.Revit.SmartBrowser.Core
             switch (action)
             {
                 case "XMLManager":
-                    // FormBrowserOptions(uiApp): InitializeBrowserOptions(), InitializeBrowserOptionsCompany(), ShowDialog().
-                    NotAvailableYet("XML Manager (FormBrowserOptions)");
+                    using (var form = new FormBrowserOptions(uiApp))
+                    {
+                        form.InitializeBrowserOptions();
+                        form.InitializeBrowserOptionsCompany();
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "InternalFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB).
-                    NotAvailableYet("Internal Family Browser (InternalFamilyLoadAndSearchForm)");
+                    using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB))
+                    {
+                        form.ShowDialog();
+                    }
+                    Result = Result.Succeeded;
                     break;
                 case "CommandUpdateFamiliesFromLibraryWithSmartFamilyBrowser":
-                    // InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) with FamilyReloadMode = true.
-                    NotAvailableYet("Update Families from Library (InternalFamilyLoadAndSearchForm, reload mode)");
+                    StartFamilyReload();
                     break;
                 case "FamilyBrowser":
-                    // The external browser window, closed again by Utilities.FamilyBrowserFormShutDown.
-                    NotAvailableYet("Family Browser (external window)");
+                    StartFamilyBrowser();
                     break;
                 case "ProjectFamilyBrowser":
-                    NotAvailableYet("Project Family Browser");
+                    StartProjectFamilyBrowser();
                     break;
                 case "CommandSubCategoriesDataLoadConfiguration":
                     using (FormSubCategoriesConfiguration form = new FormSubCategoriesConfiguration(SubCategoriesTable.GetFilePath()))
@@ -77,15 +84,16 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     CreateSharedParameters();
                     break;
                 case "CommandModifyFamilies":
-                    // SB_BidBrowser2 with XMLController, ConfigController and FormNamingConfiguration.
-                    NotAvailableYet("Modify Families (SB_BidBrowser2)");
+                    // A new modification job on a library, in the family editor (SB_BidBrowser2).
+                    Result = ModifyManager.FormModifyFamilies.ShowForNewJob(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "CommandOpenAndModifyFamilies":
-                    NotAvailableYet("Open and Modify Families (SB_BidBrowser2)");
+                    // A saved job, picked from the saved jobs, in the family editor.
+                    Result = ModifyManager.FormModifyFamilies.ShowForSavedJob(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "CommandUpdateFamiliesFromModifyForm":
-                    // ProjectFamiliesManager.SearchForSameFamiliesForRealoadInProject, SB_Reload_BidBrowser2.
-                    NotAvailableYet("Update Families from Library (ProjectFamiliesManager, SB_Reload_BidBrowser2)");
+                    // The project's families that differ from a library's, reloaded from it.
+                    Result = ProjectManager.FormReloadFamilies.ShowForActiveProject(uiApp) ? Result.Succeeded : Result.Cancelled;
                     break;
                 case "UpdateFamily":
                     UpdateFamily();
@@ -113,7 +121,10 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     ExportFamilyToTypeCatalog();
                     break;
                 case "CommandGeneralConfiguration":
-                    NotAvailableYet("General Configuration");
+                    using (var form = new FormGeneralConfiguration())
+                    {
+                        Result = form.ShowDialog() == DialogResult.OK ? Result.Succeeded : Result.Cancelled;
+                    }
                     break;
                 case "cImportDwfx":
                     ImportDwfx();
@@ -123,6 +134,61 @@ namespace EvriTra.Revit.SmartBrowser.Core
                     Result = Result.Failed;
                     break;
             }
+        }
+
+        /// <summary>
+        /// The browser in reload mode: the library's families that differ from the open project's,
+        /// to reload them. Without an open project there is nothing to reload.
+        /// </summary>
+        private void StartFamilyReload()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB) { FamilyReloadMode = true })
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The browser in a window of its own beside the host, one at a time; the start-up's
+        /// shutdown closes it.
+        /// </summary>
+        private void StartFamilyBrowser()
+        {
+            if (Applications.Utilities.FamilyBrowserForm == null || Applications.Utilities.FamilyBrowserForm.IsDisposed)
+            {
+                Applications.Utilities.FamilyBrowserForm = new InternalFamilyLoadAndSearchForm(uiApp, StartUp.ProSB);
+                Applications.Utilities.FamilyBrowserForm.Show();
+            }
+            else
+            {
+                Applications.Utilities.FamilyBrowserForm.Activate();
+            }
+            Result = Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The families of the open project; without an open project there is nothing to browse.
+        /// </summary>
+        private void StartProjectFamilyBrowser()
+        {
+            if (uiApp.ActiveUIDocument == null || uiApp.ActiveUIDocument.Document == null || uiApp.ActiveUIDocument.Document.IsFamilyDocument)
+            {
+                TaskDialog.Show(Resources.SoftwareName, Localization.GetString("messageOpenProjectFirst"));
+                Result = Result.Failed;
+                return;
+            }
+            using (var form = new FormProjectFamilyBrowser(uiApp))
+            {
+                form.ShowDialog();
+            }
+            Result = Result.Succeeded;
         }
 
         /// <summary>

@@ -19,7 +19,9 @@ using EvriTra.Utilities;
 using Ac.Mui;
 using EvriTra.Revit.Extentions.Common;
 using EvriTra.SmartBrowser.Models;
-using EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete;
+using DataLoadConfigurationFields = EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete.DataLoadConfigurationFields;
+using DataLoadPNGDWFXLocations = EvriTra.SmartBrowser.Models.BrowserSettings.Obsolete.DataLoadPNGDWFXLocations;
+using EvriTra.SmartBrowser;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using EvriTra.Utilities.AppDomainUtils;
 

@@ -12,6 +12,7 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
 
         public static void WriteToLogFile(string message)
         {
+            LoggerByDataTable.Add(message);
             Logger.GetInstance().Log(message);
         }
 
@@ -47,6 +48,23 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         public static void WriteEntryOfLoadedFamily(string entry)
         {
             WriteToLogFile(entry?.TrimEnd());
+        }
+
+        /// <summary>
+        /// Starts a new log: the log file is deleted.
+        /// </summary>
+        public static void DeleteLogFile()
+        {
+            try
+            {
+                if (System.IO.File.Exists(Logger.GetInstance().FilePath))
+                {
+                    System.IO.File.Delete(Logger.GetInstance().FilePath);
+                }
+            }
+            catch
+            {
+            }
         }
 
         /// <summary>

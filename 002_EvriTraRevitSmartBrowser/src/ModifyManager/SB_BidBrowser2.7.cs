@@ -1,43 +1,26 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Visual;
-using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Linq;
 using System.Data;
 using Autodesk.Revit.DB.Events;
-using EvriTra.Utilities.Revit;
 using EvriTra.Repository;
 using EvriTra.Wpf.Extensions;
 using Ac.Mui;
-using Ac.Bimaxon.UI.Controls.Buttons;
 using System;
-using AcUtility;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using EvriTra.ProgressBar;
 using EvriTra.Common;
-using CButtonLib;
 using System.IO;
 using System.Data.SqlTypes;
 using System.Text;
-using EvriTra.Revit.SmartBrowser.FamilyLibrary;
-using EvriTra.Extensions;
-using Autodesk.Revit.UI.Selection;
 using EvriTra.SmartBrowser;
 using Ac.Gui;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
-using EvriTra.Revit.SmartBrowser.AG4;
-using EvriTra.Revit.Extentions.ManagementDictionaryParameters;
 using System.Collections;
-using EvriTra.ExcelUtility.ImportFromExcel;
-using EvriTra.ExcelUtility;
-using Ac.Revit.UI;
 using EvriTra.Revit.AcListView;
 using Ac.Products;
-using Autodesk.Revit.UI.Macros;
-using EvriTra.Revit.Extentions.Common.Menu;
 using EvriTra.Revit.Extentions.Common.Controls;
 using System.ComponentModel;
 using System.Windows.Threading;
@@ -49,15 +32,8 @@ using EvriTra.DataAnalytics.GoogleAnalytics;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.ElementExtentions;
 using EvriTra.Revit.ExcelReader.ExcelExportImport;
-using ExcelDataReader;
-using EvriTra.Revit.SmartBrowser.XMLDataClases.Converters;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
-using EvriTra.SmartBrowser.Interfaces;
-using EvriTra.Revit.SmartBrowser.ModifyManager.ManageFamily;
-using Autodesk.Revit.DB.Lighting;
-using EvriTra.Revit.SmartBrowser.ImportToModel;
-using static EvriTra.Revit.SmartBrowser.AG4.AG4Constants;
-using EvriTra.Revit.SmartBrowser.DataConverters;
+using EvriTra.Utilities;
 
 namespace EvriTra.Revit.SmartBrowser.ModifyManager
 {
@@ -436,7 +412,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
             // The rearrange column is added only when some family is not Unordered. It is never
             // removed here.
-            if (UserFamilies.Family.Any(x => x.ParametersOrderedStatus != ParametersOrderedStatus.Unordered))
+            if (UserFamilies.Family.Any(x => x.ParametersOrderedStatus != ParametersOrderedStatusEnum.Unordered))
             {
                 if (!_visibleColumns.Contains(SBGlobalConstants.ColumnName_RearrangeParams))
                 {

@@ -1,0 +1,155 @@
+using Autodesk.Revit.UI;
+using EvriTra.Revit.SmartBrowser.ParameterUtils;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using Xunit;
+using CommonFunctionsClass = EvriTra.Revit.SmartBrowser.CommonFunctions.CommonFunctions;
+
+namespace EvriTra.SmartBrowser.Tests.Forms002
+{
+    /// <summary>
+    /// The XML manager's reading of a folder of family files into a library, and its
+    /// synchronization after the files changed.
+    /// </summary>
+    [Collection("Forms002 settings")]
+    public class XmlManagerTests
+    {
+        private static string Door(string width) =>
+            "<RevitDocument Kind=\"Family\" Name=\"Single Door\"><Category Id=\"-2000023\" Name=\"Doors\" />" +
+            "<Parameter Name=\"Width\" StorageType=\"String\" />" +
+            "<Type Name=\"900 x 2100\"><Value Parameter=\"Width\">" + width + "</Value></Type></RevitDocument>";
+
+        private const string Window =
+            "<RevitDocument Kind=\"Family\" Name=\"Casement Window\"><Category Id=\"-2000014\" Name=\"Windows\" />" +
+            "<Type Name=\"1200 x 1500\" /></RevitDocument>";
+
+        private static Families ReadLibrary(string path)
+        {
+            var names = new List<string>();
+            return FamilyReader.GetExistingFamilies(path, ref names);
+        }
+
+        private static string Width(Families library) =>
+            library.Family.Single(f => f.FamilyName == "Single Door").Types.Single().Parameters.Single(p => p.ParameterName == "Width").ParameterValue;
+
+        private static void Set(object form, string field, string text) =>
+            ((System.Windows.Forms.ComboBox)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Text = text;
+
+        private static void Click(object form, string handler) =>
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+
+        /// <summary>
+        /// Runs the action and answers every message box it shows with its default button; the
+        /// texts of the messages are returned.
+        /// </summary>
+        private static List<string> AnsweringMessages(Action action)
+        {
+            var messages = new List<string>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                                 .Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    {
+                        messages.Add(string.Join(" ", box.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)) + " " + box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return messages;
+        }
+
+        [Fact]
+        public void XmlManager_ReadsTheChosenFolderIntoTheNamedLibrary_AndAFolderWithoutFamiliesIsRefused()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "forms002-xmlform-" + Guid.NewGuid().ToString("N"));
+            var root = Path.Combine(folder, "Families");
+            var empty = Path.Combine(folder, "Empty");
+            var libraries = Path.Combine(folder, "Libraries");
+            foreach (var directory in new[] { root, empty, libraries })
+                Directory.CreateDirectory(directory);
+            File.WriteAllText(Path.Combine(root, "Single Door.rfa"), Door("900"));
+            File.WriteAllText(Path.Combine(root, "Casement Window.rfa"), Window);
+            var library = Path.Combine(libraries, "Office.xml");
+            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
+                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+
+            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            {
+                form.InitializeBrowserOptions();
+                Set(form, "comboBoxDirectories", libraries);
+                Set(form, "comboBoxPNGDWF", libraries);
+                Set(form, "comboBoxFileName", "Office");
+                Set(form, "comboBoxRootFolders", empty);
+                var refused = AnsweringMessages(() => Click(form, "buttonAdd_Click"));
+                Assert.Single(refused);
+                Assert.Empty(ReadLibrary(library).Family);
+
+                Set(form, "comboBoxRootFolders", root);
+                AnsweringMessages(() => Click(form, "buttonAdd_Click"));
+            }
+
+            Assert.Equal(new[] { "Casement Window", "Single Door" }, ReadLibrary(library).Family.Select(f => f.FamilyName).OrderBy(n => n));
+            Assert.Equal(library, CommonFunctionsClass.GetCurrentXMLFilePath());
+            Assert.Contains(library, CommonFunctionsClass.GetXMLConfiguration().Paths);
+        }
+
+        [Fact]
+        public void ReadFamilies_PutsTheFolderIntoTheLibrary_AndSynchronizationTakesChangedAndRemovedFiles()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "forms002-xml-" + Guid.NewGuid().ToString("N"));
+            var root = Path.Combine(folder, "Families");
+            Directory.CreateDirectory(Path.Combine(root, "Doors"));
+            Directory.CreateDirectory(Path.Combine(root, "Windows"));
+            var door = Path.Combine(root, "Doors", "Single Door.rfa");
+            var window = Path.Combine(root, "Windows", "Casement Window.rfa");
+            File.WriteAllText(door, Door("900"));
+            File.WriteAllText(window, Window);
+            File.WriteAllText(Path.Combine(root, "Doors", "Single Door.0001.rfa"), Door("1"));
+            var previews = Path.Combine(folder, "Previews");
+            Directory.CreateDirectory(previews);
+            // The library exists with its description, so no description is asked for.
+            var library = Path.Combine(folder, "Library.xml");
+            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
+                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+
+            HashSet<string> rfaFiles = null;
+            string size = null;
+            Assert.True(CommonFunctionsClass.CollectRfaFilePathsFromRootPath(root, ref rfaFiles, ref size));
+            Assert.True(new FamilyReader(uiApp, library, rfaFiles, size, root, false, previews).ReadFamilies());
+
+            var read = ReadLibrary(library);
+            Assert.Equal(new[] { "Casement Window", "Single Door" }, read.Family.Select(f => f.FamilyName).OrderBy(n => n));
+            Assert.Equal("Doors", read.Family.Single(f => f.FamilyName == "Single Door").Category);
+            Assert.Equal("900", Width(read));
+            Assert.True(File.Exists(Path.Combine(previews, "Single Door.rfa.png")));
+            Assert.Equal("Tester", read.XmlInformation.PersonCreated);
+
+            bool updated = false, missing = false;
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(read, ref updated, ref missing);
+            Assert.False(updated || missing);
+
+            // The door changes (written a day later than the library records), the window is removed:
+            // the check that lights the XML manager's synchronize sign finds both.
+            File.WriteAllText(door, Door("1000"));
+            File.SetLastWriteTime(door, DateTime.Now.AddDays(1));
+            File.Delete(window);
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(read, ref updated, ref missing);
+            Assert.True(updated);
+            EvriTra.Revit.SmartBrowser.XMLDataClases.FamiliesUtils.CheckFamiliesForSynchronization(
+                new Families { Family = read.Family.Where(f => f.FamilyName == "Casement Window").ToList() }, ref updated, ref missing);
+            Assert.True(missing);
+            bool terminated = false;
+            Assert.True(new FamilyReader(uiApp, library, null, "", root, false, previews).SynchriniseFamilies(ref terminated, false, false, false, false, false));
+
+            var synchronized = ReadLibrary(library);
+            Assert.False(terminated);
+            Assert.Equal(new[] { "Single Door" }, synchronized.Family.Select(f => f.FamilyName));
+            Assert.Equal("1000", Width(synchronized));
+        }
+    }
+}
