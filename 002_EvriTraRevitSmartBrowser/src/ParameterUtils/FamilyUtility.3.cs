@@ -7,7 +7,6 @@ using EvriTra.Revit.Extentions.Utilities;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.ElementUtils;
 using EvriTra.ElementUtils.CopyUtils;
-using EvriTra.ElementUtils.EpsilonUtilsNames;
 using EvriTra.ElementUtils.TypeCatalogUtilities;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;

@@ -8,7 +8,6 @@ using EvriTra.SmartBrowser.Models.FamilyLibrary;
 using System.Collections.Generic;
 using System.IO;
 using EvriTra.SmartBrowser.DAL.LibraryDeleter.Interface;
-using EvriTra.Revit.SmartBrowser.Data;
 
 
 namespace EvriTra.SmartBrowser.DAL.LibraryDeleter.DeleteController
