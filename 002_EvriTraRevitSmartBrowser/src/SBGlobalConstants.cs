@@ -25,6 +25,11 @@ namespace EvriTra.Revit.SmartBrowser
         public static string Folder_CurrentSortFilter = Folder_SortFilter;
 
         public static string File_temporarySharedParametersFile = "tmp_sharedParameters.txt";
+
+        // Names the editor gives a family-owned parameter (ParameterData.Type) and the parameter a
+        // type's family-owned values are edited under (ParameterData.Name).
+        public const string Family_Button_Family = "Family";
+        public const string Family_Button_Editable = "Editable";
         public static string File_RenameConfigurations = "RenameConfiguration.xml";
 
         public const string File_FamilyBrowserConfigurationSettings = "FamilyBrowserConfigurationSettings.xml";

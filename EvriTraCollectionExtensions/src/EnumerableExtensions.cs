@@ -17,6 +17,18 @@ namespace EvriTra.CollectionExtensions
         }
 
         /// <summary>
+        /// True when the sequence holds an item; false for a null or empty one.
+        /// </summary>
+        public static bool IsNotEmpty<T>(this IEnumerable<T> items)
+        {
+            if (items == null)
+                return false;
+            foreach (var item in items)
+                return true;
+            return false;
+        }
+
+        /// <summary>
         /// The items that match, in their order; a null sequence gives an empty list.
         /// </summary>
         public static List<T> FindAllExt<T>(this IEnumerable<T> items, Func<T, bool> match)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using EvriTra.Utilities.Extensions;
 
 namespace EvriTra.ElementUtils
 {
@@ -48,6 +49,35 @@ namespace EvriTra.ElementUtils
         public static Element GetElement(Document doc, ElementId id)
         {
             return id == null ? null : doc.GetElement(id);
+        }
+
+        /// <summary>
+        /// The element of the unique id (or of the id number) in the document; null when it has none.
+        /// </summary>
+        public static Element GetElement(Document doc, string uniqueId)
+        {
+            return string.IsNullOrEmpty(uniqueId) ? null : doc.GetElement(uniqueId);
+        }
+
+        public static Element GetElement(Document doc, long id)
+        {
+            return doc.GetElement(new ElementId(id));
+        }
+
+        /// <summary>
+        /// The category (or sub-category) of the id in the document; null when it has none.
+        /// </summary>
+        public static Category GetCategory(Document doc, long categoryId)
+        {
+            return doc.Settings.Categories.SelectMany(c => new[] { c }.Concat(c.SubCategories)).FirstOrDefault(c => c.Id.IntOrLong() == categoryId);
+        }
+
+        /// <summary>
+        /// The materials of the document.
+        /// </summary>
+        public static List<Material> GetMaterials(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(Material)).Cast<Material>().ToList();
         }
 
         /// <summary>

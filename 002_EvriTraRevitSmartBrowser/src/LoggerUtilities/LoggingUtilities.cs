@@ -70,6 +70,18 @@ namespace EvriTra.Revit.SmartBrowser.LoggerUtilities
         /// <summary>
         /// Opens the log in the program the system shows text files with, if there is a log.
         /// </summary>
+        /// <summary>
+        /// Shows the log of the run (with the message written to it first, when there is one).
+        /// </summary>
+        public static void ShowCreatedLog(string message)
+        {
+            if (!string.IsNullOrEmpty(message))
+            {
+                WriteToLogFile(message);
+            }
+            ViewLogFile();
+        }
+
         public static void ViewLogFile()
         {
             try

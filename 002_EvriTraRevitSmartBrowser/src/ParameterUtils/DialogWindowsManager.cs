@@ -17,6 +17,9 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
         private const int OverwriteExistingVersion = 1001;
         private const int OverwriteExistingVersionAndParameterValues = 1002;
 
+        /// <summary>The host's journal of the session a batch runs in.</summary>
+        public static string JournalFile { get; set; }
+
         public static void Application_DialogBoxShowing(object sender, DialogBoxShowingEventArgs e)
         {
             e.OverrideResult(DialogResultOk);

@@ -8,6 +8,7 @@ using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.ElementUtils;
 using EvriTra.ElementUtils.CopyUtils;
 using EvriTra.ElementUtils.TypeCatalogUtilities;
+using EvriTra.Revit.SmartBrowser.Common;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
 using System;

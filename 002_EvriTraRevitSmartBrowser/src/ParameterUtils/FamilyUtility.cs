@@ -24,6 +24,7 @@ using EvriTra.ProgressBar;
 using EvriTra.Common.UI;
 using EvriTra.Utilities.Extensions;
 using EvriTra.ElementUtils.TypeCatalogUtilities;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ParameterUtils;
 

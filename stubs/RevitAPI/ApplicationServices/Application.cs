@@ -7,7 +7,7 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class Application
     {
-        public readonly List<Document> Documents = new List<Document>();
+        public readonly DocumentSet Documents = new DocumentSet();
 
         public string VersionNumber { get; set; } = "2024";
         public string LoginUserId { get; set; } = "";
@@ -31,5 +31,26 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         public IList<Document> GetOpenDocuments() => Documents.ToList();
+
+        /// <summary>The journal of the session; the stand-in records none.</summary>
+        public string RecordingJournalFilename { get; set; } = "";
+
+        /// <summary>The shared-parameter file the session uses.</summary>
+        public string SharedParametersFilename { get; set; } = "";
+
+        /// <summary>Opens SharedParametersFilename; null when it is not set or does not exist.</summary>
+        public DefinitionFile OpenSharedParameterFile()
+        {
+            if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename))
+                return null;
+            return DefinitionFile.Read(SharedParametersFilename);
+        }
+    }
+
+    /// <summary>The open documents of the session.</summary>
+    public class DocumentSet : List<Document>
+    {
+        public int Size => Count;
+        public bool IsEmpty => Count == 0;
     }
 }

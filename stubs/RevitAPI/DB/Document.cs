@@ -93,6 +93,9 @@ namespace Autodesk.Revit.DB
             return subCategory == null ? null : new Element { Id = subCategory.Id, Name = subCategory.Name, Document = this, Category = subCategory };
         }
 
+        /// <summary>The element of the unique id; null when the document has none.</summary>
+        public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
+
         internal IEnumerable<Element> Elements => _elements.Values;
 
         public void Save()

@@ -77,6 +77,90 @@ namespace Autodesk.Revit.DB
             return parameter;
         }
 
+        public void RenameCurrentType(string typeName)
+        {
+            _document.CheckModifiable();
+            if (string.IsNullOrEmpty(typeName) || TypeList.Any(t => t.Name == typeName && t != CurrentType))
+                throw new ArgumentException($"The type name '{typeName}' is empty or already used.");
+            CurrentType.Name = typeName;
+        }
+
+        public void RemoveParameter(FamilyParameter familyParameter)
+        {
+            _document.CheckModifiable();
+            if (familyParameter == null || !ParameterList.Remove(familyParameter))
+                throw new ArgumentException("The parameter does not belong to this family.");
+            foreach (var type in TypeList)
+                type.RemoveValue(familyParameter);
+        }
+
+        public void MakeInstance(FamilyParameter familyParameter)
+        {
+            _document.CheckModifiable();
+            familyParameter.IsInstance = true;
+        }
+
+        public void MakeType(FamilyParameter familyParameter)
+        {
+            _document.CheckModifiable();
+            familyParameter.IsInstance = false;
+        }
+
+        public void SetFormula(FamilyParameter familyParameter, string formula)
+        {
+            _document.CheckModifiable();
+            familyParameter.Formula = formula ?? "";
+        }
+
+        public void SetDescription(FamilyParameter familyParameter, string description)
+        {
+            _document.CheckModifiable();
+            familyParameter.Description = description ?? "";
+        }
+
+        public void SetParameterLocked(FamilyParameter familyParameter, bool locked)
+        {
+            _document.CheckModifiable();
+            familyParameter.Locked = locked;
+        }
+
+        /// <summary>Orders the parameters as given (each one of this family).</summary>
+        public void ReorderParameters(IList<FamilyParameter> parameters)
+        {
+            _document.CheckModifiable();
+            if (parameters == null || parameters.Count != ParameterList.Count || parameters.Any(p => !ParameterList.Contains(p)))
+                throw new ArgumentException("The parameters are not those of this family.");
+            ParameterList.Clear();
+            ParameterList.AddRange(parameters);
+        }
+
+        public void RenameParameter(FamilyParameter familyParameter, string name)
+        {
+            _document.CheckModifiable();
+            if (familyParameter == null || !ParameterList.Contains(familyParameter) || familyParameter.IsShared || string.IsNullOrEmpty(name) || get_Parameter(name) != null)
+                throw new ArgumentException($"The parameter cannot be renamed to '{name}'.");
+            familyParameter.Definition.Name = name;
+        }
+
+        /// <summary>Replaces a family parameter by a new family parameter of the name (or a shared one), keeping its values.</summary>
+        public FamilyParameter ReplaceParameter(FamilyParameter currentParameter, string parameterName, ForgeTypeId groupTypeId, bool isInstance) =>
+            Replace(currentParameter, AddParameter(parameterName, groupTypeId, currentParameter?.Definition.GetDataType(), isInstance));
+
+        public FamilyParameter ReplaceParameter(FamilyParameter currentParameter, ExternalDefinition familyDefinition, ForgeTypeId groupTypeId, bool isInstance) =>
+            Replace(currentParameter, AddParameter(familyDefinition, groupTypeId, isInstance));
+
+        private FamilyParameter Replace(FamilyParameter currentParameter, FamilyParameter parameter)
+        {
+            if (currentParameter == null || !ParameterList.Contains(currentParameter))
+                throw new ArgumentException("The parameter does not belong to this family.");
+            foreach (var type in TypeList.Where(t => t.HasValue(currentParameter)))
+                type.SetValue(parameter, type.GetValue(currentParameter));
+            parameter.Formula = currentParameter.Formula;
+            ParameterList.Remove(parameter);
+            ParameterList[ParameterList.IndexOf(currentParameter)] = parameter;
+            return parameter;
+        }
+
         /// <summary>Deletes the current type; the first remaining type becomes current.</summary>
         public void DeleteCurrentType()
         {

@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
         public string Formula { get; internal set; } = "";
         public bool IsDeterminedByFormula => !string.IsNullOrEmpty(Formula);
         public bool IsReadOnly { get; internal set; }
+        public string Description { get; internal set; } = "";
+        public bool Locked { get; internal set; }
         public BuiltInParameter BuiltInParameter { get; internal set; } = BuiltInParameter.INVALID;
 
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
@@ -55,5 +57,7 @@ namespace Autodesk.Revit.DB
         public ElementId Id => new ElementId((long)BuiltInParameter);
 
         public BuiltInParameter BuiltInParameter { get; internal set; } = BuiltInParameter.INVALID;
+
+        public void SetGroupTypeId(ForgeTypeId groupTypeId) => ParameterGroup = groupTypeId;
     }
 }

@@ -27,6 +27,7 @@ namespace Autodesk.Revit.DB
         public Element FirstElement() => _elements.FirstOrDefault();
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
         public void Dispose() { }
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_elements.ToList());
 
         public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -36,5 +37,15 @@ namespace Autodesk.Revit.DB
             _elements = _elements.Where(keep).ToList();
             return this;
         }
+    }
+
+    public class FilteredElementIterator
+    {
+        private readonly List<Element> _elements;
+        private int _index = -1;
+        internal FilteredElementIterator(List<Element> elements) { _elements = elements; }
+        public void Reset() => _index = -1;
+        public bool MoveNext() => ++_index < _elements.Count;
+        public Element Current => _elements[_index];
     }
 }

@@ -2,8 +2,10 @@
 // document's preview settings.
 namespace Autodesk.Revit.DB
 {
-    public class SaveOptions
+    public class SaveOptions : IDisposable
     {
+        public void Dispose() { }
+
         public bool Compact { get; set; }
         public ElementId PreviewViewId { get; set; } = ElementId.InvalidElementId;
     }
