@@ -124,6 +124,8 @@ public partial class FamilyUtility
                         Formula = familyParameter.Formula,
                         IsDeterminedByFormula = familyParameter.IsDeterminedByFormula,
                         IsFamilyParameter = !familyParameter.IsShared && familyParameter.BuiltInParameter == BuiltInParameter.INVALID,
+                        // A type's value the editor may change (applying a job sets these).
+                        Name = SBGlobalConstants.Family_Button_Editable,
                     });
                 }
 

@@ -28,7 +28,7 @@ namespace EvriTra.ElementUtils.TypeCatalogUtilities
         private Document _document;
 
         /// <summary>
-        /// The parameter names and type names of an existing catalog; null when there is no file.
+        /// The parameter names, type names and rows of an existing catalog; null when there is no file.
         /// </summary>
         public static TypeCatalogInfo ExtractParameterNamesAndTypeNamesFromTypeCatalogFile(string typeCatalogPath)
         {
@@ -45,6 +45,7 @@ namespace EvriTra.ElementUtils.TypeCatalogUtilities
             info.Headers = SplitLine(lines[0]).Skip(1).ToList();
             info.ParameterNames = info.Headers.Select(header => header.Split(new[] { "##" }, StringSplitOptions.None)[0]).ToList();
             info.TypeNames = lines.Skip(1).Select(line => SplitLine(line)[0]).ToList();
+            info.Rows = lines.Skip(1).Select(SplitLine).Select(cells => new KeyValuePair<string, List<string>>(cells[0], cells.Skip(1).ToList())).ToList();
             return info;
         }
 
