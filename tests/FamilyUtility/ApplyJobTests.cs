@@ -5,6 +5,7 @@ using Application = Autodesk.Revit.ApplicationServices.Application;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using EvriTra.Revit.SmartBrowser;
+using EvriTra.Revit.SmartBrowser.Commands;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
@@ -120,6 +121,22 @@ namespace EvriTra.SmartBrowser.Tests.FamilyUtilityTests
             string[] catalog = File.ReadAllLines(Path.ChangeExtension(path, ".txt"));
             Assert.Contains("1000,1,Teak", catalog.Select(l => l.Replace("1.0", "1")));
             Assert.Contains(catalog, l => l.StartsWith("900,") && l.EndsWith(",Oak"));
+        }
+
+        [Fact]
+        public void ExportToTypeCatalog_RefusesAFamilyOfACategoryThatTakesNoCatalog()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "fu_" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Tag.rfa");
+            File.WriteAllText(path, @"<RevitDocument Kind=""Family""><Category Id=""-2005008"" Name=""Tags"" />
+  <Parameter Name=""Width"" StorageType=""Double"" /><Type Name=""Small""><Value Parameter=""Width"">2.5</Value></Type>
+</RevitDocument>");
+            UIApplication uiApp = new UIApplication(new Application());
+            uiApp.OpenAndActivateDocument(path);
+
+            Assert.Equal(Result.Failed, new CommandExportFamilyToTypeCatalog().Start(uiApp));
+            Assert.False(File.Exists(Path.ChangeExtension(path, ".txt")));
         }
     }
 }

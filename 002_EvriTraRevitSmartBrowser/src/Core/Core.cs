@@ -386,7 +386,8 @@ namespace EvriTra.Revit.SmartBrowser.Core
             {
                 return;
             }
-            TypeCatalogInfo typeCatalog = TypeCatalogInfo.GenerateTypeCatalog(familyDocument);
+            // Families of a category that takes no type catalog get none.
+            TypeCatalogInfo typeCatalog = FamilyUtility.CheckIfCategoryIsValidForTypeCatalogExport(familyDocument.OwnerFamily.FamilyCategoryId) ? TypeCatalogInfo.GenerateTypeCatalog(familyDocument) : null;
             if (typeCatalog != null && typeCatalog.Export())
             {
                 TaskDialog.Show(ConfigAppDomain.GetComponentDisplayName(), string.Format(Localization.GetString("messageTypeCatalogExported"), typeCatalog.FilePath));
