@@ -11,5 +11,18 @@ namespace EvriTra.ElementExtentions
         {
             return (parameter?.Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
         }
+
+        /// <summary>
+        /// The element's parameter of the built-in parameter (or of the name); null when it has none.
+        /// </summary>
+        public static Parameter GetParameter(this Element element, BuiltInParameter builtInParameter)
+        {
+            return EvriTra.ElementUtils.ParameterUtilsAc.GetParameter(element, builtInParameter);
+        }
+
+        public static Parameter GetParameter(this Element element, string name)
+        {
+            return EvriTra.ElementUtils.ParameterUtilsAc.GetParameter(element, name);
+        }
     }
 }

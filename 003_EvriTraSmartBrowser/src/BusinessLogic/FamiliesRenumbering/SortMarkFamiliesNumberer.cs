@@ -272,7 +272,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                         if (famDocProviderResult.TypeCatalogInfo is not null)
                                         {
                                             transaction.Start(CurrentComponent.Component.DisplayName);
-                                            var catalogInfo = TypeCatalogUtilities.TypeCatalogInfo.GenerateTypeCatalog(familyDocument);
+                                            var catalogInfo = EvriTra.ElementUtils.TypeCatalogUtilities.TypeCatalogInfo.GenerateTypeCatalog(familyDocument);
                                             if (catalogInfo is not null && catalogInfo.AddTypeCatalogTypeAndRemoveAllOtherTypes() && catalogInfo.Export())
                                             {
                                                 isTypeCatalogExported = true;
@@ -293,7 +293,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                             if (InputOutputUtilities.FileExists(fileName.Replace(".rfa", ".txt")))
                                             {
                                                 // move type catalog checkpoint - file -> nutne aby sa zachovalo pretoize tam su posledne hodnoty
-                                                InputOutputUtilities.MoveFile(fileName.Replace(".rfa", ".txt"), fileName.Replace(".rfa", "." + CgTraderWeb.Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
+                                                InputOutputUtilities.MoveFile(fileName.Replace(".rfa", ".txt"), fileName.Replace(".rfa", "." + EvriTra.Revit.SmartBrowser.CgTraderWeb.Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
                                             }
                                         }
                                     }
