@@ -2,10 +2,8 @@
 
 using EvriTra.ElementUtils;
 using EvriTra.Revit.SmartBrowser.CommonFunctions;
-using Ac.ProductsBase;
 using System;
 using System.Collections.Generic;
-using Res = EvriTra.Revit.SmartBrowser.Resources.Images.Common;
 
 #endregion
 

@@ -1,7 +1,6 @@
 #region Namespaces
 
 using Ac.Mui;
-using Res = EvriTra.Revit.SmartBrowser.Resources.Images.Common;
 
 #endregion
 
