@@ -18,12 +18,22 @@ namespace EvriTra.Revit.Extentions.Utilities
             }
         }
 
+        public static void Show(string title)
+        {
+            Progress.Show(title, false, false);
+        }
+
+        public static void InitCounter(int count)
+        {
+            Progress.ProgressInit(count);
+        }
+
         public static void SetStatus(string status)
         {
             Progress.SetComment(status);
         }
 
-        public static void SetComment(string comment, bool bringToFront)
+        public static void SetComment(string comment, bool bringToFront = false)
         {
             Progress.SetComment(comment);
             if (bringToFront)
@@ -32,7 +42,7 @@ namespace EvriTra.Revit.Extentions.Utilities
             }
         }
 
-        public static void IncrementProgressCounter(bool bringToFront)
+        public static void IncrementProgressCounter(bool bringToFront = false)
         {
             Progress.ProgressNext();
             if (bringToFront)

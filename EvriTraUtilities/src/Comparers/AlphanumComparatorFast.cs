@@ -16,6 +16,11 @@ namespace EvriTra.Utilities.Comparers
             _comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
         }
 
+        protected AlphanumComparatorFast(StringComparison comparison)
+        {
+            _comparison = comparison;
+        }
+
         public int Compare(T x, T y)
         {
             string s1 = x?.ToString();
