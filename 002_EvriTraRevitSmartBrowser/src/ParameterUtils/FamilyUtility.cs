@@ -9,7 +9,7 @@ using Ac.Mui;
 using EvriTra.ElementUtils;
 using EvriTra.Revit.Extentions;
 using EvriTra.Revit.SmartBrowser.CgTraderWeb;
-using EvriTra.Revit.SmartBrowser.SmartBrowser.LoggerUtilities;
+using EvriTra.Revit.SmartBrowser.LoggerUtilities;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.Models.BrowserSettings;
@@ -20,11 +20,11 @@ using EvriTra.Utilities.WebUtils;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 using EvriTra.ProgressBar;
 using EvriTra.Common.UI;
 using EvriTra.Utilities.Extensions;
 using EvriTra.ElementUtils.TypeCatalogUtilities;
+using EvriTra.Revit.SmartBrowser.Common;
 
 namespace EvriTra.Revit.SmartBrowser.ParameterUtils;
 
