@@ -20,8 +20,20 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
         /// <summary>The host's journal of the session a batch runs in.</summary>
         public static string JournalFile { get; set; }
 
+        // Off while the add-in shows a dialog of its own, which the user answers.
+        private static bool _handleDialogBoxShowing = true;
+
+        public static void SetHandleDialogBoxShowing(bool handleDialogBoxShowing)
+        {
+            _handleDialogBoxShowing = handleDialogBoxShowing;
+        }
+
         public static void Application_DialogBoxShowing(object sender, DialogBoxShowingEventArgs e)
         {
+            if (!_handleDialogBoxShowing)
+            {
+                return;
+            }
             e.OverrideResult(DialogResultOk);
         }
 
@@ -30,6 +42,10 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
         /// </summary>
         public static void Application_DialogBoxShowingFamilyReloadOvevrite(object sender, DialogBoxShowingEventArgs e)
         {
+            if (!_handleDialogBoxShowing)
+            {
+                return;
+            }
             e.OverrideResult(e.DialogId == DialogIdFamilyAlreadyExists ? OverwriteExistingVersionAndParameterValues : DialogResultOk);
         }
 
@@ -38,6 +54,10 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
         /// </summary>
         public static void Application_DialogBoxShowingFamilyReload(object sender, DialogBoxShowingEventArgs e)
         {
+            if (!_handleDialogBoxShowing)
+            {
+                return;
+            }
             e.OverrideResult(e.DialogId == DialogIdFamilyAlreadyExists ? OverwriteExistingVersion : DialogResultOk);
         }
 

@@ -7,6 +7,18 @@ namespace EvriTra.CommonControls.UI.DialogService.RevitTaskDialog
     /// </summary>
     public class Dialog : IMessageDialogService
     {
+        private Action<bool> _dialogBoxShowingHandler;
+
+        /// <summary>
+        /// The handler is told false before each dialog of this service shows and true after it closes,
+        /// so that whoever answers the host's dialogs leaves this one to the user.
+        /// </summary>
+        public Dialog SetDialogBoxShowingHandler(Action<bool> dialogBoxShowingHandler)
+        {
+            _dialogBoxShowingHandler = dialogBoxShowingHandler;
+            return this;
+        }
+
         public MessageDialogResult ShowOkDialog(string title, string text, MessageDialogResult messageType = MessageDialogResult.Ok)
         {
             return Show(title, text, TaskDialogCommonButtons.Ok, MessageDialogResult.Ok);
@@ -36,7 +48,15 @@ namespace EvriTra.CommonControls.UI.DialogService.RevitTaskDialog
                 return MessageDialogResult.OkYes;
             }
             var dialog = new TaskDialog(title) { MainInstruction = text, VerificationText = "Apply to all", CommonButtons = TaskDialogCommonButtons.Ok };
-            dialog.Show();
+            _dialogBoxShowingHandler?.Invoke(false);
+            try
+            {
+                dialog.Show();
+            }
+            finally
+            {
+                _dialogBoxShowingHandler?.Invoke(true);
+            }
             if (dialog.WasVerificationChecked())
             {
                 _appliedToAll.Add(applyToAllKey);
@@ -47,9 +67,19 @@ namespace EvriTra.CommonControls.UI.DialogService.RevitTaskDialog
         /// <summary>
         /// A dialog closed without a button gives the default result.
         /// </summary>
-        private static MessageDialogResult Show(string title, string text, TaskDialogCommonButtons buttons, MessageDialogResult defaultResult)
+        private MessageDialogResult Show(string title, string text, TaskDialogCommonButtons buttons, MessageDialogResult defaultResult)
         {
-            switch (TaskDialog.Show(title, text, buttons))
+            TaskDialogResult result;
+            _dialogBoxShowingHandler?.Invoke(false);
+            try
+            {
+                result = TaskDialog.Show(title, text, buttons);
+            }
+            finally
+            {
+                _dialogBoxShowingHandler?.Invoke(true);
+            }
+            switch (result)
             {
                 case TaskDialogResult.Ok:
                 case TaskDialogResult.Yes:
