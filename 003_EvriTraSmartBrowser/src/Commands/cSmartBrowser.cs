@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using EvriTra.Common.Command;
 using EvriTra.Common.Excecutors.Implementations;
 using EvriTra.SmartBrowser.BusinessLogic.SmartBrowserViewProviders;
 using EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;
