@@ -137,6 +137,8 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                    : dataType == SpecTypeId.Int || dataType == SpecTypeId.Boolean.YesNo ? StorageType.Integer : StorageType.Double,
                 IsFamilyParameter = false,
                 isShared = false,
+                // A type's value the editor may change (applying a job sets these).
+                Name = SBGlobalConstants.Family_Button_Editable,
                 // Apply creates the family parameters of this status.
                 parameterState = new ParamInfoForModifyState { parameterStatus = ActionStatus.FormulaAdd, newParameter = true, changedValue = !string.IsNullOrEmpty(value) }
             };

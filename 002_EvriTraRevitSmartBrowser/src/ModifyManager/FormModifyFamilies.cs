@@ -8,6 +8,7 @@ using Ac.Mui;
 using Autodesk.Revit.UI;
 using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.SmartBrowser.Interfaces;
+using EvriTra.Revit.SmartBrowser.ParameterUtils;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
@@ -53,11 +54,14 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         private readonly object _invoker;
         private TableLayoutPanel tableLayoutPanelMain;
         private TableLayoutPanel tableLayoutPanelTop;
+        private Button buttonModifyFamilies;
+        private readonly UIApplication _uiApp;
         public SB_BidBrowser2 bidBrowser;
         private ConfigController _configController;
         private XMLController _xmlController;
         private XmlInformation _xmlInformation;
         private string _originalFilePath = string.Empty;
+        private string _libraryFilePath = string.Empty;
 
         public XMLController XmlController
         {
@@ -79,6 +83,15 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             set { _originalFilePath = value; }
         }
 
+        /// <summary>
+        /// The library the job was made from: Modify Families changes its family files and writes it anew.
+        /// </summary>
+        public string LibraryFilePath
+        {
+            get { return _libraryFilePath; }
+            set { _libraryFilePath = value; }
+        }
+
         public FormModifyFamilies(object invoker, string jobName, Families families)
             : this(invoker, jobName, families, null)
         {
@@ -87,6 +100,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         public FormModifyFamilies(object invoker, string jobName, Families families, UIApplication uiApp)
         {
             _invoker = invoker;
+            _uiApp = uiApp;
             JobName = jobName;
             OpendFileNameWithoutExtension = jobName;
             Name = "FormModifyFamilies";
@@ -99,9 +113,13 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             tableLayoutPanelMain.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tableLayoutPanelMain.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             tableLayoutPanelMain.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-            tableLayoutPanelTop = new TableLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, ColumnCount = 2, RowCount = 1 };
+            tableLayoutPanelTop = new TableLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, ColumnCount = 3, RowCount = 1 };
             tableLayoutPanelTop.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             tableLayoutPanelTop.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            tableLayoutPanelTop.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            buttonModifyFamilies = new Button { Name = "buttonModifyFamilies", AutoSize = true, Text = Localization.GetString("buttonModifyFamilies") };
+            buttonModifyFamilies.Click += new EventHandler(buttonModifyFamilies_Click);
+            tableLayoutPanelTop.Controls.Add(buttonModifyFamilies, 2, 0);
             tableLayoutPanelMain.Controls.Add(tableLayoutPanelTop, 0, 0);
 
             bidBrowser = new SB_BidBrowser2 { Dock = DockStyle.Fill, Name = "bidBrowser" };
@@ -153,6 +171,15 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         }
 
         /// <summary>
+        /// Applies the job to the family files of its library (the library as saved is the original).
+        /// </summary>
+        private void buttonModifyFamilies_Click(object sender, EventArgs e)
+        {
+            Families originalFamilies = FamiliesUtils.OpenFamiliesLibraryFromPath(_libraryFilePath, true);
+            FamilyUtility.OpenAndModifyFamilies(bidBrowser.UserFamilies, originalFamilies, _uiApp, _originalFilePath, _libraryFilePath);
+        }
+
+        /// <summary>
         /// Opens the window on a saved job: its latest XML version when it has one, else its job file.
         /// </summary>
         public static FormModifyFamilies OpenSavedJob(UIApplication uiApp, SavedJob savedJob)
@@ -168,6 +195,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             JobDirectory = jobDirectory;
             FormModifyFamilies form = new FormModifyFamilies(null, savedJob.JobName, families, uiApp);
             form.OriginalFilePath = savedJob.JobOriginalFilePath;
+            form.LibraryFilePath = savedJob.OriginalFilePath;
             form.XmlInformation = families.XmlInformation;
             form.Text = form.Text + " - " + savedJob.JobName + ".xml";
             form.InitializeConfiguration();

@@ -565,7 +565,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     foreach (oType type in family.Types.Where(t => t.Parameters.All(p => p.ParameterName != source.ParameterName)))
                     {
                         ParameterData copy = EvriTra.Utilities.SerializationUtils.Serializer.CloneObjectByXmlSerialization(source);
-                        copy.parameterState = new ParamInfoForModifyState { parameterStatus = ActionStatus.newParameter, newParameter = true };
+                        copy.parameterState = new ParamInfoForModifyState { parameterStatus = copy.isShared ? ActionStatus.FormulaRemove : ActionStatus.FormulaAdd, newParameter = true };
                         type.Parameters.Add(copy);
                         added = true;
                     }

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using EvriTra.Revit.SmartBrowser;
+using EvriTra.Revit.SmartBrowser.ModifyManager;
+using EvriTra.Revit.SmartBrowser.XMLDataClases;
+using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.SmartBrowser.Tests.Ops002;
+using Xunit;
+using RevitApplication = Autodesk.Revit.ApplicationServices.Application;
+
+namespace EvriTra.SmartBrowser.Tests.Modify002
+{
+    /// <summary>
+    /// A job made in the editor (a value changed, a parameter added) applied with Modify Families:
+    /// both are found in the family file.
+    /// </summary>
+    [Collection("Modify002")]
+    public class ApplyJobFromEditorTests
+    {
+        [Fact]
+        public void ModifyFamilies_WritesTheChangedValueAndTheAddedParameterIntoTheFamilyFile()
+        {
+            string libraryPath = ModifyJobTests.Library(out Families library);
+            foreach (oFamily family in library.Family)
+            {
+                // Applying reads the type values marked editable, each with its state.
+                family.Types.SelectMany(t => t.Parameters).ToList().ForEach(p => { p.Name = SBGlobalConstants.Family_Button_Editable; p.parameterState = new ParamInfoForModifyState(); });
+                File.WriteAllText(family.Path, "<RevitDocument Kind=\"Family\"><Category Id=\"-2000023\" Name=\"Doors\" />"
+                    + "<Parameter Name=\"Width\" StorageType=\"Double\" /><Parameter Name=\"Material Note\" StorageType=\"String\" />"
+                    + string.Concat(family.Types.Select(t => "<Type Name=\"" + t.Name + "\"><Value Parameter=\"Width\">" + t.Name + "</Value><Value Parameter=\"Material Note\">Oak</Value></Type>"))
+                    + "</RevitDocument>");
+            }
+            SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string doorB = library.Family.Single(f => f.FamilyName == "DoorB").Path;
+            using (FormModifyFamilies form = FormModifyFamilies.OpenSavedJob(new UIApplication(new RevitApplication()), job))
+            {
+                form.Show();
+                DataGridView grid = form.bidBrowser.dataGridView;
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[SBGlobalConstants.ColumnName_TypeName].Value == "800");
+                grid.CurrentCell = row.Cells["Material Note"];
+                Assert.True(grid.BeginEdit(false));
+                grid.EditingControl.Text = "Walnut";
+                Assert.True(grid.EndEdit());
+                grid.ClearSelection();
+                row.Cells["Width"].Selected = true;
+                Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod("menuItemCreateFamilyParameters_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
+                {
+                    if (!(dialog is FormAddParameter addParameter))
+                        return false;
+                    addParameter.TextBoxName.Text = "Fire Rating";
+                    addParameter.TextBoxValue.Text = "EI30";
+                    addParameter.AcceptButton.PerformClick();
+                    return true;
+                });
+
+                Dialogs.Run(() => { Dialogs.Control<Button>(form, "buttonModifyFamilies").PerformClick(); return 0; }, dialog => false);
+                form.Close();
+            }
+
+            FamilyManager familyManager = new RevitApplication().OpenDocumentFile(doorB).FamilyManager;
+            Autodesk.Revit.DB.FamilyType type = Assert.Single(familyManager.Types);
+            Assert.Equal("Walnut", type.AsString(familyManager.get_Parameter("Material Note")));
+            Assert.Equal("EI30", type.AsString(familyManager.get_Parameter("Fire Rating")));
+        }
+    }
+}
