@@ -126,6 +126,7 @@ public partial class FamilyUtility
                         IsFamilyParameter = !familyParameter.IsShared && familyParameter.BuiltInParameter == BuiltInParameter.INVALID,
                         // A type's value the editor may change (applying a job sets these).
                         Name = SBGlobalConstants.Family_Button_Editable,
+                        parameterState = new ParamInfoForModifyState(),
                     });
                 }
 
