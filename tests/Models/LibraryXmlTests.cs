@@ -65,14 +65,14 @@ namespace EvriTra.SmartBrowser.Tests.Models
             Assert.Equal("Door A", Assert.Single(Assert.Single(read.Tags).FamilyNames).FamilyName);
 
             // After reading, the types are tied back to their family, and a type's value is found
-            // by the same parameter as the library lists it.
+            // by the same parameter as the library lists it; a number as the host's value.
             family.AssignFamilyForTypes();
             family.AssignFamilyPathForTypes();
             var type = family.Types[0];
             Assert.Same(family, type.Family);
             Assert.Equal(family.Path, type.FamilyPath);
             var sameParameter = new ParameterData { ParameterName = "Width", Guid = "7a7c1e0b-0000-4000-8000-000000000001" };
-            Assert.Equal("900", sameParameter[type]);
+            Assert.Equal(2.953, sameParameter[type]);
             Assert.Null(new ParameterData { ParameterName = "Height" }[type]);
         }
 

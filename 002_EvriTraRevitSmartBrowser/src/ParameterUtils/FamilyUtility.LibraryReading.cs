@@ -115,6 +115,7 @@ public partial class FamilyUtility
                         familyParameter.IsInstance, familyParameter.StorageType == StorageType.Double)
                     {
                         BuiltInStorageType = familyParameter.StorageType,
+                        ParameterApiValue = familyType.AsDouble(familyParameter) ?? 0,
                         BuiltInParameterType = familyParameter.Definition.GetDataType(),
                         BuiltInParamGroup = EvriTra.ElementUtils.ParameterUtilsAc.GetParameterGroupForgeId(familyParameter.Definition),
                         ParameterGroup = LabelUtils.GetLabelForGroup(EvriTra.ElementUtils.ParameterUtilsAc.GetParameterGroupForgeId(familyParameter.Definition)),

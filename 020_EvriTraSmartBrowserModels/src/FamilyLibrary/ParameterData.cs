@@ -135,7 +135,9 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
                     return null;
                 if (ValueGetterSetter != null)
                     return ValueGetterSetter.Provide(type);
-                return type[this]?.ParameterValue;
+                ParameterData value = type[this];
+                // A number is handed on as the host's value, as the numbering reads it.
+                return value?.BuiltInStorageType == StorageType.Double ? value.ParameterApiValue : value?.ParameterValue;
             }
         }
 
