@@ -602,11 +602,13 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         }
 
         /// <summary>
-        /// Opens the order of the family parameters for rearranging (the order is applied with the job).
+        /// Opens the order of the family parameters for rearranging; the order chosen is written into the
+        /// family file the selected rows show (the menu item is enabled only when there is one) and kept in the job.
         /// </summary>
         private void menuItemRearrangeParameter_Click(object sender, EventArgs e)
         {
             List<oFamily> families = GetSelectedFamilies().Take(1).ToList();
+            string filePath = (string)dataGridView.SelectedCells[0].OwningRow.Cells[SBGlobalConstants.ColumnName_FullPath].Value;
             foreach (oFamily family in families)
             {
                 DragDropListingViewModel viewModel = new DragDropListingViewModel(family.FamilyParameters);
@@ -615,11 +617,37 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     return;
                 }
                 family.FamilyParameters = viewModel.FamilyParameters.Select(p => p.Parameter).ToList();
+                ReorderParametersInFile(filePath, family.FamilyParameters.Select(p => p.ParameterName).ToList());
                 family.ParametersOrderEnabled = true;
                 family.ParametersOrdered = true;
                 family.ParametersOrderedStatus = ParametersOrderedStatusEnum.Ordered;
             }
             FinishFamilyChanges("messageModifiedFamilies", families, families.Select(f => f.FamilyName + " -> " + SBGlobalConstants.ColumnName_RearrangeParams.Replace(Environment.NewLine, " ")).ToList());
+        }
+
+        /// <summary>
+        /// Puts the family file's parameters in the given order of names; parameters not named keep their order after them.
+        /// </summary>
+        private void ReorderParametersInFile(string filePath, List<string> order)
+        {
+            Autodesk.Revit.DB.Document document = _docH.UiApp.Application.OpenDocumentFile(filePath);
+            try
+            {
+                Autodesk.Revit.DB.FamilyManager familyManager = document.FamilyManager;
+                List<Autodesk.Revit.DB.FamilyParameter> parameters = familyManager.GetParameters()
+                    .OrderBy(p => order.IndexOf(p.Definition.Name) is int index && index >= 0 ? index : int.MaxValue).ToList();
+                using (Autodesk.Revit.DB.Transaction transaction = new Autodesk.Revit.DB.Transaction(document, Localization.GetString("ColumnName_RearrangeParams", "Rearrange parameters")))
+                {
+                    transaction.Start();
+                    familyManager.ReorderParameters(parameters);
+                    transaction.Commit();
+                }
+                document.Save();
+            }
+            finally
+            {
+                document.Close(false);
+            }
         }
 
         private void menuItemDeleteParameter_Click(object sender, EventArgs e)
