@@ -209,16 +209,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         /// </summary>
         public static bool ShowForNewJob(UIApplication uiApp)
         {
-            string libraryPath;
-            using (OpenFileDialog openFileDialog = new OpenFileDialog { Filter = "XML (*.xml)|*.xml", Title = Localization.GetString("FormModifyFamilies") })
-            {
-                if (openFileDialog.ShowDialog() != DialogResult.OK)
-                {
-                    return false;
-                }
-                libraryPath = openFileDialog.FileName;
-            }
-            Families library = FamiliesUtils.OpenFamiliesLibraryFromPath(libraryPath, true);
+            Families library = FamiliesUtils.OpenFamiliesLibraryChosenByUser(Localization.GetString("FormModifyFamilies"), out string libraryPath);
             if (library == null)
             {
                 return false;

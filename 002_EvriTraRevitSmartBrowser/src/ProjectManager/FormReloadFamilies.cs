@@ -127,16 +127,7 @@ namespace EvriTra.Revit.SmartBrowser.ProjectManager
                 MessageBox.Show(Localization.GetString("messageOpenProject"), ConfigAppDomain.GetComponentDisplayName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
-            string libraryPath;
-            using (OpenFileDialog openFileDialog = new OpenFileDialog { Filter = "XML (*.xml)|*.xml", Title = Localization.GetString("CommandUpdateFamiliesFromLibrary") })
-            {
-                if (openFileDialog.ShowDialog() != DialogResult.OK)
-                {
-                    return false;
-                }
-                libraryPath = openFileDialog.FileName;
-            }
-            Families library = FamiliesUtils.OpenFamiliesLibraryFromPath(libraryPath, true);
+            Families library = FamiliesUtils.OpenFamiliesLibraryChosenByUser(Localization.GetString("CommandUpdateFamiliesFromLibrary"), out string libraryPath);
             if (library == null)
             {
                 return false;

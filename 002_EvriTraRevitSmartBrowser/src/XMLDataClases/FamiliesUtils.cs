@@ -59,6 +59,23 @@ namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 		}
 
 		/// <summary>
+		/// Asks for a library file and opens it; null when the user cancels or the file cannot be read.
+		/// </summary>
+		public static Families OpenFamiliesLibraryChosenByUser(string title, out string path)
+		{
+			path = null;
+			using (System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog { Filter = "XML (*.xml)|*.xml", Title = title })
+			{
+				if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+				{
+					return null;
+				}
+				path = openFileDialog.FileName;
+			}
+			return OpenFamiliesLibraryFromPath(path, true);
+		}
+
+		/// <summary>
 		/// Accepts either an existing local file or a valid URL. Returns null when neither applies
 		/// or when parsing fails.
 		/// </summary>
