@@ -12,6 +12,7 @@ using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.Menu;
 using EvriTra.SmartBrowser.Models;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
+using EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;
 using Prism.Events;
 using Xunit;
 
@@ -66,6 +67,10 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
                 items.Insert(panel.SlideOutStart, SlideOut);
             Assert.Equal(expectedCommands, items);
             Assert.Same(CreateMenu.SmartBrowserPanel, ApplicationManager<User>.GetInstance().ApplicationPanel);
+            DockablePane pane = application.DockablePanes.Single();
+            Assert.Equal(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId, pane.Id);
+            Assert.IsType<SmartBrowserMainView>(pane.Provider);
+            Assert.False(pane.IsShown());
         }
 
         [Fact]
@@ -141,8 +146,6 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
         {
             var application = new UIControlledApplication();
             new StartUp().OnStartup(application);
-            // The pane's content (part 015) is registered by the piece that waits for it; the host's pane here.
-            application.RegisterDockablePane(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId, "Smart Browser", null);
             var eventAggregator = (IEventAggregator)ApplicationManager<User>.GetInstance().ServiceProvider.GetService(typeof(IEventAggregator));
             int shown = 0, hidden = 0;
             eventAggregator.GetEvent<MainVisibilityChangedEvent>().Subscribe(() => shown++);

@@ -7,6 +7,7 @@ using EvriTra.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.Menu;
+using EvriTra.SmartBrowser.UI.Views.Login;
 using EvriTra.Utilities;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
@@ -19,7 +20,7 @@ namespace EvriTra.SmartBrowser.Applications
 {
     [Regeneration(RegenerationOption.Manual)]
     [Transaction(TransactionMode.Manual)]
-    public partial class StartUp : IManageableExternalApplication<User>
+    public class StartUp : IManageableExternalApplication<User>
     {
         public IApplicationManager<User> ExternalApplicationManager { get; private set; }
 
@@ -46,18 +47,17 @@ namespace EvriTra.SmartBrowser.Applications
                 .SetApplicationPanel(CreateMenu.SmartBrowserPanel)
                 .SetAuthorization(Authorization<User>.CreateInstance<User>()
                     .SetServiceProvider(serviceProvider)
-                    .SetLoginAction(() => ShowLoginView())
+                    .SetLoginAction(() =>
+                    {
+                        var wpfView = new LoginView();
+                        wpfView.ShowDialog();
+                    })
                     .SetRefreshLogin(ApiClient.GetInstance().SetEventAggregator(eventAggregator))
                     .RefreshAuth()
                 );
             #endregion IdentityManager
             return Result.Succeeded;
         }
-        /// <summary>
-        /// Shows the sign-in window (StartUp.LoginView.cs).
-        /// </summary>
-        partial void ShowLoginView();
-
         private ServiceProvider GetServicesProvider(UIControlledApplication application)
         {
             var services = new ServiceCollection();

@@ -19,6 +19,7 @@ using EvriTra.Utilities;
 using EvriTra.Licensing;
 using EvriTra.Common.Events.ExternalApplication;
 using EvriTra.Common.UI.RevitMenuItems;
+using EvriTra.Common.Excecutors.Implementations;
 using EvriTra.DataAnalytics.GoogleAnalytics;
 using EvriTra.Revit.Extentions.AppVerCheckUtils;
 using EvriTra.Revit.SmartBrowser.LoggerUtilities;
@@ -27,9 +28,13 @@ using EvriTra.Wpf.Extensions;
 
 using EvriTra.SmartBrowser.Mui;
 using EvriTra.SmartBrowser.Models;
+using EvriTra.SmartBrowser.BusinessLogic;
+using EvriTra.SmartBrowser.BusinessLogic.SmartBrowserViewProviders;
 using EvriTra.SmartBrowser.Properties;
 using EvriTra.SmartBrowser.UI;
+using EvriTra.SmartBrowser.UI.Views.FamiliesBrowses;
 using EvriTra.SmartBrowser.UI.ViewModels.Events;
+using EvriTra.SmartBrowser.UI.ViewModels.Browser;
 using EvriTra.SmartBrowser.Commands;
 using EvriTra.SmartBrowser.Common;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
@@ -37,7 +42,7 @@ using EvriTra.SmartBrowser.Menu.ExternalEventHandlers;
 
 namespace EvriTra.SmartBrowser.Menu
 {
-    public partial class CreateMenu
+    public class CreateMenu
     {
         #region Private fields
 
@@ -394,11 +399,6 @@ namespace EvriTra.SmartBrowser.Menu
             return this;
         }
         /// <summary>
-        /// Builds the Smart Browser view and registers it as the pane (CreateMenu.SmartBrowserMainView.cs).
-        /// </summary>
-        partial void RegisterSmartBrowserMainView(UIControlledApplication application, string smartBrowserName);
-
-        /// <summary>
         /// Returns true only when the whole registration, including the frame event handlers,
         /// succeeded; any exception means no pane and no ribbon.
         /// </summary>
@@ -448,7 +448,18 @@ namespace EvriTra.SmartBrowser.Menu
                 cSmartBrowserVisibilityToggle.SmartBrowserDockPaneId = smartBrowserId;
                 cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId = new DockablePaneId(cSmartBrowserVisibilityToggle.SmartBrowserDockPaneId);
 
-                RegisterSmartBrowserMainView(application, smartBrowserName);
+                SmartBrowserMainView smartBrowserMainView = new SmartBrowserMainView(
+                    new SmartBrowserMainViewModelProvider(Core.SmartBrowserVersion,
+                                        new ActionExecutor(application),
+                                        _eventAggregator));
+
+                // Tracking is attached before registration, while the view still belongs only to
+                // this add-in.
+                Ga4TrackerHelper.AttachGATrakcingToDockablePane(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId.Guid.ToString(), smartBrowserMainView, false);
+
+                // Revit allows registering a pane only during start-up, so this path succeeds only
+                // when Create runs from the start-up call.
+                application.RegisterDockablePane(cSmartBrowserVisibilityToggle.SmartBrowserDockDockablePaneId, smartBrowserName, smartBrowserMainView);
                 application.DockableFrameVisibilityChanged += (sender, e) =>
                 {
                     // Only a visibility change of this pane that ends with it hidden publishes the
