@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
+using EvriTra.Common.ValueConverter;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
 
 namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TypesSearching.Factory
@@ -47,18 +47,8 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.TypesSearching.Fact
             {
                 return filter.Belongs(value?.ToString() ?? "", criteria ?? "");
             }
-            return TryGetDouble(value, out double number) && TryGetDouble(criteria, out double criteriaNumber)
+            return DoubleValueParser.TryGetDouble(value, out double number) && DoubleValueParser.TryGetDouble(criteria, out double criteriaNumber)
                 && filter.Belongs(number, criteriaNumber);
-        }
-
-        private static bool TryGetDouble(object value, out double result)
-        {
-            if (value is double d)
-            {
-                result = d;
-                return true;
-            }
-            return double.TryParse(value?.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result);
         }
     }
 }

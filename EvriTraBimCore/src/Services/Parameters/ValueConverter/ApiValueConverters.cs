@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using Autodesk.Revit.DB;
 using EvriTra.Common.ValueConverter;
 
@@ -11,18 +9,16 @@ namespace EvriTra.BimCore.Services.Parameters.ValueConverter
     /// </summary>
     public class ToApiValueConverter : IValueConverter<object, object>
     {
-        private readonly Document _doc;
         private readonly ForgeTypeId _unitType;
 
         public ToApiValueConverter(Document doc, ForgeTypeId unitType)
         {
-            _doc = doc;
             _unitType = unitType;
         }
 
         public object Convert(object value)
         {
-            return ApiValueConverterUtils.TryGetDouble(value, out double number)
+            return DoubleValueParser.TryGetDouble(value, out double number)
                 ? UnitUtils.ConvertToInternalUnits(number, _unitType)
                 : value;
         }
@@ -34,18 +30,16 @@ namespace EvriTra.BimCore.Services.Parameters.ValueConverter
     /// </summary>
     public class FromApiValueConverter : IValueConverter<object, object>
     {
-        private readonly Document _doc;
         private readonly ForgeTypeId _unitType;
 
         public FromApiValueConverter(Document doc, ForgeTypeId unitType)
         {
-            _doc = doc;
             _unitType = unitType;
         }
 
         public object Convert(object value)
         {
-            return ApiValueConverterUtils.TryGetDouble(value, out double number)
+            return DoubleValueParser.TryGetDouble(value, out double number)
                 ? UnitUtils.ConvertFromInternalUnits(number, _unitType)
                 : value;
         }
@@ -58,22 +52,7 @@ namespace EvriTra.BimCore.Services.Parameters.ValueConverter
     {
         public object Convert(object value)
         {
-            return ApiValueConverterUtils.TryGetDouble(value, out double number) ? number != 0 : value;
-        }
-    }
-
-    internal static class ApiValueConverterUtils
-    {
-        internal static bool TryGetDouble(object value, out double result)
-        {
-            switch (value)
-            {
-                case double d: result = d; return true;
-                case int i: result = i; return true;
-                case long l: result = l; return true;
-                case null: result = 0; return false;
-                default: return double.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result);
-            }
+            return DoubleValueParser.TryGetDouble(value, out double number) ? number != 0 : value;
         }
     }
 }

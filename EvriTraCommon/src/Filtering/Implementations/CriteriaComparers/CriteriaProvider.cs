@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using EvriTra.Common.Filtering.Interfaces;
+using EvriTra.Common.ValueConverter;
 
 namespace EvriTra.Common.Filtering.Implementations.CriteriaComparers
 {
@@ -52,19 +52,7 @@ namespace EvriTra.Common.Filtering.Implementations.CriteriaComparers
         private static CriteriaComparer<TItem, TParam> Number(string guid, string name, Func<double, double, bool> compare)
         {
             return new CriteriaComparer<TItem, TParam>(guid, name,
-                (v, c) => TryGetDouble(v, out double value) && TryGetDouble(c, out double criteria) && compare(value, criteria));
-        }
-
-        private static bool TryGetDouble(object value, out double result)
-        {
-            switch (value)
-            {
-                case double d: result = d; return true;
-                case int i: result = i; return true;
-                case long l: result = l; return true;
-                case null: result = 0; return false;
-                default: return double.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out result);
-            }
+                (v, c) => DoubleValueParser.TryGetDouble(v, out double value) && DoubleValueParser.TryGetDouble(c, out double criteria) && compare(value, criteria));
         }
 
         private static bool ToBool(object value)
