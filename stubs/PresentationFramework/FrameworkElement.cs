@@ -6,8 +6,6 @@ namespace System.Windows
     {
         public double Height { get; set; } = double.NaN;
         public double Width { get; set; } = double.NaN;
-        public object DataContext { get; set; }
-        public DependencyObject Parent { get; internal set; }
         public event RoutedEventHandler Loaded;
     }
 
@@ -52,7 +50,6 @@ namespace System.Windows.Controls
 
     public class ContentControl : Control
     {
-        public object Content { get; set; }
     }
 
     public class UserControl : ContentControl
