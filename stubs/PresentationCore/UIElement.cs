@@ -19,4 +19,6 @@ namespace System.Windows
     }
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+
+    public enum Visibility { Visible, Hidden, Collapsed }
 }

@@ -67,6 +67,10 @@ namespace System.Windows.Controls
     public class Button : Primitives.ButtonBase
     {
     }
+
+    public class ValidationError
+    {
+    }
 }
 
 namespace System.Windows.Controls.Primitives
