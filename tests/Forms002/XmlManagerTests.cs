@@ -151,5 +151,49 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             Assert.Equal(new[] { "Single Door" }, synchronized.Family.Select(f => f.FamilyName));
             Assert.Equal("1000", Width(synchronized));
         }
+
+        [Fact]
+        public void XmlManager_KeepsTheChosenPreviewFolder_AndSynchronizeKeepsEachFamilysFolder()
+        {
+            // A fresh settings folder: no library configuration saved yet.
+            File.Delete(Path.Combine(EvriTra.Utilities.AppDomainUtils.ApplicationData.GetFolderPath(EvriTra.Revit.SmartBrowser.Properties.Resources.ApplicationData_ProductG90,
+                EvriTra.Revit.SmartBrowser.Properties.Resources.ApplicationData_SubProductG90), EvriTra.Revit.SmartBrowser.SBGlobalConstants.File_XMLDataLoadConfigurationFile));
+            var folder = Path.Combine(Path.GetTempPath(), "forms002-xmlsync-" + Guid.NewGuid().ToString("N"));
+            var root = Path.Combine(folder, "lib");
+            var previews = Path.Combine(folder, "Previews");
+            Directory.CreateDirectory(Path.Combine(root, "Doors"));
+            Directory.CreateDirectory(previews);
+            var door = Path.Combine(root, "Doors", "Single Door.rfa");
+            File.WriteAllText(door, Door("900"));
+            var library = Path.Combine(folder, "Office.xml");
+            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
+                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            {
+                form.InitializeBrowserOptions();
+                Set(form, "comboBoxDirectories", folder);
+                Set(form, "comboBoxPNGDWF", previews);
+                Set(form, "comboBoxFileName", "Office");
+                Set(form, "comboBoxRootFolders", root);
+                AnsweringMessages(() => Click(form, "buttonAdd_Click"));
+            }
+            var read = ReadLibrary(library).Family.Single();
+            Assert.Equal(Path.Combine("lib", "Doors"), read.ParentFolderName);
+
+            File.WriteAllText(door, Door("1000"));
+            File.SetLastWriteTime(door, DateTime.Now.AddDays(1));
+            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            {
+                form.InitializeBrowserOptions();
+                Assert.Equal(previews, ((System.Windows.Forms.ComboBox)form.GetType().GetField("comboBoxPNGDWF",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Text);
+                AnsweringMessages(() => Click(form, "buttonUpdate_Click"));
+            }
+            var synchronized = ReadLibrary(library);
+            Assert.Equal("1000", Width(synchronized));
+            Assert.Equal(new[] { read.RootFolder, read.ParentFolderName, read.FolderName },
+                new[] { synchronized.Family.Single().RootFolder, synchronized.Family.Single().ParentFolderName, synchronized.Family.Single().FolderName });
+        }
     }
 }

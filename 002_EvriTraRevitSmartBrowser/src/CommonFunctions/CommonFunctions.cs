@@ -103,7 +103,12 @@ namespace EvriTra.Revit.SmartBrowser.CommonFunctions
         /// </summary>
         public static DataLoadConfigurationFields GetXMLConfiguration()
         {
-            return ReadConfiguration(SBGlobalConstants.File_XMLDataLoadConfigurationFile) ?? new DataLoadConfigurationFields();
+            var configuration = ReadConfiguration(SBGlobalConstants.File_XMLDataLoadConfigurationFile) ?? new DataLoadConfigurationFields();
+            if (configuration.PngDwfxStorageLocations == null)
+            {
+                configuration.PngDwfxStorageLocations = new List<DataLoadPNGDWFXLocations>();
+            }
+            return configuration;
         }
 
         /// <summary>

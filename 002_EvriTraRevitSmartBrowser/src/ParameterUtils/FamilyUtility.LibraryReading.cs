@@ -153,7 +153,7 @@ public partial class FamilyUtility
 
     /// <summary>
     /// Reads the family again when its file changed since the entry was written (to the minute)
-    /// or its preview must be renewed, keeping the entry's creation date. True when the entry was
+    /// or its preview must be renewed, keeping the entry's creation date and folder. True when the entry was
     /// replaced.
     /// </summary>
     public bool UpdateFamily(ref oFamily family, string dateCreated, bool exportDwfx, bool updateThumbnail, bool updateThumbnailsOnSynchronization = false)
@@ -182,6 +182,9 @@ public partial class FamilyUtility
 
         updated.DateCreated = string.IsNullOrEmpty(family.DateCreated) ? dateCreated : family.DateCreated;
         updated.XMLVersion = family.XMLVersion;
+        updated.RootFolder = family.RootFolder;
+        updated.ParentFolderName = family.ParentFolderName;
+        updated.FolderName = family.FolderName;
         family = updated;
         return true;
     }
