@@ -8,6 +8,7 @@ using EvriTra.Revit.SmartBrowser;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
 using Xunit;
 
@@ -102,6 +103,46 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 Assert.Contains("DoorB : 800 : Material Note = Walnut", form.XmlController.XmlInformation.ModificationDescription);
                 form.Close();
             }
+        }
+
+        [Fact]
+        public void DeletingTheLastSavedJob_RemovesItsFolderAndEntry_AndTheListShowsItNoMore()
+        {
+            ApplicationData.SerializeXml(new SavedJobsData(), SBGlobalConstants.File_SavedJobs);
+            string libraryPath = Library(out Families library);
+            SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + System.Guid.NewGuid().ToString("N").Substring(0, 6));
+            bool started = false, deleted = false;
+            int listed = -1;
+            Exception error = null;
+            // The list of saved jobs: the job is ticked and deleted (answering Yes), then the rows left are counted.
+            Ops002.Dialogs.Run(FormModifyFamilies.SelectSavedJob, form =>
+            {
+                if (!(form is FormSelectItem selectItem))
+                {
+                    form.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                    return true;
+                }
+                if (!started)
+                {
+                    started = true;
+                    selectItem.dataGrid.GetDataGridViewRows().Single().Cells[SBGlobalConstants.ColumnName_Select].Value = true;
+                    selectItem.BeginInvoke((Action)(() =>
+                    {
+                        try { typeof(FormSelectItem).GetMethod("buttonDelete_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(selectItem, new object[] { null, EventArgs.Empty }); }
+                        catch (Exception exception) { error = exception.InnerException; }
+                        deleted = true;
+                    }));
+                }
+                if (!deleted)
+                    return true;
+                listed = selectItem.dataGrid.GetDataGridViewRows().Count();
+                return false;
+            });
+
+            Assert.Null(error);
+            Assert.False(Directory.Exists(Path.GetDirectoryName(job.JobOriginalFilePath)));
+            Assert.Empty(SavedJobsData.GetExistingSavedJobs().SavedJobs);
+            Assert.Equal(0, listed);
         }
     }
 }

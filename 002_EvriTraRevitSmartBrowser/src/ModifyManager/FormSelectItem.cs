@@ -320,7 +320,8 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
         private void comboBoxSelectItemCategory_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (_filesDictionary != null && _filesDictionary.Count>0)
+            // Nothing is selected while buttonDelete_Click removes the selected category.
+            if (_filesDictionary != null && _filesDictionary.Count>0 && comboBoxSelectItemCategory.SelectedItem != null)
             {
                 // Rebinding raises SelectionChanged. With _isLoaded false, SetMultiSelection is
                 // skipped and the Select values stay as the table holds them.
