@@ -113,8 +113,9 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
             SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + System.Guid.NewGuid().ToString("N").Substring(0, 6));
             bool started = false, deleted = false;
             int listed = -1;
+            List<string> headers = null;
             Exception error = null;
-            // The list of saved jobs: the job is ticked and deleted (answering Yes), then the rows left are counted.
+            // The list of saved jobs (its column headers read): the job is ticked and deleted (answering Yes), then the rows left are counted.
             Ops002.Dialogs.Run(FormModifyFamilies.SelectSavedJob, form =>
             {
                 if (!(form is FormSelectItem selectItem))
@@ -125,6 +126,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 if (!started)
                 {
                     started = true;
+                    headers = selectItem.dataGrid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText).ToList();
                     selectItem.dataGrid.GetDataGridViewRows().Single().Cells[SBGlobalConstants.ColumnName_Select].Value = true;
                     selectItem.BeginInvoke((Action)(() =>
                     {
@@ -143,6 +145,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
             Assert.False(Directory.Exists(Path.GetDirectoryName(job.JobOriginalFilePath)));
             Assert.Empty(SavedJobsData.GetExistingSavedJobs().SavedJobs);
             Assert.Equal(0, listed);
+            Assert.Equal(new[] { " ", "Original File Name", "Name", "Date", "Modification Run Date" }, headers);
         }
     }
 }
