@@ -1,6 +1,8 @@
 using Autodesk.Revit.UI;
 using EvriTra.Revit.SmartBrowser.ParameterUtils;
+using EvriTra.Revit.SmartBrowser.Properties;
 using EvriTra.SmartBrowser.Models.FamilyLibrary;
+using EvriTra.Utilities.AppDomainUtils;
 using Xunit;
 using CommonFunctionsClass = EvriTra.Revit.SmartBrowser.CommonFunctions.CommonFunctions;
 
@@ -31,8 +33,10 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
         private static string Width(Families library) =>
             library.Family.Single(f => f.FamilyName == "Single Door").Types.Single().Parameters.Single(p => p.ParameterName == "Width").ParameterValue;
 
-        private static void Set(object form, string field, string text) =>
-            ((System.Windows.Forms.ComboBox)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Text = text;
+        private static System.Windows.Forms.ComboBox Combo(object form, string field) =>
+            (System.Windows.Forms.ComboBox)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+
+        private static void Set(object form, string field, string text) => Combo(form, field).Text = text;
 
         private static void Click(object form, string handler) =>
             form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
@@ -156,8 +160,8 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
         public void XmlManager_KeepsTheChosenPreviewFolder_AndSynchronizeKeepsEachFamilysFolder()
         {
             // A fresh settings folder: no library configuration saved yet.
-            File.Delete(Path.Combine(EvriTra.Utilities.AppDomainUtils.ApplicationData.GetFolderPath(EvriTra.Revit.SmartBrowser.Properties.Resources.ApplicationData_ProductG90,
-                EvriTra.Revit.SmartBrowser.Properties.Resources.ApplicationData_SubProductG90), EvriTra.Revit.SmartBrowser.SBGlobalConstants.File_XMLDataLoadConfigurationFile));
+            File.Delete(Path.Combine(ApplicationData.GetFolderPath(Resources.ApplicationData_ProductG90, Resources.ApplicationData_SubProductG90),
+                EvriTra.Revit.SmartBrowser.SBGlobalConstants.File_XMLDataLoadConfigurationFile));
             var folder = Path.Combine(Path.GetTempPath(), "forms002-xmlsync-" + Guid.NewGuid().ToString("N"));
             var root = Path.Combine(folder, "lib");
             var previews = Path.Combine(folder, "Previews");
@@ -186,8 +190,7 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
             {
                 form.InitializeBrowserOptions();
-                Assert.Equal(previews, ((System.Windows.Forms.ComboBox)form.GetType().GetField("comboBoxPNGDWF",
-                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Text);
+                Assert.Equal(previews, Combo(form, "comboBoxPNGDWF").Text);
                 AnsweringMessages(() => Click(form, "buttonUpdate_Click"));
             }
             var synchronized = ReadLibrary(library);
