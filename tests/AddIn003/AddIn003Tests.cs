@@ -164,6 +164,24 @@ namespace EvriTra.SmartBrowser.Tests.AddIn003
             Assert.Equal((1, 1), (shown, hidden));
         }
 
+        /// <summary>
+        /// The start gives the toggle button its large image, marked when a newer build is out (the
+        /// stand-in images are blank, so only the object shows it); switching the state keeps it.
+        /// </summary>
+        [Fact]
+        public void VisibilityToggle_KeepsTheLargeImageTheStartGaveTheButton()
+        {
+            new StartUp().OnStartup(new UIControlledApplication());
+            var button = (RibbonButton)CreateMenu.SmartBrowserPanel.CreatedPanel.GetItems().Single(item => item.Name == typeof(cSmartBrowserVisibilityToggle).FullName);
+            // Read by reflection: the test builds against no WPF.
+            object Image(string name) => typeof(RibbonButton).GetProperty(name).GetValue(button);
+            object large = Image("LargeImage");
+
+            Assert.NotSame(Image("Image"), large);
+            new cSmartBrowserVisibilityToggle { UiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) }.Start();
+            Assert.Same(large, Image("LargeImage"));
+        }
+
         [Fact]
         public void Login_AsksTheStartedAddInForASignIn_AndTheLoginButtonTurnsToLogout()
         {

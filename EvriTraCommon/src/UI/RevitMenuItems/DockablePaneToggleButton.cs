@@ -6,7 +6,8 @@ namespace EvriTra.Common.UI.RevitMenuItems
 {
     /// <summary>
     /// A ribbon button that shows and hides a dockable pane: it keeps the state (shown or hidden),
-    /// shows the image and text of that state, and follows the pane when the user closes it.
+    /// shows the image and text of that state, and follows the pane when the user closes it. The
+    /// large image stays the one the start gave the button, which may carry the update marker.
     /// </summary>
     public class DockablePaneToggleButton
     {
@@ -69,7 +70,6 @@ namespace EvriTra.Common.UI.RevitMenuItems
             bool on = toggleState == ToggleStatus.On;
             _button.ItemText = on ? _onText : _hideText;
             _button.Image = (on ? _onImage : _hideImage)?.BitmapToImageSource();
-            _button.LargeImage = _button.Image;
         }
     }
 }
