@@ -15,7 +15,7 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
     public class StartUpTests
     {
         private const string ComponentId = "45D782EA-5000-4DD6-98C7-FF7EF36E8D9A";
-        private const string Commands = "EvriTra.Revit.SmartBrowser.Commands.";
+        internal const string Commands = "EvriTra.Revit.SmartBrowser.Commands.";
 
         private static readonly string[] Browsers =
             { "CommandCreateXMLDataFileForFamily", "CommandInternalSmartBrowser", "CommandProjectFamilyBrowser" };
@@ -207,6 +207,47 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
             }
         }
 
+        [Fact]
+        public void Core_OnItsOwn_KeepsItsLogInTheSettingsFolder_AndTitlesItsMessages()
+        {
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "G90", "SmartBrowser", "Log.txt");
+            File.Delete(log);
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            // A family file that cannot be opened: the update logs it.
+            File.WriteAllText(Path.Combine(folder, "Broken.rfa"), "not a family");
+            using (var addIn = new InstalledAddIn("Power"))
+            {
+                addIn.Runner.Start();
+
+                Assert.Contains("Smart Browser", addIn.Runner.RunUpdateFamily(folder));
+                Assert.Contains("Broken.rfa", File.ReadAllText(log));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void OnStartup_WithTheOptionSet_OpensTheExternalBrowserOnTheFirstIdlingOnly()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "G90", "SmartBrowser");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "GeneralConfigurationFile.xml"),
+                "<DataLoadConfigurationFields><StartExternalSmartBrowserAutomaticaly>true</StartExternalSmartBrowserAutomaticaly></DataLoadConfigurationFields>");
+            try
+            {
+                using (var addIn = new InstalledAddIn("Power"))
+                {
+                    addIn.Runner.Start();
+
+                    Assert.Equal(new[] { "InternalFamilyLoadAndSearchForm", "none" }, addIn.Runner.IdleTwice());
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(folder, "GeneralConfigurationFile.xml"));
+            }
+        }
+
         /// <summary>The add-in copied into a folder of its own, with a package file, in its own domain.</summary>
         private sealed class InstalledAddIn : IDisposable
         {
@@ -276,6 +317,36 @@ namespace EvriTra.SmartBrowser.Tests.StartUp002
                 string message = "";
                 return command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
             });
+        }
+
+        /// <summary>Runs the update of a folder's families from its command, the options confirmed: the titles of the windows closed.</summary>
+        public string[] RunUpdateFamily(string folder)
+        {
+            var closed = new List<string>();
+            Ops002.Dialogs.Run(() => Run(StartUpTests.Commands + "CommandUpdateFamilyWithParameter"), form =>
+            {
+                if (!(form is EvriTra.Revit.SmartBrowser.Forms.FormResaveOptions options))
+                    return false;
+                options.RootPath = folder;
+                Ops002.Dialogs.Control<System.Windows.Forms.Button>(form, "buttonOK").PerformClick();
+                return true;
+            }, closed);
+            return closed.ToArray();
+        }
+
+        /// <summary>The host idles twice, the user closing the external browser in between: the browser open after each.</summary>
+        public string[] IdleTwice()
+        {
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+            var opened = new List<string>();
+            for (int i = 0; i < 2; i++)
+            {
+                // The browser's messages about the empty library are closed.
+                Ops002.Dialogs.Run(() => { _application.RaiseIdling(uiApp); return 0; }, form => false);
+                opened.Add(EvriTra.Revit.SmartBrowser.Applications.Utilities.FamilyBrowserForm?.GetType().Name ?? "none");
+                EvriTra.Revit.SmartBrowser.Applications.Utilities.FamilyBrowserFormShutDown();
+            }
+            return opened.ToArray();
         }
 
         /// <summary>Leaves a template copy behind, shuts down: the result, then whether the copy is still there.</summary>

@@ -44,6 +44,7 @@ namespace EvriTra.Revit.SmartBrowser.Core
 
         public void Start()
         {
+            ConfigAppDomain.InitAppDomain(Localization.Language, Resources.ApplicationData_ProductG90, Resources.ApplicationData_SubProductG90, Commands.EHelpWeb.GetHelpURL(), Common.CurrentComponent.Component.DisplayName);
             switch (action)
             {
                 case "XMLManager":
