@@ -83,6 +83,19 @@ namespace EvriTra.Revit.SmartBrowser.Applications
             CreateMenu.InitializedFromRevitStartUp = true;
             CreateMenu.Create(application);
 
+            // With the general configuration's option set, the external browser opens once, when the
+            // host first idles and hands over its session.
+            if (ReadGeneralConfigFile(false))
+            {
+                EventHandler<Autodesk.Revit.UI.Events.IdlingEventArgs> startBrowser = null;
+                startBrowser = (sender, args) =>
+                {
+                    application.Idling -= startBrowser;
+                    new CommandFamilyBrowser().Start(sender as UIApplication);
+                };
+                application.Idling += startBrowser;
+            }
+
             return Result.Succeeded;
         }
 
