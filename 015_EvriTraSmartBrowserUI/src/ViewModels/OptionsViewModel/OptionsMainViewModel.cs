@@ -1493,7 +1493,8 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     LibInformation.DateModified = StringUtils.GetTimestampWithHoursAndMinutes(DateTime.Now);
                 }
-                // Counting and sizing here follow the mode. Without synchronization they scan the
+                // Counting and sizing here follow the mode. Without synchronization, and for a library
+                // read from (ReadLibrary) or downloaded into (Cloud) the entered folder, they scan the
                 // families text box, otherwise the active library's families folders.
                 libraryLocation.NumbOfElements = GetNumberOfElements(mode);
                 libraryLocation.Size = GetFileSize(mode);
@@ -1863,7 +1864,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
             long size = 0;
             var familypath = new List<string>();
 
-            if (mode == ReaderMode.ReadWithoutSynchronization)
+            if (mode == ReaderMode.ReadWithoutSynchronization || mode == ReaderMode.ReadLibrary || mode == ReaderMode.Cloud)
             {
                 familypath.Add(FamiliesLocationText);
                 
@@ -1894,7 +1895,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         public int GetNumberOfElements(ReaderMode mode)
         {
-            if (mode == ReaderMode.ReadWithoutSynchronization)
+            if (mode == ReaderMode.ReadWithoutSynchronization || mode == ReaderMode.ReadLibrary || mode == ReaderMode.Cloud)
             {
               return FamiliesLocationText.CollectFilesByPattern("*.rfa").Count + FamiliesLocationText.CollectFilesByPattern("*.rvt").Count;
             }
