@@ -84,9 +84,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         private void ExecuteCreateCommand(object obj)
         {
-            // The reader runs globally first. NewLibCreated and the Edit state are set next, and
-            // the view is closed last.
-            _optionsMainVm.CallReader(Models.ReaderMode.readGlobally);
+            // The reader builds the new library from its folder first (ReadLibrary). NewLibCreated
+            // and the Edit state are set next, and the view is closed last.
+            _optionsMainVm.CallReader(Models.ReaderMode.ReadLibrary);
             _optionsMainVm.NewLibCreated = true;
             _optionsMainVm.State = OptionsMainVMState.Edit;
             _optionsMainVm.CloseView();
