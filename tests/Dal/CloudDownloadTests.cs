@@ -23,7 +23,7 @@ namespace EvriTra.SmartBrowser.Tests.Dal
     [Collection(nameof(CloudServerFixture))]
     public class CloudDownloadTests
     {
-        private const string Studio = "5f00000000000000000000c1";
+        internal const string Studio = "5f00000000000000000000c1";
 
         private readonly CloudServerFixture _cloud;
 
@@ -44,7 +44,7 @@ namespace EvriTra.SmartBrowser.Tests.Dal
                     source.AddFamily(@"Doors\Door A.rfa", "Doors", -2000023, ("900 x 2100", 0.9, "Oak"));
                     source.AddFamily(@"Windows\Window B.rfa", "Windows", -2000014, ("1200 x 1500", 1.2, "Pine"));
                     source.Read(ReaderMode.ReadLibrary);
-                    PutBucket(source);
+                    PutBucket(_cloud, source);
 
                     var done = new LibraryConnector().Execute(new LibraryConnectorArgs { BucketId = Studio, OutputPath = local.FamiliesDir }, out var errors);
 
@@ -135,9 +135,9 @@ namespace EvriTra.SmartBrowser.Tests.Dal
         }
 
         /// <summary>The source library as a bucket of workspace w1 on the server: its files and its library XML.</summary>
-        private void PutBucket(TestLibrary source)
+        internal static void PutBucket(CloudServerFixture cloud, TestLibrary source)
         {
-            var store = _cloud.Server.Store;
+            var store = cloud.Server.Store;
             store.SaveBucket(new JObject
             {
                 ["_id"] = Studio, ["name"] = "Studio", ["workspace"] = "w1", ["isPublic"] = false,
