@@ -129,7 +129,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 // second is told apart by a number.
                 Assert.All(doorA.Types, t => Assert.StartsWith("D-Oak-A", t.Name));
                 Assert.Equal(2, doorA.Types.Select(t => t.Name).Distinct().Count());
-                Assert.All(doorA.Types, t => Assert.Equal(ActionStatus.Changed, t.TypeStatus.action));
+                Assert.All(doorA.Types, t => Assert.Equal(ActionStatus.RenameType, t.TypeStatus.action));
                 Assert.Contains("900", doorA.Types.SelectMany(t => t.TypeStatus.OldTypeName));
                 // The other family is not renamed.
                 Assert.Equal("800", form.bidBrowser.UserFamilies.Family.Single(f => f.FamilyName == "DoorB").Types.Single().Name);

@@ -444,7 +444,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                                         if (!string.IsNullOrWhiteSpace(pd.ParameterValue))
                                                                         {
                                                                             newName += parameterInfoSort.Prefix +
-                                                                                ParameterDataUtils.GetParameterValueStringByProject(pd, _docH.Doc, false, false) +
+                                                                                (_docH.Doc == null ? pd.ParameterValue.Trim() : ParameterDataUtils.GetParameterValueStringByProject(pd, _docH.Doc, false, false)) +
                                                                                 parameterInfoSort.Postfix;
                                                                         }
                                                                     }
@@ -472,7 +472,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                                     }
                                                                     else
                                                                     {
-                                                                        t.TypeStatus.action = ActionStatus.Changed;
+                                                                        t.TypeStatus.action = ActionStatus.RenameType;
                                                                         if (t.TypeStatus.OldTypeName == null)
                                                                             t.TypeStatus.OldTypeName = new List<string>();
                                                                         t.TypeStatus.OldTypeName.Add(t.Name);

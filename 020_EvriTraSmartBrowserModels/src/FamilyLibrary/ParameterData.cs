@@ -165,11 +165,12 @@ namespace EvriTra.SmartBrowser.Models.FamilyLibrary
         {
             return other != null
                 && ParameterName == other.ParameterName
-                && Guid == other.Guid
-                && ParameterValue == other.ParameterValue
-                && ParameterIsInstance == other.ParameterIsInstance
                 && BuiltInStorageType == other.BuiltInStorageType;
         }
+
+        public override bool Equals(object obj) => Equals(obj as ParameterData);
+
+        public override int GetHashCode() => (ParameterName ?? "").GetHashCode();
 
         public bool isEqual(ParameterInfo parameterInfo)
         {
