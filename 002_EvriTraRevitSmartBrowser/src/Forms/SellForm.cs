@@ -8,7 +8,9 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Autodesk.Revit.UI;
 using EvriTra.Revit.SmartBrowser.OleStorageRead;
+using EvriTra.Revit.SmartBrowser.XMLDataClases;
 using EvriTra.Revit.SmartBrowser.XMLDataSellClases;
+using EvriTra.Utilities;
 using EvriTra.Utilities.AppDomainUtils;
 using Newtonsoft.Json;
 using Sell = LoadFamily.XMLDataSellClases;
@@ -62,10 +64,17 @@ namespace EvriTra.Revit.SmartBrowser.Forms
         }
 
         /// <summary>
-        /// The family's image as exported: the preview the host gives, here a blank 128 x 128 picture.
+        /// The family's image as exported: its preview as the browser shows it, the PNG its entry in
+        /// the browser's libraries names, scaled to 128 x 128; a blank picture when it has none.
         /// </summary>
         public static Image CreateFamilyImage(string familyPath)
         {
+            var configuration = CommonFunctions.CommonFunctions.DefineIfFamiliesShouldBeReadFromLocalMachine() ? CommonFunctions.CommonFunctions.GetXMLConfiguration() : CommonFunctions.CommonFunctions.GetXMLConfigurationCompany();
+            string pngPath = configuration?.Paths.Select(path => FamiliesUtils.OpenFamiliesLibraryFromPath(path, false)?.Family?.FirstOrDefault(f => string.Equals(f.Path, familyPath, StringComparison.OrdinalIgnoreCase))?.PNGPath).FirstOrDefault(InputOutputUtilities.FileExists);
+            if (pngPath != null)
+            {
+                return ThumbnailExtractor.ImageFromFile(pngPath, new Size(128, 128));
+            }
             Bitmap image = new Bitmap(128, 128);
             using (Graphics graphics = Graphics.FromImage(image))
             {
