@@ -39,7 +39,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 form.Show();
                 DataGridView grid = form.bidBrowser.dataGridView;
                 grid.ClearSelection();
-                grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[SBGlobalConstants.ColumnName_FamilyName].Value == "DoorA").ToList().ForEach(r => r.Cells["Width"].Selected = true);
+                grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[SBGlobalConstants.ColumnName_FamilyName].Value == "DoorA").ToList().ForEach(r => r.Cells[SBGlobalConstants.ColumnName_TypeName].Selected = true);
                 List<string> closed = new List<string>();
                 Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod("menuItemRenameTypeNameByConfiguration_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
                 {
