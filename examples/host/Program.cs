@@ -1,5 +1,5 @@
 // The host's part of a run: reads an .addin manifest, loads the add-in, starts it on the stand-in
-// application and prints the dockable panes and the ribbon it built. Given a command class (and a document), it opens the
+// application, prints the dockable panes and the ribbon it built, and idles once. Given a command class (and a document), it opens the
 // document and runs the command's Execute as the host does when the button is pressed.
 //   host <manifest.addin> [<command class> [<document path>]]
 using System.Reflection;
@@ -47,9 +47,13 @@ namespace EvriTra.Examples.Host
 
             PrintRibbon(application);
 
+            // The host idles once it has started: an add-in waiting for the host's session gets it now.
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+            application.RaiseIdling(uiApp);
+
             int exitCode = 0;
             if (args.Length > 1)
-                exitCode = RunCommand(assemblies, started, ClassOfButton(application, args[1]), args.Length > 2 ? args[2] : null) == Result.Succeeded ? 0 : 1;
+                exitCode = RunCommand(assemblies, started, uiApp, ClassOfButton(application, args[1]), args.Length > 2 ? args[2] : null) == Result.Succeeded ? 0 : 1;
 
             foreach (var addInApplication in started)
                 Console.WriteLine($"OnShutdown {addInApplication.GetType().FullName}: {addInApplication.OnShutdown(application)}");
@@ -95,7 +99,7 @@ namespace EvriTra.Examples.Host
             return buttons.Select(button => button.ClassName).FirstOrDefault(c => c == name || c.EndsWith("." + name)) ?? name;
         }
 
-        private static Result RunCommand(List<Assembly> assemblies, List<IExternalApplication> started, string commandClass, string documentPath)
+        private static Result RunCommand(List<Assembly> assemblies, List<IExternalApplication> started, UIApplication uiApp, string commandClass, string documentPath)
         {
             var type = assemblies.Select(a => a.GetType(commandClass)).FirstOrDefault(t => t != null);
             if (type == null)
@@ -104,7 +108,6 @@ namespace EvriTra.Examples.Host
                 return Result.Failed;
             }
 
-            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             foreach (var addInApplication in started)
                 uiApp.LoadedApplications.Add(addInApplication);
             if (documentPath != null)
