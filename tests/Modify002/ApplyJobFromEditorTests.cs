@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using EvriTra.Revit.Extentions.Common.Controls;
 using EvriTra.Revit.SmartBrowser;
 using EvriTra.Revit.SmartBrowser.ModifyManager;
 using EvriTra.Revit.SmartBrowser.XMLDataClases;
@@ -66,6 +68,44 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
             Autodesk.Revit.DB.FamilyType type = Assert.Single(familyManager.Types);
             Assert.Equal("Walnut", type.AsString(familyManager.get_Parameter("Material Note")));
             Assert.Equal("EI30", type.AsString(familyManager.get_Parameter("Fire Rating")));
+        }
+
+        [Fact]
+        public void ModifyFamilies_DeletesAndAddsTheTypesMarkedInTheEditor()
+        {
+            string libraryPath = ModifyJobTests.Library(out Families library);
+            foreach (oFamily family in library.Family)
+            {
+                File.WriteAllText(family.Path, "<RevitDocument Kind=\"Family\"><Category Id=\"-2000023\" Name=\"Doors\" />"
+                    + string.Concat(family.Types.Select(t => "<Type Name=\"" + t.Name + "\" />")) + "</RevitDocument>");
+            }
+            SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            using (FormModifyFamilies form = FormModifyFamilies.OpenSavedJob(new UIApplication(new RevitApplication()), job))
+            {
+                form.Show();
+                DataGridView grid = form.bidBrowser.dataGridView;
+                foreach (string[] step in new[] { new[] { "900", "menuItemDeleteType_Click" }, new[] { "800", "menuItemAddNewType_Click" } })
+                {
+                    grid.ClearSelection();
+                    grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[SBGlobalConstants.ColumnName_TypeName].Value == step[0]).Cells[SBGlobalConstants.ColumnName_TypeName].Selected = true;
+                    Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod(step[1], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
+                    {
+                        if (!(dialog is FormGetValue name))
+                            return false;
+                        name.TexBoxValue.Text = "1200";
+                        name.AcceptButton.PerformClick();
+                        return true;
+                    });
+                }
+                Dialogs.Run(() => { Dialogs.Control<Button>(form, "buttonModifyFamilies").PerformClick(); return 0; }, dialog => false);
+                form.Close();
+            }
+
+            RevitApplication application = new RevitApplication();
+            Assert.Equal(new[] { "1000" }, application.OpenDocumentFile(library.Family[0].Path).FamilyManager.Types.Select(t => t.Name));
+            Assert.Equal(new[] { "800", "1200" }, application.OpenDocumentFile(library.Family[1].Path).FamilyManager.Types.Select(t => t.Name));
+            // The library lists the types as the files now hold them.
+            Assert.Equal(new[] { "1000", "1200", "800" }, ((Families)new XmlSerializer(typeof(Families)).Deserialize(new StringReader(File.ReadAllText(libraryPath)))).Family.SelectMany(f => f.Types).Select(t => t.Name).OrderBy(n => n));
         }
     }
 }

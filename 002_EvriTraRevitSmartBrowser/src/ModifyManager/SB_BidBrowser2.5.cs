@@ -45,7 +45,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
         /// <summary>
         /// Groups the selected rows by family path and skips families where every type is selected.
-        /// The remaining matching types are kept in the family and only marked Deleted.
+        /// The remaining matching types are kept in the family and only marked DeleteType.
         /// </summary>
         private void menuItemDeleteType_Click(object sender, System.EventArgs e)
         {
@@ -90,7 +90,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                         {
                             // The prompt appears at most once per click. Answering Yes sets
                             // showMessageAllTypes, which stops later prompts and also stops every
-                            // family from being marked Deleted in this click. The log entry is
+                            // family from being marked DeleteType in this click. The log entry is
                             // still written.
                             if (!showMessageAllTypes)
                             {
@@ -168,7 +168,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                 // untouched types keep a null status.
                                                 if (d.TypeStatus == null)
                                                     d.TypeStatus = new FamilyAndTypeInfo();
-                                                d.TypeStatus.action = ActionStatus.Deleted;
+                                                d.TypeStatus.action = ActionStatus.DeleteType;
                                             }
                                         }
                                     }
@@ -295,17 +295,17 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                 {
                                                     if (t.TypeStatus == null)
                                                         t.TypeStatus = new FamilyAndTypeInfo();
-                                                    // Types with Added status are renamed in place with
-                                                    // no history. Other types become Changed and the old
+                                                    // Types with AddType status are renamed in place with
+                                                    // no history. Other types become RenameType and the old
                                                     // name is appended, so A renamed to B and then to C
                                                     // leaves OldTypeName as [A, B].
-                                                    if (t.TypeStatus.action == ActionStatus.Added)
+                                                    if (t.TypeStatus.action == ActionStatus.AddType)
                                                     {
                                                         t.Name = GetValue.tbValue.Text.Trim();
                                                     }
                                                     else
                                                     {
-                                                        t.TypeStatus.action = ActionStatus.Changed;
+                                                        t.TypeStatus.action = ActionStatus.RenameType;
                                                         if (t.TypeStatus.OldTypeName == null)
                                                             t.TypeStatus.OldTypeName = new List<string>();
                                                         t.TypeStatus.OldTypeName.Add(t.Name);
@@ -463,10 +463,10 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                                     }
                                                                     if (t.TypeStatus == null)
                                                                         t.TypeStatus = new FamilyAndTypeInfo();
-                                                                    // Added is read from selectedType, the grid's copy,
+                                                                    // AddType is read from selectedType, the grid's copy,
                                                                     // while the status and name are written on t, the
                                                                     // family's own type object.
-                                                                    if (selectedType.TypeStatus.action == ActionStatus.Added)
+                                                                    if (selectedType.TypeStatus.action == ActionStatus.AddType)
                                                                     {
                                                                         t.Name = newName;
                                                                     }

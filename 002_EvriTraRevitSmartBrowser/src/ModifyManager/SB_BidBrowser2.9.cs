@@ -517,7 +517,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                 string newName = name.Trim();
                 oTypeUtils.CorrectNameByAddingNumber(ref newName, family.Types);
                 newType.Name = newName;
-                newType.TypeStatus = new FamilyAndTypeInfo { action = ActionStatus.Added };
+                newType.TypeStatus = new FamilyAndTypeInfo { action = ActionStatus.AddType };
                 family.Types.Add(newType);
                 changedFamilies.Add(family);
                 lines.Add(family.FamilyName + " : " + newName);
