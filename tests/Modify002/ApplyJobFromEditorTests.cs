@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
@@ -24,19 +23,27 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
     [Collection("Modify002")]
     public class ApplyJobFromEditorTests
     {
-        [Fact]
-        public void ModifyFamilies_WritesTheChangedValueAndTheAddedParameterIntoTheFamilyFile()
+        /// <summary>
+        /// The library's families as family files: each type's Width is its name, its Material Note Oak.
+        /// </summary>
+        private static void WriteFamilyFiles(Families library)
         {
-            string libraryPath = ModifyJobTests.Library(out Families library);
             foreach (oFamily family in library.Family)
             {
-                // Applying reads the type values marked editable, each with its state.
-                family.Types.SelectMany(t => t.Parameters).ToList().ForEach(p => { p.Name = SBGlobalConstants.Family_Button_Editable; p.parameterState = new ParamInfoForModifyState(); });
                 File.WriteAllText(family.Path, "<RevitDocument Kind=\"Family\"><Category Id=\"-2000023\" Name=\"Doors\" />"
                     + "<Parameter Name=\"Width\" StorageType=\"Double\" /><Parameter Name=\"Material Note\" StorageType=\"String\" />"
                     + string.Concat(family.Types.Select(t => "<Type Name=\"" + t.Name + "\"><Value Parameter=\"Width\">" + t.Name + "</Value><Value Parameter=\"Material Note\">Oak</Value></Type>"))
                     + "</RevitDocument>");
             }
+        }
+
+        [Fact]
+        public void ModifyFamilies_WritesTheChangedValueAndTheAddedParameterIntoTheFamilyFile()
+        {
+            string libraryPath = ModifyJobTests.Library(out Families library);
+            // Applying reads the type values marked editable, each with its state.
+            library.Family.SelectMany(f => f.Types).SelectMany(t => t.Parameters).ToList().ForEach(p => { p.Name = SBGlobalConstants.Family_Button_Editable; p.parameterState = new ParamInfoForModifyState(); });
+            WriteFamilyFiles(library);
             SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + Guid.NewGuid().ToString("N").Substring(0, 6));
             string doorB = library.Family.Single(f => f.FamilyName == "DoorB").Path;
             using (FormModifyFamilies form = FormModifyFamilies.OpenSavedJob(new UIApplication(new RevitApplication()), job))
@@ -50,7 +57,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 Assert.True(grid.EndEdit());
                 grid.ClearSelection();
                 row.Cells["Width"].Selected = true;
-                Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod("menuItemCreateFamilyParameters_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
+                Dialogs.Run(() => EditorMenuTests.Menu(form.bidBrowser, "menuItemCreateFamilyParameters_Click"), dialog =>
                 {
                     if (!(dialog is FormAddParameter addParameter))
                         return false;
@@ -74,11 +81,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
         public void ModifyFamilies_DeletesAndAddsTheTypesMarkedInTheEditor()
         {
             string libraryPath = ModifyJobTests.Library(out Families library);
-            foreach (oFamily family in library.Family)
-            {
-                File.WriteAllText(family.Path, "<RevitDocument Kind=\"Family\"><Category Id=\"-2000023\" Name=\"Doors\" />"
-                    + string.Concat(family.Types.Select(t => "<Type Name=\"" + t.Name + "\" />")) + "</RevitDocument>");
-            }
+            WriteFamilyFiles(library);
             SavedJob job = FormModifyFamilies.CreateJob(library, libraryPath, "Job" + Guid.NewGuid().ToString("N").Substring(0, 6));
             using (FormModifyFamilies form = FormModifyFamilies.OpenSavedJob(new UIApplication(new RevitApplication()), job))
             {
@@ -88,7 +91,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 {
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[SBGlobalConstants.ColumnName_TypeName].Value == step[0]).Cells[SBGlobalConstants.ColumnName_TypeName].Selected = true;
-                    Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod(step[1], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
+                    Dialogs.Run(() => EditorMenuTests.Menu(form.bidBrowser, step[1]), dialog =>
                     {
                         if (!(dialog is FormGetValue name))
                             return false;

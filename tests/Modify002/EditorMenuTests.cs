@@ -77,9 +77,9 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
         }
 
-        private static void Menu(SB_BidBrowser2 browser, string handler)
+        internal static object Menu(SB_BidBrowser2 browser, string handler)
         {
-            typeof(SB_BidBrowser2).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser, new object[] { browser, EventArgs.Empty });
+            return typeof(SB_BidBrowser2).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser, new object[] { browser, EventArgs.Empty });
         }
 
         private static FormModifyFamilies OpenJob(out SavedJob job)

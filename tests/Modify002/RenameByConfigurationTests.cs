@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -41,7 +40,7 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
                 grid.ClearSelection();
                 grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[SBGlobalConstants.ColumnName_FamilyName].Value == "DoorA").ToList().ForEach(r => r.Cells[SBGlobalConstants.ColumnName_TypeName].Selected = true);
                 List<string> closed = new List<string>();
-                Dialogs.Run(() => typeof(SB_BidBrowser2).GetMethod("menuItemRenameTypeNameByConfiguration_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.bidBrowser, new object[] { form.bidBrowser, EventArgs.Empty }), dialog =>
+                Dialogs.Run(() => EditorMenuTests.Menu(form.bidBrowser, "menuItemRenameTypeNameByConfiguration_Click"), dialog =>
                 {
                     if (!(dialog is FormNamingConfiguration naming))
                         return false;
