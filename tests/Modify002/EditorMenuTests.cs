@@ -138,6 +138,27 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
         }
 
         [Fact]
+        public void DeleteType_KeepsTheTreeGroupedByCategoryFamilyAndType_WithItsSelectedNode()
+        {
+            using (FormModifyFamilies form = OpenJob(out SavedJob job))
+            {
+                TreeView tree = form.bidBrowser.treeView;
+                tree.SelectedNode = tree.Nodes.Find("DoorA", true).Single();
+                SelectCells(form.bidBrowser.dataGridView, "DoorA", SBGlobalConstants.ColumnName_TypeName);
+                form.bidBrowser.dataGridView.Rows[1].Cells[SBGlobalConstants.ColumnName_TypeName].Selected = false;
+                Menu(form.bidBrowser, "menuItemDeleteType_Click");
+
+                TreeNode all = tree.Nodes.Cast<TreeNode>().Single();
+                Assert.Equal(new[] { "Doors" }, all.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // The deleted type is listed, marked, until the job is applied; the other family stays.
+                Assert.Equal(new[] { "DoorA > 1000,900", "DoorB > 800" }, all.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text + " > " + string.Join(",", n.Nodes.Cast<TreeNode>().Select(t => t.Text))));
+                Assert.Equal("DoorA", tree.SelectedNode.Text);
+                Assert.Equal(2, form.bidBrowser.dataGridView.Rows.Count);
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void CreateFamilyParameter_AddsItToEveryTypeOfTheSelectedFamilies_AndRefusesANameInUse()
         {
             using (FormModifyFamilies form = OpenJob(out SavedJob job))

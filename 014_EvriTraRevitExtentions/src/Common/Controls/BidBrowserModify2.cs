@@ -29,7 +29,6 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         protected ElementFilterSelected _filterSelected;
         public BidBrowserControler _controler;
         protected DocumentContainer _docH;
-        private Func<object, bool> _rowsFilter;
 
         public DataGridView dataGridView;
         public TreeView treeView;
@@ -168,10 +167,10 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         }
 
         /// <summary>
-        /// Takes the table and the controller's grouping, builds the tree and shows the rows. The
-        /// group fields come from the controller's saved choice unless given.
+        /// Takes the table, the columns the grid shows (kept as they are when null) and the
+        /// controller's saved grouping, builds the tree and shows the rows.
         /// </summary>
-        public void Init(UIApplication uiApp, DataTable dataTable, List<string> groupFields, BidBrowserControler controler)
+        public void Init(UIApplication uiApp, DataTable dataTable, List<string> visibleColumns, BidBrowserControler controler)
         {
             if (_docH == null || _docH.UiApp != uiApp)
             {
@@ -183,11 +182,11 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             {
                 _controler.GetFilter(out _filter, out _filterSelected);
             }
-            if (groupFields != null)
+            if (visibleColumns != null)
             {
-                _groupFields = groupFields;
+                _visibleColumns = visibleColumns;
             }
-            else if (_filterSelected != null && _filterSelected.Fields != null)
+            if (_filterSelected != null && _filterSelected.Fields != null)
             {
                 _groupFields = new List<string>(_filterSelected.Fields);
             }
@@ -250,7 +249,7 @@ namespace EvriTra.Revit.Extentions.Common.Controls
             treeView.Nodes.Clear();
             _treeRows.Clear();
 
-            List<DataRow> rows = _dataView.Cast<DataRowView>().Select(x => x.Row).Where(x => _rowsFilter == null || _rowsFilter(x)).ToList();
+            List<DataRow> rows = _dataView.Cast<DataRowView>().Select(x => x.Row).ToList();
             TreeNode root = new TreeNode(Ac.Mui.Localization.GetString("globalCaptionAll", "All"));
             root.Name = root.Text;
             treeView.Nodes.Add(root);
@@ -306,13 +305,18 @@ namespace EvriTra.Revit.Extentions.Common.Controls
         }
 
         /// <summary>
-        /// Keeps only the rows (DataRow) the predicate accepts, in the tree and in the grid.
+        /// Keeps only the rows (DataRow) the predicate accepts in the grid of the selected node; the
+        /// tree keeps all rows.
         /// </summary>
         public void FilterRows(Func<object, bool> predicate)
         {
-            _rowsFilter = predicate;
             UpdateTree();
-            _rowsFilter = null;
+            TreeNode node = treeView.SelectedNode;
+            if (node != null && _treeRows.ContainsKey(node))
+            {
+                _treeRows[node] = _treeRows[node].Where(x => predicate(x)).ToList();
+                ShowRows(node);
+            }
         }
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
