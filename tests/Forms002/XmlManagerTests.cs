@@ -38,6 +38,30 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
 
         private static void Set(object form, string field, string text) => Combo(form, field).Text = text;
 
+        /// <summary>
+        /// A library with its description and no family, so no description is asked for.
+        /// </summary>
+        private static string EmptyLibrary(string path)
+        {
+            File.WriteAllText(path, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
+                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            return path;
+        }
+
+        /// <summary>
+        /// The XML manager with the library Office in the folder, its previews folder and the root folder to read.
+        /// </summary>
+        private static EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions Manager(UIApplication uiApp, string folder, string previews, string root)
+        {
+            var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp);
+            form.InitializeBrowserOptions();
+            Set(form, "comboBoxDirectories", folder);
+            Set(form, "comboBoxPNGDWF", previews);
+            Set(form, "comboBoxFileName", "Office");
+            Set(form, "comboBoxRootFolders", root);
+            return form;
+        }
+
         private static void Click(object form, string handler) =>
             form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
 
@@ -76,18 +100,11 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
                 Directory.CreateDirectory(directory);
             File.WriteAllText(Path.Combine(root, "Single Door.rfa"), Door("900"));
             File.WriteAllText(Path.Combine(root, "Casement Window.rfa"), Window);
-            var library = Path.Combine(libraries, "Office.xml");
-            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
-                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var library = EmptyLibrary(Path.Combine(libraries, "Office.xml"));
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
 
-            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            using (var form = Manager(uiApp, libraries, libraries, empty))
             {
-                form.InitializeBrowserOptions();
-                Set(form, "comboBoxDirectories", libraries);
-                Set(form, "comboBoxPNGDWF", libraries);
-                Set(form, "comboBoxFileName", "Office");
-                Set(form, "comboBoxRootFolders", empty);
                 var refused = AnsweringMessages(() => Click(form, "buttonAdd_Click"));
                 Assert.Single(refused);
                 Assert.Empty(ReadLibrary(library).Family);
@@ -115,10 +132,7 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             File.WriteAllText(Path.Combine(root, "Doors", "Single Door.0001.rfa"), Door("1"));
             var previews = Path.Combine(folder, "Previews");
             Directory.CreateDirectory(previews);
-            // The library exists with its description, so no description is asked for.
-            var library = Path.Combine(folder, "Library.xml");
-            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
-                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var library = EmptyLibrary(Path.Combine(folder, "Library.xml"));
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
 
             HashSet<string> rfaFiles = null;
@@ -169,17 +183,10 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             Directory.CreateDirectory(previews);
             var door = Path.Combine(root, "Doors", "Single Door.rfa");
             File.WriteAllText(door, Door("900"));
-            var library = Path.Combine(folder, "Office.xml");
-            File.WriteAllText(library, "<Families><XmlInformation><Version>" + EvriTra.Revit.SmartBrowser.SBGlobalConstants.XML_Version +
-                "</Version><PersonCreated>Tester</PersonCreated></XmlInformation></Families>");
+            var library = EmptyLibrary(Path.Combine(folder, "Office.xml"));
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
-            using (var form = new EvriTra.Revit.SmartBrowser.Forms.FormBrowserOptions(uiApp))
+            using (var form = Manager(uiApp, folder, previews, root))
             {
-                form.InitializeBrowserOptions();
-                Set(form, "comboBoxDirectories", folder);
-                Set(form, "comboBoxPNGDWF", previews);
-                Set(form, "comboBoxFileName", "Office");
-                Set(form, "comboBoxRootFolders", root);
                 AnsweringMessages(() => Click(form, "buttonAdd_Click"));
             }
             var read = ReadLibrary(library).Family.Single();
