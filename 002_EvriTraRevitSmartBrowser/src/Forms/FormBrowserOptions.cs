@@ -669,11 +669,12 @@ namespace EvriTra.Revit.SmartBrowser.Forms
 
 
                         // The backup is "BackUp_" plus the file name, placed next to
-                        // _configurationUser.Path, and it overwrites an earlier backup. Example:
+                        // the selected file, and it overwrites an earlier backup. Example:
                         // Library.xml gives BackUp_Library.xml.
-                        backUpName = Path.Combine(Path.GetDirectoryName(_configurationUser.Path), "BackUp_" + name);
+                        string sourcePath = Path.Combine(comboBoxDirectories.Text.Trim(), comboBoxFileName.Text.Trim());
+                        backUpName = Path.Combine(Path.GetDirectoryName(sourcePath), "BackUp_" + name);
 
-                        File.Copy(_configurationUser.Path, backUpName, true);
+                        File.Copy(sourcePath, backUpName, true);
 
                         if (InputOutputUtilities.FileExists(backUpName))
                         {
@@ -1183,7 +1184,15 @@ namespace EvriTra.Revit.SmartBrowser.Forms
 
         private void RecheckForSynchronization()
         {
+            _updateLibrary = false;
+            _addNewFiles = false;
+            _notFoundFiles = false;
             string fileName = string.Empty;
+            if (!string.IsNullOrEmpty(_configurationUser.Path) && InputOutputUtilities.FileExists(_configurationUser.Path))
+            {
+                _families = FamiliesUtils.OpenFamiliesLibraryFromPath(_configurationUser.Path, true);
+                _familiesPath = _configurationUser.Path;
+            }
             FamiliesUtils.GetRootFoldersAndCheckForSynchronization(
                 _families, ref fileName,
                 ref _updateLibrary, ref _addNewFiles, ref _notFoundFiles);
@@ -1656,6 +1665,8 @@ namespace EvriTra.Revit.SmartBrowser.Forms
                 {
                     // Unlike buttonSelect_Click, no thumbnail or dwf locations are taken from the
                     // chosen file.
+                    if (_configurationCompany == null)
+                        _configurationCompany = new DataLoadConfigurationFields();
                     _configurationCompany.Path = xmlPath;
 
                     if (!_configurationCompany.Paths.Contains(xmlPath))
@@ -1813,7 +1824,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
 
         private void buttonRemovePath_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrEmpty(_configurationCompany.Path) &&
+            if (_configurationCompany != null && !string.IsNullOrEmpty(_configurationCompany.Path) &&
                 MessageBox.Show(Localization.GetString("messageAreYouSureToDelete"),
                     ConfigAppDomain.GetComponentDisplayName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
                 DialogResult.Yes)
