@@ -137,7 +137,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
         {
             DwfxViewerUtils.DWFViewerFormShutDown();
 
-            foreach (Form openForm in Application.OpenForms)
+            foreach (Form openForm in Application.OpenForms.Cast<Form>().ToList())
             {
                 // Only windows matching both this name and the "3D dwf viewer" caption are closed.
                 if (openForm.Name.Equals("FamilyLoadAndSearchForm") && openForm.Text.Equals("3D dwf viewer"))
@@ -239,8 +239,8 @@ namespace EvriTra.Revit.SmartBrowser.Forms
                         {
                             // An item is matched to a family only when both the name matches and
                             // the family's PNG path appears in the item's file name.
-                            oFamily family = _currentFamilies.Where(fm => fm.FamilyName == acListView1.SelectedItems[i].Text.ToString() && acListView1.SelectedItems[i].FileName.Contains(fm.PNGPath)).First();
-                            if (!string.IsNullOrEmpty(family.Path))
+                            oFamily family = _currentFamilies.Where(fm => fm.FamilyName == acListView1.SelectedItems[i].Text.ToString() && acListView1.SelectedItems[i].FileName.Contains(fm.PNGPath ?? string.Empty)).FirstOrDefault();
+                            if (family != null && !string.IsNullOrEmpty(family.Path))
                             {
                                 cleaner.CleanFamily(_uiApp, null, family.Path, purgeSettings, true);
                             }
