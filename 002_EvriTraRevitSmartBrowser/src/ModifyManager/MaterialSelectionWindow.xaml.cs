@@ -131,6 +131,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     if(_openedDocument != null)
 					{
                         _openedDocument.Close(false);
+                        _openedDocument = null;
                     }
                     Document newDoc = _doc.Application.OpenDocumentFile(filePath);
                     if (newDoc != null)
@@ -203,7 +204,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         private void textBoxFilter_TextChanged(object sender, TextChangedEventArgs e)
 		{
             System.Windows.Data.CollectionViewSource.GetDefaultView(listViewMaterials
-                .ItemsSource).Refresh();
+                .ItemsSource)?.Refresh();
         }
 
         private bool MaterialFilter(object item)
