@@ -220,16 +220,19 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                             new Utilities.Comparers.AlphanumComparatorIvariantCultureInfo<string>())
                             .ToList();
 					}
-                    if(closeDocument)
-					{
-                        doc.Close(false);
-					}
                 }
             }
             catch
 			{
 
 			}
+            finally
+            {
+                if(closeDocument)
+                {
+                    doc.Close(false);
+                }
+            }
         }
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
@@ -247,7 +250,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         private void textBoxFilter_TextChanged(object sender, TextChangedEventArgs e)
 		{
             System.Windows.Data.CollectionViewSource.GetDefaultView(listViewMaterials
-                .ItemsSource).Refresh();
+                .ItemsSource)?.Refresh();
         }
 
         private bool MaterialFilter(object item)
