@@ -111,14 +111,14 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
         }
 
         /// <summary>
-        /// Items is the filtered view, so the result follows the displayed order and holds only
-        /// rows passing FieldsFilter, checked or not.
+        /// Reads the backing list, so the result follows the list order and holds every row,
+        /// including rows hidden by FieldsFilter, checked or not.
         /// </summary>
         private List<TreeViewConfigurationData> CollectSelctedItems()
         {
             List<TreeViewConfigurationData> lst = new List<TreeViewConfigurationData>();
 
-            foreach (object o in listViewFields.Items)
+            foreach (object o in _cofigurationFields)
             {
                 if (o is TreeViewConfigurationData o1)
                 {
