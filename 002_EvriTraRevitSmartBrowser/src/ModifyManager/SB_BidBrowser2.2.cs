@@ -656,7 +656,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager {
             if (allParameters == null && commonParameters == null) {
                 FillParameters();
             }
-            _visibleColumns = new List<string>(_selectedParametersInfoList.Select(x => x.Name));
+            _visibleColumns = new List<string>((_selectedParametersInfoList ?? new List<ParameterInfo>()).Select(x => x.Name));
             AddSpecialColumns();
             // base.Init rebuilds the grid, so the sort filter is applied after it.
             base.Init(_docH.UiApp, _dataTable, _visibleColumns, _controler);
@@ -673,7 +673,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager {
         public void RefreshConfiguration(string sfsPath) {
             // Nastavi vizualny filter(zobrazene stlpce) podla aktualnej konfiguracie
             _selectedParametersInfoList = LoadSelectedParameters();
-            _visibleColumns = new List<string>(_selectedParametersInfoList.Select(x => x.Name));
+            _visibleColumns = new List<string>((_selectedParametersInfoList ?? new List<ParameterInfo>()).Select(x => x.Name));
             AddSpecialColumns();
 
             if (ConfigurationController != null && ConfigurationController.SortFilterController != null && InputOutputUtilities.FileExists(sfsPath)) {
