@@ -56,7 +56,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                             row.Cells.Cell(column.Name).Style.BackColor = SharedResources.GetColor(ThemeResourceKey.GroupFamilyTemplate);
 
                         // if it subcategory
-                        var ofamilyType = (FamilyTypeInfo)row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value;
+                        var ofamilyType = row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value as FamilyTypeInfo;
                         if (ofamilyType != null)
                         {
                             // Group field columns get no template colour above; they get the
@@ -76,7 +76,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                         {
                             // Matches either the plain parameter name or its GUID-qualified name,
                             // since a column can be keyed by either.
-                            var param = ofamilyType.typeParamsCurrent.Find(x => x.ParameterName == column.Name || x.ParameterNameGuid == column.Name);
+                            var param = ofamilyType?.typeParamsCurrent.Find(x => x.ParameterName == column.Name || x.ParameterNameGuid == column.Name);
                             // A shared match whose GUID-qualified column is also in the table is
                             // dropped, so this column resolves through the fallback lookup below.
                             if(param != null && !string.IsNullOrWhiteSpace(param.Guid))
@@ -320,17 +320,17 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                         {
                             // Name columns only change text colour here; their back colour comes
                             // from the group template step above.
-                            if (column.Name.Equals(SBGlobalConstants.ColumnName_FamilyName) && ofamilyType.renamedFamily)
+                            if (column.Name.Equals(SBGlobalConstants.ColumnName_FamilyName) && ofamilyType != null && ofamilyType.renamedFamily)
                             {
                                 row.Cells.Cell(column.Name).Style.ForeColor = SharedResources.GetColor(ThemeResourceKey.ChangingValue);
                             }
-                            if (column.Name.Equals(SBGlobalConstants.ColumnName_Category) && ofamilyType.changeCategory)
+                            if (column.Name.Equals(SBGlobalConstants.ColumnName_Category) && ofamilyType != null && ofamilyType.changeCategory)
                             {
                                 row.Cells.Cell(column.Name).Style.ForeColor = SharedResources.GetColor(ThemeResourceKey.ChangingValue);
                             }
                             if (column.Name.Equals(SBGlobalConstants.ColumnName_TypeName))
                             {
-                                if(ofamilyType.renamedType)
+                                if(ofamilyType != null && ofamilyType.renamedType)
                                 {
                                     row.Cells.Cell(column.Name).Style.ForeColor = SharedResources.GetColor(ThemeResourceKey.ChangingValue);
                                 }
