@@ -444,7 +444,7 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             oFamilyUtils.GetAllParameterNamesWithAllParameterDataForThem(families, ref uniqueParameters);
             DataTable dt3 = DataManager.BuildDataTableWithoutWorker(new Families() { Family = families }, uniqueParameters, _docH.Doc, FormModifyFamilies.FamilyTypesAndParameters);
 
-            if (UserFamilies.Family != null)
+            if (UserFamilies.Family != null && !ReferenceEquals(UserFamilies.Family, families))
             {
                 UserFamilies.Family.Clear();
             }
