@@ -251,11 +251,11 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     {
                         foreach (DataGridViewRow row in selectedRows)
                         {
-                            var familyTypeInfo = (FamilyTypeInfo)row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value;
+                            var familyTypeInfo = row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value as FamilyTypeInfo;
 
                             foreach (DataGridViewColumn column in selectedColumns)
                             {
-                                var parameterData = familyTypeInfo.typeParamsCurrent.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
+                                var parameterData = familyTypeInfo?.typeParamsCurrent?.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
                                 // Every selected type must have the parameter. A single row that
                                 // lacks it disables conversion.
                                 if (parameterData == null)
@@ -378,11 +378,11 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     {
                         foreach (DataGridViewRow row in selectedRows)
                         {
-                            var familyTypeInfo = (FamilyTypeInfo)row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value;
+                            var familyTypeInfo = row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value as FamilyTypeInfo;
 
                             foreach (DataGridViewColumn column in selectedColumns)
                             {
-                                var parameterData = familyTypeInfo.typeParamsCurrent.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
+                                var parameterData = familyTypeInfo?.typeParamsCurrent?.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
                                 //Проверяем, что выбранная ячейка нашему семейному типу будет соответствовать параметр вида "-1"
                                 if (parameterData != null && (Int64)parameterData.BuiltInParam != -1)
                                 {
@@ -463,11 +463,11 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                     {
                         foreach (DataGridViewRow row in selectedRows)
                         {
-                            var familyTypeInfo = (FamilyTypeInfo)row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value;
+                            var familyTypeInfo = row.Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value as FamilyTypeInfo;
 
                             foreach (DataGridViewColumn column in selectedColumns)
                             {
-                                var parameterData = familyTypeInfo.typeParamsCurrent.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
+                                var parameterData = familyTypeInfo?.typeParamsCurrent?.Find(p => p.ParameterName == column.Name || p.ParameterNameGuid == column.Name);
 
                                 // параметр -1
                                 if (parameterData == null || parameterData != null && (Int64)parameterData.BuiltInParam != -1)
