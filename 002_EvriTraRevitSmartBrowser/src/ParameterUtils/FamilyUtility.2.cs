@@ -365,6 +365,8 @@ public partial class FamilyUtility
 
                 FamilyManager familyManager = familyDocument.FamilyManager;
 
+                bool renameFailed = false;
+
                 foreach (ParameterData parameterData in parametersForModification)
                 {
                     try
@@ -410,9 +412,11 @@ public partial class FamilyUtility
 
                                 replaced = true;
                             }
-                            catch
+                            catch (Exception ex)
                             {
                                 replaced = false;
+                                renameFailed = true;
+                                AddMessageToErrorMessagesAndLogFile(String.Format(Ac.Mui.Localization.GetString("messageParameterModificationError"), family.FamilyName, parameterData.ParameterName, ex.Message), ref errorMessage);
                             }
                         }
                     }
@@ -423,9 +427,12 @@ public partial class FamilyUtility
                     }
                 }
 
-                // replaced reflects the last attempted rename, not all of them. A failed rename
-                // after earlier successes sets it false and rolls back every replacement in this
-                // sub-transaction. A caller passing true commits even when nothing was replaced.
+                // replaced is false if any rename failed. A failed rename, even among successes,
+                // rolls back every replacement in this sub-transaction. A caller passing true
+                // commits even when nothing was replaced.
+                if (renameFailed)
+                    replaced = false;
+
                 if (replaced)
                     subTransaction.Commit();
                 else
