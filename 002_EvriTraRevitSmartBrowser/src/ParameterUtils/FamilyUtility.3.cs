@@ -208,9 +208,9 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
 
                         foreach (ParameterData parForChange in familyOwnerParamsForChange)
                         {
-                            // Each call overwrites changedValue, so after the loop it holds the
-                            // result of the last family-owned entry.
-                            changedValue = SetFamilyOwnerParameter(familyDocument, parForChange, ref errorMessage);
+                            // Each call's result is combined into changedValue, so it stays true
+                            // once any family-owned entry was set.
+                            changedValue = SetFamilyOwnerParameter(familyDocument, parForChange, ref errorMessage) || changedValue;
                         }
                     }
 
@@ -892,6 +892,17 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                             // Failures here go only to the log file next to the family path. They
                             // are not added to errorMessage.
                             LoggingUtilities.WriteToLogFileMessage(exc.Message, family.Path);
+                        }
+                        finally
+                        {
+                            try
+                            {
+                                familyDocument.Application.SharedParametersFilename = sharedParametersFile;
+                            }
+                            catch
+                            {
+
+                            }
                         }
                     }
 
