@@ -119,9 +119,9 @@ public partial class FamilyUtility
                                 //----Delete all family .rfa file
                                 if (family.FamilyStatus != null && family.FamilyStatus.action == ActionStatus.Delete)
                                 {
-                                    if ((storageType == LibraryStorageType.LocalShared && InputOutputUtilities.FileExists(family.Path)) || (storageType == LibraryStorageType.CloudShared && !URLUtils.FileExists(family.Path)))
+                                    if ((storageType == LibraryStorageType.LocalShared && InputOutputUtilities.FileExists(family.Path)) || (storageType == LibraryStorageType.CloudShared && URLUtils.FileExists(family.Path)))
                                     {
-                                        if (InputOutputUtilities.RemoveReadOnlyAtribute(family.Path))
+                                        if (storageType == LibraryStorageType.CloudShared || InputOutputUtilities.RemoveReadOnlyAtribute(family.Path))
                                         {
                                             if (storageType == LibraryStorageType.LocalShared)
                                                 DeleteFamily(family, ref errorMessage);
@@ -161,6 +161,8 @@ public partial class FamilyUtility
                                                 if (RenameFamily(ref oFamily, ref errorMessage))
                                                 {
                                                     families.Family[familyIterate] = oFamily;
+                                                    family = oFamily;
+                                                    GetFileParams(oFamily.Path, ref familyFullFilePath, ref storageType);
 
                                                     // Index entries are matched by the path before the
                                                     // rename. Their path, image paths, name and date are
@@ -550,8 +552,7 @@ public partial class FamilyUtility
                 uiApp.DialogBoxShowing -= DialogWindowsManager.Application_DialogBoxShowing;
 
                 // The index is written back only when a file was deleted, renamed or saved. A
-                // failure while writing is swallowed along with the summary message in the same
-                // block.
+                // failure while writing skips the summary message and is added to the error log.
                 if (needSaving)
                 {
                     try
@@ -568,7 +569,10 @@ public partial class FamilyUtility
                         // families were changed.
                         MessageBox.Show(string.Format(Localization.GetString("messageElementsModifiedSuccessfully"), fixedFiles.ToString() + "/" + families.Family.Count.ToString()), CurrentComponent.Component.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        AddMessageToErrorMessagesAndLogFile(ex.Message, ref errorMessage);
+                    }
                 }
                 else
                 {
