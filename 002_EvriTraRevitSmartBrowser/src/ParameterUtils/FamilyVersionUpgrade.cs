@@ -169,6 +169,8 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                     {
                         Progress.Hide(true);
                     }
+                    uiApp.Application.FailuresProcessing -= Application_FailuresProcessing;
+                    uiApp.DialogBoxShowing -= Application_DialogBoxShowing;
                     return;
                 }
                 Boolean opened = false;
@@ -192,14 +194,14 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                 {
                     // Setting doc to null stops the finally block from saving and closing a
                     // document that failed.
+                    if (t != null && t.GetStatus() == TransactionStatus.Started)
+                    {
+                        t.RollBack();
+                    }
                     if (!opened && doc != null)
                     {
                         doc.Close(false);
                         doc = null;
-                    }
-                    if (t != null && t.GetStatus() == TransactionStatus.Started)
-                    {
-                        t.RollBack();
                     }
                     log += string.Format("Units transfer error\r\n{0}", ex.Message) + "\r\n";
                 }
