@@ -95,6 +95,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                     if (ProgressBar.Progress.WasTerminatedByUser)
                     {
                         if (ProgressBar.Progress.IsShown) { ProgressBar.Progress.Hide(true); }
+                        _uiApp.DialogBoxShowing -= new EventHandler<Autodesk.Revit.UI.Events.DialogBoxShowingEventArgs>(DialogWindowsManager.Application_DialogBoxShowing);
 
                         try
                         {
@@ -367,6 +368,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                                     // LoadFamily gives a null fam2 when it does not load, so
                                     // EditFamily then throws into the catch below.
                                     newFamilyDoc.LoadFamily(currentFamily.Path, out fam2);
+                                    tr2.Commit();
                                     imported_family_doc = newFamilyDoc.EditFamily(fam2);
 
 
@@ -539,14 +541,11 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                                     if (Families != null && Families.Family != null && Families.Family.Count > 0) Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(Families, XMLFilePath);
                                     sub_n += step;
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-                                    // Stepping z back makes the loop's z++ land on the same index,
-                                    // so that file is processed again and the checkpoint save is
-                                    // retried. sub_n is left unchanged, so the checkpoint fires
-                                    // again.
-                                    z -= 1;
-                                    continue;
+                                    // The failure is logged and the scan goes on. The next
+                                    // checkpoint or the final save writes the catalogue again.
+                                    try { LoggerUtilities.LoggingUtilities.WriteToLogFile("Finished Reading RFA Files, serialization error" + "\r\n" + ex.Message, string.Empty, Families.Family.Count()); } catch { }
                                 }
                             }
                         }
