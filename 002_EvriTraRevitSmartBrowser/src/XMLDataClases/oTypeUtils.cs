@@ -69,7 +69,7 @@ namespace EvriTra.Revit.SmartBrowser.XMLDataClases
                     {
                         // The match uses ParameterData.Equals, not reference identity, so each
                         // type's own copy is the one whose value is checked.
-                        var found = type.Parameters.Where(p => p.Equals(parameterData)).FirstOrDefault();
+                        var found = type.Parameters?.Where(p => p.Equals(parameterData)).FirstOrDefault();
 
                         if (found == null)
                         {
