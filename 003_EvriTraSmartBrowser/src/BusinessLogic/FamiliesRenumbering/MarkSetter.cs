@@ -66,9 +66,8 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
 
                     try
                     {
-                        // The per-type list returned here is discarded, so RenumberedTypes on the
-                        // family result is not filled from it.
-                        SetMarkValue(markParameter, revitFamilyGroup.ToList());
+                        // The per-type list returned here fills RenumberedTypes on the family result.
+                        eachFamilyResult.RenumberedTypes = SetMarkValue(markParameter, revitFamilyGroup.ToList());
                     }
                     catch (Exception exc)
                     {
@@ -98,7 +97,7 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                 {
                     string typeName = type.Element.Name;
 
-                    TypeNumberingResult renumberingResult = new TypeNumberingResult();
+                    TypeNumberingResult renumberingResult = new TypeNumberingResult() { Type = type.Element };
                     try
                     {
                         // Matches rows by type name only, so the first row with that name gets the
@@ -109,13 +108,16 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                             // The grid must have a column named exactly after the mark parameter;
                             // otherwise the indexer throws and the error is caught below.
                             dataGridRow.Cells[markParameter.ParameterName].Value = type.CalculatedMark;
+                            renumberingResult.Success = true;
                         }
                     }
                     catch (Exception exc)
                     {
-                        // This result object is never added to the returned list.
+                        // The error is kept on this type's result.
                         renumberingResult.RenumberingMessage = exc.Message;
                     }
+
+                    results.Add(renumberingResult);
                 }
             }
             catch (Exception exc)
