@@ -143,17 +143,17 @@ public class FamilyModelManager : IFamilyManager
                     transFile.RollBack();
                     LoggingUtilities.WriteToLogFile(ex.Message);
                 }
-                // Commit also runs after the catch branch has rolled back. This line therefore
+                // Commit runs only when the catch branch has not rolled back. This line therefore
                 // depends on the transaction's status at that point.
-                transFile.Commit();
+                if (transFile.GetStatus() == TransactionStatus.Started) transFile.Commit();
             }
             // For a single family, the type to place comes from the arguments. Otherwise it is the
-            // first type of the first family. The lookup passes an empty family name and no
-            // category, so only the symbol name narrows the search.
+            // first type of the first family. The lookup passes that family's name and no
+            // category, so the symbol and family names narrow the search.
             string typeName = loadFamiliesArgs.Families.Count() == 1
                 ? loadFamiliesArgs.Type?.Name
                 : loadFamiliesArgs.Families.FirstOrDefault().Types.FirstOrDefault()?.Name;
-            FamilySymbol firstFs = CollectorUtils.GetFamilySymbolBySymbolNameFamilyNameAndCategory(_docH.ActiveUiDocument.Document, typeName, "", null);
+            FamilySymbol firstFs = CollectorUtils.GetFamilySymbolBySymbolNameFamilyNameAndCategory(_docH.ActiveUiDocument.Document, typeName, loadFamiliesArgs.Families.FirstOrDefault()?.FamilyName ?? "", null);
             if (firstFs is null) return;
             firstFs.PostRequestForElementTypePlacement(_docH.ActiveUiDocument);
         }   
@@ -207,7 +207,7 @@ public class FamilyModelManager : IFamilyManager
     {
         if (ValidateFamily(family))
         {
-            foreach (oType t in types)
+            foreach (oType t in family.SystemFamily ? types.Take(1) : types)
             {
                 if (family.SystemFamily)
                 {
@@ -226,7 +226,7 @@ public class FamilyModelManager : IFamilyManager
             {
                 if (ValidateFamily(args.F))
                 {
-                    foreach (oType t in args.T)
+                    foreach (oType t in args.F.SystemFamily ? args.T.Take(1) : args.T)
                     {
                         if (args.F.SystemFamily)
                         {
