@@ -104,9 +104,8 @@ namespace EvriTra.SmartBrowser.Menu
         private void SetServices()
         {
             _uiControlledApplication = _serviceProvider.GetService<UIControlledApplication>();
-            // The container's aggregator can be null; then login and logout are never subscribed
-            // and the later code in Create receives a null aggregator.
-            _eventAggregator = _serviceProvider.GetService<IEventAggregator>();
+            // The container's aggregator can be null; then the local aggregator is kept.
+            _eventAggregator = _serviceProvider.GetService<IEventAggregator>() ?? _eventAggregator;
 
             if (_eventAggregator != null)
             {
