@@ -93,6 +93,7 @@ namespace EvriTra.SmartBrowser.DAL.BrowserSettingsRepository.MigrationReaders
             catch
             {
                 // Ignore
+                config = null;
             }
 
             return config;
