@@ -96,7 +96,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryDeleter.DeleteController
                     // The saved-jobs file is rewritten after every removal, so it reflects each
                     // job deleted so far.
                     savedJobs.SavedJobs.Remove(modJob);
-                    SavedJobsData.DeleteAllTopFilesofSavedJob(modOrigFilePath, modjobName);
+                    SavedJobsData.DeleteAllTopFilesofSavedJob(Path.GetDirectoryName(modJob.JobOriginalFilePath), modJob.JobName);
                     ApplicationData.SerializeXml(savedJobs, EvriTra.Revit.SmartBrowser.SBGlobalConstants.File_SavedJobs);
                 }
                 // Removes repoRoot and everything beneath it, recursively. This runs only after
