@@ -182,7 +182,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders
 
 				if (Progress.IsShown) Progress.SetComment("Removing - " + family.DisplayName);
 
-				if (!families.Family.Contains(family))
+				if (FamilyToRemove(family) != null)
 				{
 					RemoveFamilyFromXml(family);
 				}
