@@ -328,10 +328,10 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                         _progressService.SetComment($"{SmartBrowserMui.GetString("messageReadingSystemElements")} \n {countSFfiles}/{systemFamiles.Count} - {path}");
 
                         bool famailyFailed = false;
-                        // System families are appended as they are read, without matching them
-                        // against existing entries.
+                        // System families are appended as they are read, skipping those whose path
+                        // already has an entry in the catalogue.
                         List<oFamily> families = _util.ReadSystemFamilies(path, args.ExtraFilesDirectory, ref famailyFailed);
-                        LibraryFamilies.Family.AddRange(families);
+                        LibraryFamilies.Family.AddRange(families.Where(f => !LibraryFamilies.Family.Any(e => e.Path == f.Path)).ToList());
 
                         //additional data if to cloud
                         foreach (oFamily oFam in families)
@@ -371,9 +371,9 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                     _progressService.Hide(true);
                 }
 
-                result = new RfaReaderResult(ReadStatus.Success, libraryFilesLocation);
-
                 FamiliesRepository.Save(LibraryFamilies);
+
+                result = new RfaReaderResult(ReadStatus.Success, libraryFilesLocation);
             }
             catch (Exception ex)
             {
