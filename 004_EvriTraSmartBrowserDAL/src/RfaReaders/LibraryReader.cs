@@ -141,9 +141,10 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders
                         else
                         {
                             rfaReaderResult = _rfaSynchronizer.Provide(rfaReaderArgs);
-                            // When the NewFiles flag is set, the reader runs after synchronization
-                            // to add the new files. Its result replaces the synchronizer's result.
-                            if (args.LibrarySynchronizationStatus.HasFlag(LibraryStatus.NewFiles))
+                            // When the NewFiles flag is set and the synchronization was not cancelled, the
+                            // reader runs after it to add the new files. Its result replaces the synchronizer's
+                            // result.
+                            if (args.LibrarySynchronizationStatus.HasFlag(LibraryStatus.NewFiles) && rfaReaderResult.State != ReadStatus.Canceled)
                             {
                                 rfaReaderResult = _rfaReader.Provide(rfaReaderArgs);
                             }

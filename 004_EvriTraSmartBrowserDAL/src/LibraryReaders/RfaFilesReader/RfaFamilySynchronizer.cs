@@ -268,6 +268,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                                                         case MessageDialogResult.Cancel:
                                                             _progressService.Hide(canceledByUser: true);
                                                             canceledByUser = true;
+                                                            result = new RfaReaderResult(ReadStatus.Canceled);
                                                             break;
                                                     }
 
