@@ -154,7 +154,10 @@ namespace EvriTra.SmartBrowser.DAL.RfaReaders
 
 
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                LoggingUtilities.WriteToLogFile(ex.ToString());
+            }
            
             return rfaReaderResult;
         }
