@@ -240,7 +240,7 @@ public partial class FamilyUtility
                                         // a type catalog. Such files are opened through a separate
                                         // helper and are the only ones whose catalog can be
                                         // regenerated.
-                                        if (!InputOutputUtilities.FileExists(familyFullFilePath.Replace(".rfa", ".txt")))
+                                        if (!InputOutputUtilities.FileExists(Path.ChangeExtension(familyFullFilePath, ".txt")))
                                         {
                                             document = uiApp.Application.OpenDocumentFile(familyFullFilePath);
                                         }
@@ -252,7 +252,7 @@ public partial class FamilyUtility
                                             // family whose category allows catalog export.
                                             if (document != null && CheckIfCategoryIsValidForTypeCatalogExport(document.OwnerFamily.FamilyCategoryId))
                                             {
-                                                tci = TypeCatalogInfo.ExtractParameterNamesAndTypeNamesFromTypeCatalogFile(familyFullFilePath.Replace(".rfa", ".txt"));
+                                                tci = TypeCatalogInfo.ExtractParameterNamesAndTypeNamesFromTypeCatalogFile(Path.ChangeExtension(familyFullFilePath, ".txt"));
                                             }
                                         }
 
@@ -455,9 +455,9 @@ public partial class FamilyUtility
                                                 if ((tci == null) || (tci != null && !txtExported))
                                                 {
                                                     //Copy old catalog file to forgotten catalog file
-                                                    if (InputOutputUtilities.FileExists(familyFullFilePath.Replace(".rfa", ".txt")))
+                                                    if (InputOutputUtilities.FileExists(Path.ChangeExtension(familyFullFilePath, ".txt")))
                                                     {
-                                                        InputOutputUtilities.MoveFile(familyFullFilePath.Replace(".rfa", ".txt"), familyFullFilePath.Replace(".rfa", "." + Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
+                                                        InputOutputUtilities.MoveFile(Path.ChangeExtension(familyFullFilePath, ".txt"), Path.ChangeExtension(familyFullFilePath, "." + Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
                                                     }
                                                 }
 

@@ -270,8 +270,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                             // A .txt file with the family's name beside it switches to the other
                             // branch. That branch loads the family into the template copy and
                             // reads the types from the edited copy instead of the opened file.
-                            // Replace changes every ".rfa" in the path, not only the extension.
-                            string phantomFilePath = currentFamily.Path.Replace(".rfa", ".txt");
+                            string phantomFilePath = System.IO.Path.ChangeExtension(currentFamily.Path, ".txt");
 
                             if (!Utilities.InputOutputUtilities.FileExists(phantomFilePath))
                             {

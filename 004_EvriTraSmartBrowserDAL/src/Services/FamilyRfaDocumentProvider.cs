@@ -62,7 +62,7 @@ namespace EvriTra.SmartBrowser.DAL.Services
                 TypeCatalogInfo typeCatalog = null;
                 // A type catalogue is a .txt file with the same name as the .rfa. Without one, the
                 // family file is opened directly.
-                if (!InputOutputUtilities.FileExists(path.Replace(".rfa", ".txt")))
+                if (!InputOutputUtilities.FileExists(System.IO.Path.ChangeExtension(path, ".txt")))
                 {
                     document = _docH.UiApp.Application.OpenDocumentFile(path);
                 }
@@ -78,7 +78,7 @@ namespace EvriTra.SmartBrowser.DAL.Services
                     // The type catalogue is read only for categories that allow catalogue export;
                     // otherwise TypeCatalogInfo stays null.
                     if (FamilyUtility.CheckIfCategoryIsValidForTypeCatalogExport(document.OwnerFamily.FamilyCategoryId))
-                        typeCatalog = ExtractParameterNamesAndTypeNamesFromTypeCatalogFile(path.Replace(".rfa", ".txt"));
+                        typeCatalog = ExtractParameterNamesAndTypeNamesFromTypeCatalogFile(System.IO.Path.ChangeExtension(path, ".txt"));
                 }
 
                 if (document != null)

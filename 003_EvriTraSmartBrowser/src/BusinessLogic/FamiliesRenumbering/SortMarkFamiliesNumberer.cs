@@ -290,10 +290,10 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                         // Door.txt becomes Door.<timestamp>.txt.
                                         if (famDocProviderResult.TypeCatalogInfo is null || (famDocProviderResult.TypeCatalogInfo is not null && !isTypeCatalogExported))
                                         {
-                                            if (InputOutputUtilities.FileExists(fileName.Replace(".rfa", ".txt")))
+                                            if (InputOutputUtilities.FileExists(Path.ChangeExtension(fileName, ".txt")))
                                             {
                                                 // move type catalog checkpoint - file -> nutne aby sa zachovalo pretoize tam su posledne hodnoty
-                                                InputOutputUtilities.MoveFile(fileName.Replace(".rfa", ".txt"), fileName.Replace(".rfa", "." + EvriTra.Revit.SmartBrowser.CgTraderWeb.Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
+                                                InputOutputUtilities.MoveFile(Path.ChangeExtension(fileName, ".txt"), Path.ChangeExtension(fileName, "." + EvriTra.Revit.SmartBrowser.CgTraderWeb.Functions.GetTimestampWithHoursAndMinutes(DateTime.Now, true) + ".txt"));
                                             }
                                         }
                                     }

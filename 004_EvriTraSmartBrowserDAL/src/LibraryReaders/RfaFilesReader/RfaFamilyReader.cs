@@ -183,7 +183,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                                     // sidecar .txt with the same base name.
                                     xmlReader2.AddFilePath(oFamily.Path);
                                     xmlReader2.AddFilePath(oFamily.PNGPath);
-                                    xmlReader2.AddFilePath(oFamily.Path.Replace(".rfa", ".txt"));
+                                    xmlReader2.AddFilePath(Path.ChangeExtension(oFamily.Path, ".txt"));
                                 }
                             }
 
@@ -201,7 +201,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                                 // reader as well, so its file list covers the whole library.
                                 xmlReader3.AddFilePath(oFamily.Path);
                                 xmlReader3.AddFilePath(oFamily.PNGPath);
-                                xmlReader3.AddFilePath(oFamily.Path.Replace(".rfa", ".txt"));
+                                xmlReader3.AddFilePath(Path.ChangeExtension(oFamily.Path, ".txt"));
                             }
                         }
 
