@@ -135,7 +135,7 @@ namespace EvriTra.SmartBrowser.DAL.XmlLibraryReaders
                                     // A cloud model URL is mapped to a local file under RootFolder
                                     // by its last URL segment.
                                     if (!string.IsNullOrEmpty(args.RootFolder) && !string.IsNullOrEmpty(path) && URLUtils.IsValidURL(path)) path = InputOutputUtilities.GetFilePath(URLUtils.LastPart(path), args.RootFolder);
-                                    if (!string.IsNullOrEmpty(args.PNGFolder) && URLUtils.IsValidURL(args.PNGFolder))
+                                    if (!string.IsNullOrEmpty(args.PNGFolder) && !URLUtils.IsValidURL(args.PNGFolder))
                                     {
                                         // Previews are re-based onto PNGFolder using the last
                                         // segment. For example, PNGFolder "P" and ".../a.png" give
