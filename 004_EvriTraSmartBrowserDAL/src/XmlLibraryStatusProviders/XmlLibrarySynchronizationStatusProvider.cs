@@ -204,7 +204,7 @@ namespace EvriTra.SmartBrowser.DAL.XmlLibraryStatusProviders
         /// </summary>
         private LibraryStatus CheckDWFXFiles(List<FamilyDatePathAndExternalFilesPaths> libInfo)
         {
-            if (libInfo.Any(x => !InputOutputUtilities.FileExists(x.DwfxPath) && !string.IsNullOrWhiteSpace(x.DwfxPath) ||
+            if (libInfo.Any(x => !URLUtils.IsValidURL(x.DwfxPath) && !InputOutputUtilities.FileExists(x.DwfxPath) && !string.IsNullOrWhiteSpace(x.DwfxPath) ||
                 (URLUtils.IsValidURL(x.DwfxPath) && !URLUtils.CachedFileExists(x.DwfxPath)))) return LibraryStatus.MissingDwfxFiles;
             return LibraryStatus.UpToDate;
         }
