@@ -82,12 +82,12 @@ public partial class Ga4TrackerHelper : IDisposable {
         _activeGa4Tracker._window.LayoutUpdated += (sender, e) => {
             // This walk also refreshes the element snapshot that the tab and list title lookups
             // read.
-            _activeGa4Tracker._windowElements = FindElements<FrameworkElement>(_window).ToList();
-            foreach (var element in _activeGa4Tracker._windowElements) {
+            _windowElements = FindElements<FrameworkElement>(_window).ToList();
+            foreach (var element in _windowElements) {
                 try {
                     // The tracked set ensures each control gets only one handler, even though this
                     // pass repeats on every layout update.
-                    if (!_activeGa4Tracker._trackedElements.Contains(element)) {
+                    if (!_trackedElements.Contains(element)) {
                         if (element is Button) {
                             _trackedElements.Add(element);
                             (element as Button).Click += GATrackButtonClick;
@@ -297,8 +297,8 @@ public partial class Ga4TrackerHelper : IDisposable {
                 eventName += "Chk";
             }
             // An unchecked box turns "Chk" into "UnChk", for example "ShowGridChk" becomes
-            // "ShowGridUnChk"; a null IsChecked state throws here.
-            if (!toggleButton.IsChecked.Value) {
+            // "ShowGridUnChk"; a null IsChecked state keeps "Chk".
+            if (toggleButton.IsChecked == false) {
                 eventName = eventName.Replace("Chk", "UnChk");
             }
         }
@@ -412,7 +412,7 @@ public partial class Ga4TrackerHelper : IDisposable {
     public void Dispose() {
         // Queued events are flushed before teardown.
         Ga4Helper.SendEvents();
-        _activeGa4Tracker.Dispose(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
         // Removing the key lets the same window or pane be registered again.
         _ = _windowTrackers.Remove(WindowKey, out _);
@@ -421,10 +421,9 @@ public partial class Ga4TrackerHelper : IDisposable {
 
     protected virtual void Dispose(bool disposing) {
         if (disposing) {
-            // Clears the fields of the active tracker, which may be a different instance from this
-            // one.
-            _activeGa4Tracker._window = null;
-            _activeGa4Tracker._trackedElements = null;
+            // Clears the fields of this tracker.
+            _window = null;
+            _trackedElements = null;
 
             AdditionalInfo = "";
         }
@@ -432,8 +431,8 @@ public partial class Ga4TrackerHelper : IDisposable {
 
     private static T GetPropertyValue<T>(object obj, string propName) {
         // A null object or a missing property gives the type's default value; a property whose
-        // value is not a T throws an InvalidCastException.
-        return (T)obj?.GetType().GetProperty(propName)?.GetValue(obj, null);
+        // value is not a T also gives the type's default value.
+        return obj?.GetType().GetProperty(propName)?.GetValue(obj, null) is T value ? value : default;
     }
 
     private IEnumerable<T> FindElements<T>(DependencyObject parent) where T : DependencyObject {
