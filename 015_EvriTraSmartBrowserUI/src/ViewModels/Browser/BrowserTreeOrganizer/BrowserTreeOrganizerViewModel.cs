@@ -116,7 +116,8 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
 
         /// <summary>
         /// The root factory is always first and is followed by the checked entries in displayed
-        /// order. Any exception still yields the root alone.
+        /// order, then by the checked entries hidden by the search. Any exception still yields the
+        /// root alone.
         /// </summary>
         public List<IFilterFactory<oFamily>> FilterFactories
         {
@@ -127,9 +128,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
                 {
                     if (TreeFilterFactories is not null && TreeFilterFactories.Count > 0)
                     {
-                        if (TreeFilterFactories.Any(x => x.Use))
+                        if (_treeFiltersCombined.Any(x => x.Use))
                         {
-                            result.AddRange(TreeFilterFactories.ToList().FindAll(x => x.Use).Select(x => x.Factory).ToList());
+                            result.AddRange(TreeFilterFactories.Concat(_treeFiltersCombined.Where(x => !TreeFilterFactories.Contains(x))).ToList().FindAll(x => x.Use).Select(x => x.Factory).ToList());
                         }
                     }
                 }
@@ -406,14 +407,15 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         }
 
         /// <summary>
-        /// Only checked entries of the visible list are saved, in display order. That order is what
-        /// SortListByPersisted restores on the next load.
+        /// Checked entries of the visible list are saved in display order, followed by checked
+        /// entries hidden by the search. That order is what SortListByPersisted restores on the
+        /// next load.
         /// </summary>
         private void ExecuteOkCommand(object obj)
         {
             var treeFilters = new TreeFiltersConfiguration();
 
-            foreach (var filter in TreeFilterFactories.ToList().FindAll(x => x.Use))
+            foreach (var filter in TreeFilterFactories.Concat(_treeFiltersCombined.Where(x => !TreeFilterFactories.Contains(x))).ToList().FindAll(x => x.Use))
             {
                 treeFilters.TreeFilters.Add(new TreeFilter(filter.GUID, filter.Source));
             }
@@ -429,12 +431,12 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         }
 
         /// <summary>
-        /// Does nothing while there are no parameter-based factories, so the visible list is only
-        /// built when that list has entries.
+        /// Does nothing until the parameter-based factories have been provided, so the visible list
+        /// is only built once a repository is set.
         /// </summary>
         private void FillTreeFilters()
         {
-            if (!_treeFiltersByParametersFactories.IsNullOrEmptyIList())
+            if (_treeFiltersByParametersFactories is not null)
             {
                 var factories = new List<FilterFactoryDisplayModel>();
                 factories.AddRange(_treeFilterFactoriesCached);
