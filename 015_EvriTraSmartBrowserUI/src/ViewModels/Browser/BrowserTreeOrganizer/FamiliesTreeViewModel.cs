@@ -556,6 +556,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         {
             IEnumerable<oFamily> filteredFamilies = null;
 
+            if (_lib == null)
+                return;
+
             // Project elements are the system families. Loadable families are the rest, so the two
             // views never overlap.
             filteredFamilies = _lib.Lib.Family.Where(f => f.SystemFamily);
@@ -580,6 +583,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         private void ExecuteShowLoadableFamilies(object obj)
         {
             IEnumerable<oFamily> filteredFamilies = null;
+
+            if (_lib == null)
+                return;
 
             filteredFamilies = _lib.Lib.Family.Where(f => !f.SystemFamily);
 
@@ -748,7 +754,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
                             ContructTreeByFilters(false);
                             _libraryManager.families = _lib.Lib;
                             FamilyListVm.GetAllFamiliesTags();
-                        });
+                        }, TaskScheduler.FromCurrentSynchronizationContext());
                     }
                     else
                     {
