@@ -115,7 +115,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         private bool IsAnySelected(object obj)
         {
             // Load is enabled by any selected type, whatever the family rows' own flags say.
-            return FamilyTypes.Any(x => x.FamilyTypes.Any(y => y.IsSelected));
+            return FamilyTypes != null && FamilyTypes.Any(x => x.FamilyTypes.Any(y => y.IsSelected));
         }
 
         private void ExecuteLoadCommand(object obj)
