@@ -73,7 +73,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
 
             // A shape check only. It requires a letter first, a letter or digit before the at
             // sign, and a dot-separated part after it that ends in a letter.
-            if (!Regex.IsMatch(EmailText, "^[a-zA-Z][\\w\\.-]*[a-zA-Z0-9]@[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]\\.[a-zA-Z][a-zA-Z\\.]*[a-zA-Z]$"))
+            if (!Regex.IsMatch(EmailText, "^[a-zA-Z](?:[\\w\\.+-]*[a-zA-Z0-9])?@[a-zA-Z0-9][\\w\\.-]*[a-zA-Z0-9]\\.[a-zA-Z][a-zA-Z\\.]*[a-zA-Z]$"))
                 return false;
 
             if (string.IsNullOrEmpty(Password))
