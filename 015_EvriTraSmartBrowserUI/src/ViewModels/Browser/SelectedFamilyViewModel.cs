@@ -302,6 +302,10 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
                     return combinedSearcher.Search(families?.LastOrDefault()?.Types);
                 });
             }
+            else
+            {
+                Types = Enumerable.Empty<oType>();
+            }
 
 
             try
@@ -345,13 +349,13 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
 
         public void ExecuteLoadTypeCommand(object parameter)
         {
-            // When any selected family has its own TypeSearcher, one type per selected family is
+            // When any selected family has its own TypeSearcher, one type per such family is
             // loaded: the first match of that family's searcher over its types.
             if (!CollectionUtils.IsNullOrEmptyList(SelectedFamilies.FindAllExt(x => x.TypeSearcher != null)))
             {
                 List<LoadTypesArgs> typesLoadArgs = new List<LoadTypesArgs>();
 
-                foreach (var family in SelectedFamilies)
+                foreach (var family in SelectedFamilies.Where(x => x.TypeSearcher != null))
                 {
                     typesLoadArgs.Add(new LoadTypesArgs(
                         family,
