@@ -340,7 +340,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
 		/// </summary>
 		private void SetSelectedFamilyRepository(LibraryRepositoryViewModel libraryRepositoryViewModel)
 		{
-			SetProperty(ref _selectedFamilyRepository, libraryRepositoryViewModel, "SetSelectedFamilyRepository");
+			SetProperty(ref _selectedFamilyRepository, libraryRepositoryViewModel, "SelectedFamilyRepository");
 			_browserLibraryConfigProvider?.SetActive(_selectedFamilyRepository?.LibLocation);
 			_eventAggregator.GetEvent<FamiliesRepositoryChangedEvent>().Publish(_selectedFamilyRepository);
 		}
@@ -1000,11 +1000,11 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser
 			{
 				if (SelectedFamilyRepository != null)
 				{
-					// Load(true) reloads the repository contents; assigning the selection again
-					// then publishes the change only if the reference differs.
+					// Load(true) reloads the repository contents; setting the selection again
+					// then publishes the change even when the reference is the same.
 					SelectedFamilyRepository.Load(true);
 				}
-				SelectedFamilyRepository = _selectedFamilyRepository;
+				SetSelectedFamilyRepository(_selectedFamilyRepository);
 			}
 			catch
 			{
