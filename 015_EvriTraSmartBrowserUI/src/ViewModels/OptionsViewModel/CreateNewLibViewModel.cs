@@ -99,10 +99,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
     /// <param name="isNewInstance">Indicates if the current event is a new instance.</param>
     public void SetPropertyEvents(bool isNewInstance)
     {
-      if (isNewInstance)
-      {
-        _optionsMainVm.PropertyChanged += OptionsMainVm_PropertyChanged;
-      }
+      // Subscribe to the current main view model once, whether or not the instance is new.
+      _optionsMainVm.PropertyChanged -= OptionsMainVm_PropertyChanged;
+      _optionsMainVm.PropertyChanged += OptionsMainVm_PropertyChanged;
     }
 
     /// <summary>
@@ -112,6 +111,12 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
     /// <param name="eventAggregator">The eventAggregator property.</param>
     public void InitializeProps(OptionsMainViewModel optionsMainVM, IEventAggregator eventAggregator)
     {
+      // Stop listening to a previous main view model before it is replaced.
+      if (_optionsMainVm != null && _optionsMainVm != optionsMainVM)
+      {
+        _optionsMainVm.PropertyChanged -= OptionsMainVm_PropertyChanged;
+      }
+
       // Assigning through SetProperty raises change notifications on this instance.
       SetProperty(ref _optionsMainVm, optionsMainVM);
       SetProperty(ref _eventAggregator, eventAggregator);
