@@ -87,7 +87,7 @@ namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses
                 }
                 else if (!e.RemovedItems.IsNullOrEmptyIList() && !e.AddedItems.IsNullOrEmptyIList())
                 {
-                    model.Selected = new ObservableCollection<oFamily>(e.AddedItems.Cast<oFamily>().ToList());
+                    model.Selected = new ObservableCollection<oFamily>(lvFamilies.SelectedItems.Cast<oFamily>().ToList());
                 }
                 else if (e.RemovedItems.IsNullOrEmptyIList() && !e.AddedItems.IsNullOrEmptyIList())
                 {
@@ -134,7 +134,8 @@ namespace EvriTra.SmartBrowser.UI.Views.FamiliesBrowses
                     Math.Abs(position.Y - _startPoint.Y) > SystemParameters.MinimumVerticalDragDistance)
                 {
                     //прошли в пределы контрола
-                    if (ActualHeight >= _startPoint.Y && ActualWidth >= _startPoint.X)
+                    Point localStart = e.GetPosition(this) + (_startPoint - position);
+                    if (ActualHeight >= localStart.Y && ActualWidth >= localStart.X)
                     {
                         StartDrag(e);
                     }
