@@ -17,8 +17,11 @@ namespace System.Windows
 
         public bool? ShowDialog() => false;
 
+        public event EventHandler Closed;
+
         public void Close()
         {
+            Closed?.Invoke(this, EventArgs.Empty);
         }
     }
 

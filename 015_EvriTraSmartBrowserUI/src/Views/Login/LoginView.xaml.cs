@@ -24,6 +24,7 @@ public partial class LoginView
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
         InitializeComponent();
         _client = ApiClient.GetInstance();
+        Closed += (_, _) => DisposeTimer();
         StartLoginProcess();
     }
 
