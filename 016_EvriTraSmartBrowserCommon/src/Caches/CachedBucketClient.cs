@@ -19,7 +19,7 @@ public class CachedBucketClient : IBucketClient
     private IBucketClient _bucketClient;
 
     /// <summary>
-    /// Keyed by bucket _id and holding the ApiResponse&lt;Bucket&gt; from Get or Update. Only Get,
+    /// Keyed by bucket _id and holding the ApiResponse&lt;Bucket&gt; from Get. Only Get,
     /// Update and Upload touch it.
     /// </summary>
     private ICacheManager _bucketCacheService;
@@ -135,9 +135,9 @@ public class CachedBucketClient : IBucketClient
     public ApiResponse<Bucket> Update(Bucket bucket)
     {
         var result = _bucketClient.Update(bucket);
-        // Stores whatever response Update returned, keyed by the argument's _id rather than by the
-        // returned bucket, so the next Get for that id is served this response.
-        _bucketCacheService.Set(bucket._id, result);
+        // Drops the entry keyed by the argument's _id, so the next Get for that id goes back to the
+        // client instead of being served this response.
+        _bucketCacheService.Remove(bucket._id);
         return result;
     }
 
