@@ -17,12 +17,14 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.Collections
     {
         private IDictionary<ITreeFilter<T>, FilterableTree<T>> _innerTrees;
         private ITreeFilter<T> _filter;
+        private IEqualityComparer<ITreeFilter<T>> _filterEqualityComparer;
         private List<T> _items;
         public int InnerTreeCount { get => _innerTrees.Count; }
         public FilterableTree() : this(new TreeFilterEqualityComparer<T>()) { }
         public FilterableTree(IEqualityComparer<ITreeFilter<T>> filterEqualityComparer)
         {
-            _innerTrees = new Dictionary<ITreeFilter<T>, FilterableTree<T>>();
+            _filterEqualityComparer = filterEqualityComparer;
+            _innerTrees = new Dictionary<ITreeFilter<T>, FilterableTree<T>>(filterEqualityComparer);
             _items = new List<T>();
         }
         public bool ContainsFilter(ITreeFilter<T> filter) => _innerTrees.ContainsKey(filter);
@@ -165,7 +167,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.Collections
                 // Siblings are reordered by TextValue with an alphanumeric comparer, so "Door 2"
                 // sorts before "Door 10".
                 _innerTrees = _innerTrees.OrderBy(x => x.Key.TextValue, new AlphanumComparatorFast<string>(false))
-                   .ToDictionary(x => x.Key, y => y.Value);
+                   .ToDictionary(x => x.Key, y => y.Value, _filterEqualityComparer);
 
                 hadToJoin = false;
                 if (parent != null)
@@ -175,7 +177,7 @@ namespace EvriTra.SmartBrowser.Models.FamiliesRepresentation.Collections
                     // intermediate node is joined into the parent.
                     _filter.GetSuperFilter().Do(superFilter =>
                     {
-                        if (superFilter.FilterValue.Equals(parent._filter.FilterValue))
+                        if (parent._filter != null && superFilter.FilterValue.Equals(parent._filter.FilterValue))
                         {
                             return;
                         }
