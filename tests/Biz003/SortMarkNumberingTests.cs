@@ -170,6 +170,8 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
 
             Assert.Equal(new[] { "D2", "D1", "D2", "D3" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[Mark.ParameterName].Value));
             Assert.Equal(new[] { "Door A", "Door B" }, result.RenumberedFamilies.Select(f => f.Family.FamilyName));
+            Assert.True(result.AnyValid());
+            Assert.Equal(new[] { 2, 2 }, result.RenumberedFamilies.Select(f => f.RenumberedTypes.Count(t => t.Success && t.Type != null)));
         }
     }
 }

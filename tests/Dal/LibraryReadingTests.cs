@@ -148,6 +148,10 @@ namespace EvriTra.SmartBrowser.Tests.Dal
                 Assert.Equal(new[] { "Basic Wall", "Curtain Wall" }, families.Select(f => f.FamilyName));
                 Assert.All(families, f => Assert.True(f.SystemFamily));
                 Assert.Equal(new[] { "Generic 200", "Generic 300" }, families[0].Types.Select(t => t.Name));
+
+                // Reading the folder again adds no second entry for a system family.
+                library.Read(ReaderMode.ReadLibrary);
+                Assert.Equal(new[] { "Basic Wall", "Curtain Wall" }, library.LoadLibrary().Family.Select(f => f.FamilyName).OrderBy(n => n));
             }
         }
     }

@@ -124,6 +124,51 @@ namespace EvriTra.SmartBrowser.Tests.FamilyUtilityTests
         }
 
         [Fact]
+        public void AppliedJob_RenamingAFamily_StillAppliesItsQueuedValueChange()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "fu_" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string oldPath = Door(folder, "DoorA", false);
+            oFamily family = new oFamily
+            {
+                FamilyName = "DoorR",
+                Path = oldPath,
+                FamilyStatus = new FamilyAndTypeInfo { action = ActionStatus.Rename, OldFamilyName = new List<string> { "DoorA" } },
+                Types = new List<oType> { new oType { Name = "900", Parameters = new List<ParameterData> { Parameter("Note", "Walnut", StorageType.String, new ParamInfoForModifyState { changedValue = true }) } } }
+            };
+            Families job = new Families { XmlInformation = new XmlInformation(), Family = new List<oFamily> { family } };
+            Families library = new Families { XmlInformation = new XmlInformation(), Family = new List<oFamily> { new oFamily { FamilyName = "DoorA", Path = oldPath } } };
+
+            Apply(job, library, Path.Combine(folder, "Doors.xml"));
+
+            Assert.False(File.Exists(oldPath));
+            Document saved = new Application().OpenDocumentFile(Path.Combine(folder, "DoorR.rfa"));
+            Assert.Equal("Walnut", Assert.Single(saved.FamilyManager.Types).AsString(saved.FamilyManager.get_Parameter("Note")));
+        }
+
+        [Fact]
+        public void AppliedJob_OnAFamilyFileWithAnUpperCaseExtension_ChangesTheFileAndKeepsIt()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "fu_" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.ChangeExtension(Door(folder, "DoorU", false), ".RFA");
+            File.Move(Path.Combine(folder, "DoorU.rfa"), path);
+            oFamily family = new oFamily
+            {
+                FamilyName = "DoorU",
+                Path = path,
+                Types = new List<oType> { new oType { Name = "900", Parameters = new List<ParameterData> { Parameter("Note", "Walnut", StorageType.String, new ParamInfoForModifyState { changedValue = true }) } } }
+            };
+            Families job = new Families { XmlInformation = new XmlInformation(), Family = new List<oFamily> { family } };
+            Families library = new Families { XmlInformation = new XmlInformation(), Family = new List<oFamily> { new oFamily { FamilyName = "DoorU", Path = path } } };
+
+            Apply(job, library, Path.Combine(folder, "Doors.xml"));
+
+            Document saved = new Application().OpenDocumentFile(path);
+            Assert.Equal("Walnut", Assert.Single(saved.FamilyManager.Types).AsString(saved.FamilyManager.get_Parameter("Note")));
+        }
+
+        [Fact]
         public void ExportToTypeCatalog_RefusesAFamilyOfACategoryThatTakesNoCatalog()
         {
             string folder = Path.Combine(Path.GetTempPath(), "fu_" + System.Guid.NewGuid().ToString("N"));

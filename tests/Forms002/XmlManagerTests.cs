@@ -198,7 +198,11 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
             {
                 form.InitializeBrowserOptions();
                 Assert.Equal(previews, Combo(form, "comboBoxPNGDWF").Text);
+                form.Show();
+                var outOfSync = (System.Windows.Forms.Control)form.GetType().GetField("pictureBoxSynchronize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Assert.True(outOfSync.Visible);
                 AnsweringMessages(() => Click(form, "buttonUpdate_Click"));
+                Assert.False(outOfSync.Visible);
             }
             var synchronized = ReadLibrary(library);
             Assert.Equal("1000", Width(synchronized));
