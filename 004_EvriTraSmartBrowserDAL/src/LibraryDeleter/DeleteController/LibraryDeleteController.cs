@@ -62,8 +62,7 @@ namespace EvriTra.SmartBrowser.DAL.LibraryDeleter.DeleteController
         public void DeleteModificationFiles(string storageLibName, bool deleteAllElements)
         {
             // Each matching job overwrites these, so after the loop they hold the last match's
-            // name and folders.
-            string modjobName = string.Empty;
+            // folders.
             string modOrigFilePath = string.Empty;
             string repoRoot = string.Empty;
 
@@ -78,7 +77,6 @@ namespace EvriTra.SmartBrowser.DAL.LibraryDeleter.DeleteController
                 // case-sensitive.
                 if (job.OriginalFileName.Equals(storageLibName + ".xml"))
                 {
-                    modjobName = job.JobName;
                     modOrigFilePath = Path.GetDirectoryName(job.JobOriginalFilePath);
                     // repoRoot is two levels above the job file. For C:\R\Lib\a.xml,
                     // modOrigFilePath is C:\R\Lib and repoRoot is C:\R.
