@@ -84,6 +84,13 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
             }
         }
 
+        /// <summary>
+        /// The checked entries of the visible list in display order, then the checked entries hidden
+        /// by the search.
+        /// </summary>
+        private List<FilterFactoryDisplayModel> _checkedTreeFilters =>
+            TreeFilterFactories.Concat(_treeFiltersCombined.Where(x => !TreeFilterFactories.Contains(x))).Where(x => x.Use).ToList();
+
         private ObservableCollectionWithItemChangeEvent<FilterFactoryDisplayModel> _treeFilterFactories;
         public ObservableCollectionWithItemChangeEvent<FilterFactoryDisplayModel> TreeFilterFactories
         {
@@ -130,7 +137,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
                     {
                         if (_treeFiltersCombined.Any(x => x.Use))
                         {
-                            result.AddRange(TreeFilterFactories.Concat(_treeFiltersCombined.Where(x => !TreeFilterFactories.Contains(x))).ToList().FindAll(x => x.Use).Select(x => x.Factory).ToList());
+                            result.AddRange(_checkedTreeFilters.Select(x => x.Factory).ToList());
                         }
                     }
                 }
@@ -415,7 +422,7 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         {
             var treeFilters = new TreeFiltersConfiguration();
 
-            foreach (var filter in TreeFilterFactories.Concat(_treeFiltersCombined.Where(x => !TreeFilterFactories.Contains(x))).ToList().FindAll(x => x.Use))
+            foreach (var filter in _checkedTreeFilters)
             {
                 treeFilters.TreeFilters.Add(new TreeFilter(filter.GUID, filter.Source));
             }
