@@ -173,5 +173,26 @@ namespace EvriTra.SmartBrowser.Tests.Biz003
             Assert.True(result.AnyValid());
             Assert.Equal(new[] { 2, 2 }, result.RenumberedFamilies.Select(f => f.RenumberedTypes.Count(t => t.Success && t.Type != null)));
         }
+
+        [Fact]
+        public void FamiliesNumberer_WritesTheMarksIntoTheFamilyFile_AndWritesItsTypeCatalogAgain()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "sortmark_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Door C.rfa");
+            File.WriteAllText(path, "<RevitDocument Kind=\"Family\"><Category Id=\"-2000023\" Name=\"Doors\" /><Parameter Name=\"Width\" StorageType=\"String\" />"
+                + "<Parameter Name=\"Type Mark\" StorageType=\"String\" /><Type Name=\"C 900\"><Value Parameter=\"Width\">900</Value></Type></RevitDocument>");
+            string catalog = Path.ChangeExtension(path, ".txt");
+            File.WriteAllText(catalog, ",Width##OTHER##,Type Mark##OTHER##\r\nC 900,900,\r\nC 800,800,\r\n");
+            var library = new List<oFamily> { new oFamily { FamilyName = "Door C", Path = path, Types = { Type("C 900", "900", "L1"), Type("C 800", "800", "L1") } } };
+            var marks = new LibraryFamiliesRenumberer(new DocumentContainer(), _messages, new SilentProgress())
+                .RenumberElements(Configuration(SortNumber("D")), library, new List<IFilterBy<oType, ParameterData, object>>());
+
+            var numberer = new SortMarkFamiliesNumberer(new DocumentContainer(new Autodesk.Revit.UI.UIApplication(new Autodesk.Revit.ApplicationServices.Application())), null, null, _messages, new SilentProgress());
+            typeof(SortMarkFamiliesNumberer).GetMethod("WriteCalculatedMarks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(numberer, new object[] { Mark, marks });
+
+            Assert.Equal(new[] { "C 800,800,D1", "C 900,900,D2" }, File.ReadAllLines(catalog).Skip(1).OrderBy(l => l));
+            Directory.Delete(folder, true);
+        }
     }
 }

@@ -7,6 +7,7 @@ using EvriTra.Common.Services.Caching;
 using EvriTra.SmartBrowser.Common.Caches;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
 using EvriTra.SmartBrowser.Common.Cloud.Clients.BucketClients;
+using EvriTra.SmartBrowser.Common.Cloud.Misc;
 using EvriTra.SmartBrowser.Common.Cloud.Models;
 using EvriTra.SmartBrowser.Common.Cloud.Utilities;
 using EvriTra.SmartBrowser.Common.Constants;
@@ -92,6 +93,13 @@ namespace EvriTra.SmartBrowser.Tests.Common016
             Assert.False(Api.Auth().Refresh(granted.data.refresh_token).success);
             Assert.Equal(HttpStatusCode.Unauthorized, Api.Organizations().Fetch().statusCode);
             Api.SetEventAggregator(null);
+
+            // Signed in with remember-me, signing out removes the kept refresh token as well.
+            Assert.True(Api.Login("alice@example.com", "a", true).success);
+            Api.Logout();
+            Api.Login("alice@example.com", "wrong", true);
+            Assert.Null(new AuthCredentials().refresh_token);
+            Api.Login("alice@example.com", "wrong", false);
         }
 
         [Fact]

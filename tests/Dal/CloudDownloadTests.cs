@@ -141,6 +141,7 @@ namespace EvriTra.SmartBrowser.Tests.Dal
             store.SaveBucket(new JObject
             {
                 ["_id"] = Studio, ["name"] = "Studio", ["workspace"] = "w1", ["isPublic"] = false,
+                ["createdAt"] = "2026-01-01T10:00:00Z", ["updatedAt"] = "2026-02-01T10:00:00Z",
                 ["founder"] = new JObject { ["_id"] = "u1", ["email"] = "alice@example.com" },
                 ["users"] = new JArray(new JObject { ["user"] = "u1", ["capabilities"] = new JArray("browse", "manage"), ["active"] = true }),
             });

@@ -83,9 +83,9 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
 
         /// <summary>
         /// Runs the action and answers every message box it shows with its first button (OK, or
-        /// Yes); the texts of the messages are returned.
+        /// Yes), or with the button of the given place; the texts of the messages are returned.
         /// </summary>
-        private static List<string> AnsweringMessages(Action action)
+        private static List<string> AnsweringMessages(Action action, int button = 0)
         {
             var messages = new List<string>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
@@ -95,7 +95,7 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
                     foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                     {
                         messages.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
-                        var first = box.Controls.OfType<Button>().OrderBy(b => b.Left).FirstOrDefault();
+                        var first = box.Controls.OfType<Button>().OrderBy(b => b.Left).Skip(button).FirstOrDefault();
                         if (first != null) first.PerformClick(); else box.Close();
                     }
                 };
@@ -203,13 +203,21 @@ namespace EvriTra.SmartBrowser.Tests.Forms002
 
                 Call(form, "treeViewFamilies_AfterSelect", tree, new TreeViewEventArgs(root));
                 Assert.Equal(new[] { "Single Door" }, Listed(Get<AcListView>(form, "acListView1")));
+                // No to overwriting the values reloads the door and keeps the project's width.
+                Assert.Single(AnsweringMessages(() => Click(form, "buttonReload_Click"), 1));
+                Assert.Equal("850", DoorWidth(project));
                 Assert.Single(AnsweringMessages(() => Click(form, "buttonReload_Click")));
                 form.Close();
             }
 
+            Assert.Equal("900", DoorWidth(project));
+        }
+
+        private static string DoorWidth(Document project)
+        {
             var door = new FilteredElementCollector(project).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .Single(s => s.Family.Name == "Single Door" && s.Name == "900 x 2100");
-            Assert.Equal("900", door.Parameters.Single(p => p.Definition.Name == "Width").AsString());
+            return door.Parameters.Single(p => p.Definition.Name == "Width").AsString();
         }
     }
 }

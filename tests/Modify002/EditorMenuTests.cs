@@ -159,6 +159,39 @@ namespace EvriTra.SmartBrowser.Tests.Modify002
         }
 
         [Fact]
+        public void ReplaceWithSharedParameter_OfANameATypeAlreadyHas_ChangesNoType()
+        {
+            using (FormModifyFamilies form = OpenJob(out SavedJob job))
+            {
+                oFamily doorA = form.bidBrowser.UserFamilies.Family.Single(f => f.FamilyName == "DoorA");
+                doorA.Types.Single(t => t.Name == "1000").Parameters.Add(ModifyJobTests.Parameter("Finish", "Matt", Autodesk.Revit.DB.StorageType.String));
+                string sharedParameters = Path.Combine(Path.GetTempPath(), "Shared" + Guid.NewGuid().ToString("N") + ".txt");
+                File.WriteAllText(sharedParameters, "# This is a Revit shared parameter file.\n*GROUP\tID\tNAME\nGROUP\t1\tIdentity\n"
+                    + "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\nPARAM\t3f2b6a9e-1c4d-4e5f-8a7b-0c1d2e3f4a5b\tFinish\tTEXT\t\t1\t1\n");
+                SelectCells(form.bidBrowser.dataGridView, "DoorA", "Width");
+                List<string> messages = new List<string>();
+                Ops002.Dialogs.Run(() => Menu(form.bidBrowser, "menuItemConvertToSharedParameters_Click"), dialog =>
+                {
+                    if (dialog is EvriTra.Revit.SmartBrowser.SharedParameterCreationManager.SharedParameterCreationManagerForm picker)
+                    {
+                        picker.LoadFile(sharedParameters);
+                        ((System.Data.DataTable)Ops002.Dialogs.Control<DataGridView>(dialog, "dataGridView").DataSource).Rows[0]["Select"] = true;
+                        dialog.AcceptButton.PerformClick();
+                        return true;
+                    }
+                    // The question (Yes) and the refusal (OK) are answered with their first button.
+                    messages.Add(dialog.Text);
+                    dialog.Controls.OfType<Button>().OrderBy(b => b.Left).First().PerformClick();
+                    return true;
+                });
+
+                Assert.Equal(2, messages.Count);
+                Assert.All(doorA.Types, t => Assert.Contains(t.Parameters, p => p.ParameterName == "Width" && p.parameterState?.replaceParam != true));
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void CreateFamilyParameter_AddsItToEveryTypeOfTheSelectedFamilies_AndRefusesANameInUse()
         {
             using (FormModifyFamilies form = OpenJob(out SavedJob job))

@@ -27,7 +27,15 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
   <Element Class=""FilledRegionType"" Key=""frt1"" Name=""Hatch""><Param BuiltIn=""COVER_SURF_FG_PATTERN_ID"" Ref=""fp1"" /></Element>
   <Element Class=""FilledRegionType"" Key=""frt2"" Name=""Solid"" />
   <Element Class=""FilledRegion"" Key=""fr1"" Name=""Region"" Type=""frt1"" />
-  <Element Class=""Family"" Key=""f1"" Name=""Handle"" Category=""-2000151"" />
+  <Element Class=""Family"" Key=""f1"" Name=""Handle"" Category=""-2000151"">
+    <RevitDocument Name=""Handle""><Category Id=""-2000151"" Name=""Generic Models"" />
+      <Element Class=""Material"" Key=""m1"" Name=""Brass"" />
+      <Element Class=""Material"" Key=""m2"" Name=""Chrome"" />
+      <Element Class=""Family"" Key=""f1"" Name=""Screw"" Category=""-2000151"" />
+      <Element Class=""FamilySymbol"" Key=""fs1"" Name=""Screw"" Family=""f1"" Category=""-2000151"" />
+      <Element Class=""Element"" Key=""e1"" Name=""Grip""><Param BuiltIn=""STRUCTURAL_MATERIAL_PARAM"" Ref=""m1"" /></Element>
+    </RevitDocument>
+  </Element>
   <Element Class=""FamilySymbol"" Key=""fs1"" Name=""Handle"" Family=""f1"" Category=""-2000151"" />
   <Element Class=""Family"" Key=""f2"" Name=""Bolt"" Category=""-2000151"" />
   <Element Class=""FamilySymbol"" Key=""fs2"" Name=""Bolt"" Family=""f2"" Category=""-2000151"" />
@@ -72,6 +80,22 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
             // symbol Tag stays (annotation symbols were not asked for), and so does its family.
             Assert.Equal(new[] { "Bolt", "Dash", "Diagonal", "Handle", "Handle", "Handle", "Hatch", "Oak", "Oak look", "Region", "Seat extrusion", "Tag", "sub:Seat" }, Remaining(path));
             Assert.Equal(new[] { "Chair.rfa" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void CleanFamily_InsideNestedFamilies_LoadsThePurgedNestedFamilyBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string path = WriteFamily(folder);
+            var settings = new PurgeSettingsXML { NestedFamilies = true, Materials = true, DeleteUnusedItems = true, PurgeInsideNestedFamilies = true };
+
+            Dialogs.Run(() => { new FamilyCleaner().CleanFamily(new UIApplication(new Application()), null, path, settings, true); return 0; }, form => false);
+
+            // The handle's unused material (Chrome) and family symbol (Screw) are gone from the saved chair.
+            Document chair = new Application().OpenDocumentFile(path);
+            Family handle = new FilteredElementCollector(chair).OfClass(typeof(Family)).Cast<Family>().Single(f => f.Name == "Handle");
+            Assert.Equal(new[] { "Brass", "Grip" }, new FilteredElementCollector(chair.EditFamily(handle)).ToElements().Select(e => e.Name).OrderBy(n => n));
             Directory.Delete(folder, true);
         }
 

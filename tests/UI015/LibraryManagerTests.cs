@@ -1,7 +1,9 @@
 using System.Reflection;
 using EvriTra.SmartBrowser.Models;
+using EvriTra.SmartBrowser.Models.BrowserSettings;
 using EvriTra.ProgressBar;
 using EvriTra.SmartBrowser.Common.Cloud.Clients;
+using EvriTra.SmartBrowser.DAL.XmlInformationReaders;
 using EvriTra.SmartBrowser.Tests.Common016;
 using EvriTra.SmartBrowser.Tests.Dal;
 using EvriTra.SmartBrowser.UI.ViewModels.Browser;
@@ -123,6 +125,17 @@ namespace EvriTra.SmartBrowser.Tests.UI015
                 options.ViewLoaded();
                 var added = Assert.Single(options.Settings.AvailableLibraries);
                 Assert.Equal(("Studio", CloudDownloadTests.Studio, 2), (added.StorageName, added.ID, added.NumbOfElements));
+
+                // Its information fills the location and families texts; a group with no library
+                // then leaves no active library and no locations.
+                options.IsCloud = true;
+                options.GetLibraryInformation(new XmlInformationProviderArgs(added.StorageLocation));
+                Assert.Equal((added.StorageDirectory, library.FamiliesDir), (options.StorageLibraryLocationText, options.FamiliesLocationText));
+                options.ActiveCloudLocation = added;
+                options.StorageCloudNameText = "Other";
+                options.SelectedCloudLibraryLocations = new GroupedLibraryLocationViewModel("Empty", new List<LibraryLocation>());
+                Assert.Null(options.ActiveCloudLocation);
+                Assert.Empty(options.FamiliesLocations);
             }
         }
     }

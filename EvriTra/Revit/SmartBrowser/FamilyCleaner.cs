@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvriTra.ElementUtils;
+using EvriTra.ElementExtentions.FamilyLoaderOptions;
 using EvriTra.Utilities;
 using EvriTra.Utilities.Extensions;
 using AppDomainUtils = EvriTra.Utilities.AppDomainUtils;
@@ -230,7 +231,11 @@ namespace EvriTra.Revit.SmartBrowser
 					global::EvriTra.ProgressBar.Progress.Hide(true);
 				}
 				MessageBox.Show(Localization.GetString("messageCleanFamilyFail") + ex.Message, EvriTra.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				transaction.RollBack();
+				// A purge helper can fail before the transaction starts, and saving after its commit.
+				if (transaction.GetStatus() == TransactionStatus.Started)
+				{
+					transaction.RollBack();
+				}
 			}
 		}
 
@@ -274,12 +279,15 @@ namespace EvriTra.Revit.SmartBrowser
 				Family fam = famInstance.Symbol.Family;
 				if (fam.IsEditable)
 				{
-					// EditFamily cannot be called while this document has an open transaction, so
-					// the transaction is committed around each recursion and then restarted.
+					// EditFamily and loading the purged family back cannot run while this document
+					// has an open transaction, so the transaction is committed around each recursion
+					// and then restarted.
 					transaction.Commit();
 					Document nestedFamilyDocument = FamilyDocument.EditFamily(fam);
 					List<ElementId> deletedIdsFromNestedFams = this.CleanNestedFamilies(nestedFamilyDocument, cleanSettings);
 					deletedIds.AddRange(deletedIdsFromNestedFams);
+					nestedFamilyDocument.LoadFamily(FamilyDocument, new SBFamilyLoadOptionsOvewrite());
+					nestedFamilyDocument.Close(false);
 					transaction.Start();
 				}
 			}
@@ -342,9 +350,9 @@ namespace EvriTra.Revit.SmartBrowser
 					iter.Reset();
 					iter.MoveNext();
 					FamilyType type = iter.Current as FamilyType;
-					ElementId id = type.AsElementId(fp);
-					Element e = FamilyDocument.GetElement(id);
-					BuiltInCategory bic = (BuiltInCategory)e.Category.Id.IntOrLong();
+					// A family with no types, or a value left unset, points to no element.
+					Element e = type == null ? null : FamilyDocument.GetElement(type.AsElementId(fp));
+					BuiltInCategory bic = e?.Category is null ? BuiltInCategory.INVALID : (BuiltInCategory)e.Category.Id.IntOrLong();
 					if (bic != BuiltInCategory.INVALID
 						&& !toIgnore.Contains(bic))
 					{
@@ -528,14 +536,17 @@ namespace EvriTra.Revit.SmartBrowser
 			{
 				nestedFamFromInstances = new FilteredElementCollector(FamilyDocument).WhereElementIsNotElementType().OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().ToList();
 			}
-			// Nested editable families are purged first, one level at a time, before this
-			// document's own materials.
+			// Nested editable families are purged first, one level at a time, and loaded back before
+			// this document's own materials.
 			foreach (FamilyInstance famInstance in nestedFamFromInstances)
 			{
 				Family fam = famInstance.Symbol.Family;
 				if (fam.IsEditable)
 				{
-					CollectAndDeleteUnusedMaterialsAndAssets(FamilyDocument.EditFamily(fam), cleanSettings);
+					Document nestedFamilyDocument = FamilyDocument.EditFamily(fam);
+					CollectAndDeleteUnusedMaterialsAndAssets(nestedFamilyDocument, cleanSettings);
+					nestedFamilyDocument.LoadFamily(FamilyDocument, new SBFamilyLoadOptionsOvewrite());
+					nestedFamilyDocument.Close(false);
 				}
 			}
 
@@ -676,7 +687,10 @@ namespace EvriTra.Revit.SmartBrowser
 				Family fam = famInstance.Symbol.Family;
 				if (fam.IsEditable)
 				{
-					CollectAndDeleteUnusedLinePatternsFromCategoriesAndSubcategories(FamilyDocument.EditFamily(fam), cleanSettings);
+					Document nestedFamilyDocument = FamilyDocument.EditFamily(fam);
+					CollectAndDeleteUnusedLinePatternsFromCategoriesAndSubcategories(nestedFamilyDocument, cleanSettings);
+					nestedFamilyDocument.LoadFamily(FamilyDocument, new SBFamilyLoadOptionsOvewrite());
+					nestedFamilyDocument.Close(false);
 				}
 			}
 			Dictionary<long, Element> linePatternsInFamily = new Dictionary<long, Element>();

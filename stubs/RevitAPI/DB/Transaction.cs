@@ -23,6 +23,8 @@ namespace Autodesk.Revit.DB
         {
             if (_status == TransactionStatus.Started)
                 throw new InvalidOperationException("The transaction has already been started.");
+            if (!_document.IsValidObject)
+                throw new InvalidOperationException("The document has been closed.");
             Name = name;
             _snapshot = _document.TakeSnapshot();
             _document.OpenTransactions++;

@@ -302,8 +302,9 @@ namespace EvriTra.Revit.SmartBrowser.Forms
         {
 
 
-            // Cancel leaves the project untouched. Yes or No only decide which dialog handler
-            // answers the prompts Revit raises while the families reload.
+            // Cancel leaves the project untouched. Yes or No decide whether the parameter values
+            // are overwritten and which dialog handler answers the prompts Revit raises while the
+            // families reload.
             DialogResult answer = System.Windows.Forms.MessageBox.Show(Ac.Mui.Localization.GetString("messageOverwirteParameterValues"), CurrentComponent.Component.DisplayName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
             if (answer == DialogResult.Yes || answer == DialogResult.No)
@@ -335,7 +336,7 @@ namespace EvriTra.Revit.SmartBrowser.Forms
                         Family fam = null;
                         // A family that throws while loading is skipped and the remaining families
                         // still load.
-                        _uiApp.ActiveUIDocument.Document.LoadFamily(fm.Path, new SBFamilyLoadOptionsOvewrite(), out fam);
+                        _uiApp.ActiveUIDocument.Document.LoadFamily(fm.Path, answer == DialogResult.Yes ? new SBFamilyLoadOptionsOvewrite() : new SBFamilyLoadOptionsDoNotOvewrite(), out fam);
                     }
                     catch
                     { }

@@ -409,9 +409,11 @@ namespace EvriTra.Revit.SmartBrowser.Forms
 			{
 				hWnd = 0;
 				bool retry = true;
+				int rounds = 3;
 				// A round makes up to 3 attempts and starts over whenever one returns no handle.
-				// The loop ends only after a round in which every attempt leaves hWnd nonzero.
-				while (retry)
+				// The loop ends after a round in which every attempt leaves hWnd nonzero, or after 3
+				// rounds, so a viewer that never shows a window leaves hWnd zero.
+				while (retry && rounds-- > 0)
 				{
 					retry = false;
 					int i = 3;

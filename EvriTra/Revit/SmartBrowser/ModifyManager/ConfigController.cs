@@ -472,14 +472,10 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
             if (configurationName.Equals(Localization.GetString("globalCaptionPleaseSelectConfiguration")))
                 return;
 
+            // The selected setup's files exist, and the copies below overwrite them.
             String spFFN = null;
             String sgFFN = null;
             GetFiles(configurationName, out spFFN, out sgFFN);
-            if (InputOutputUtilities.FileExists(spFFN))
-            {
-                MessageBoxUtilities.ShowText(Localization.GetString("messageConfiguration001", new string[] { configurationName }), MessageBoxIcon.Warning);
-                return;
-            }
 
             String selectedParametersFileNameCurrent = ApplicationData.GetFileName(SB_CommonControlers.selectedParametersFileName, ApplicationData.FileExistsAction.Delete);
             String groupingFileNameCurrent = ApplicationData.GetFileName(SB_CommonControlers.groupingFileName, ApplicationData.FileExistsAction.Delete);
@@ -581,22 +577,33 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
                 //from files
                 GetFiles(configurationNameFrom, out spFFN, out sgFFN);
-                // The old files are deleted before the new ones are written. If a later step
-                // throws, the empty catch leaves the old setup gone and the new one possibly
-                // incomplete.
-                InputOutputUtilities.DeleteFile(spFFN);
-                InputOutputUtilities.DeleteFile(sgFFN);
+                String spFFNFrom = spFFN;
+                String sgFFNFrom = sgFFN;
 
                 String selectedParametersFileNameCurrent = ApplicationData.GetFileName(SB_CommonControlers.selectedParametersFileName, ApplicationData.FileExistsAction.Delete);
                 String groupingFileNameCurrent = ApplicationData.GetFileName(SB_CommonControlers.groupingFileName, ApplicationData.FileExistsAction.Delete);
+
+                GetFiles(configurationNameTo, out spFFN, out sgFFN);
+                bool otherFiles = !spFFN.Equals(spFFNFrom, StringComparison.OrdinalIgnoreCase);
+                // As in SaveFileAs, a name that another setup already has is refused.
+                if (otherFiles && InputOutputUtilities.FileExists(spFFN))
+                {
+                    MessageBoxUtilities.ShowText(Localization.GetString("messageConfiguration001", new string[] { configurationNameTo }), MessageBoxIcon.Warning);
+                    return;
+                }
 
                 // The current working state is written under the new name, not the old files'
                 // contents. A rename therefore also saves whatever is open now.
                 ElementFilterSelected.SetConfigurationName(groupingFileNameCurrent, configurationNameTo);
 
-                GetFiles(configurationNameTo, out spFFN, out sgFFN);
                 InputOutputUtilities.CopyFile(selectedParametersFileNameCurrent, spFFN);
                 InputOutputUtilities.CopyFile(groupingFileNameCurrent, sgFFN);
+                // The old files are deleted only once the new ones are written.
+                if (otherFiles)
+                {
+                    InputOutputUtilities.DeleteFile(spFFNFrom);
+                    InputOutputUtilities.DeleteFile(sgFFNFrom);
+                }
 
 
                 if (SortFilterController != null)
@@ -621,7 +628,10 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                 _isLoaded = true;
             }
             catch (Exception ex1)
-            { }
+            {
+                // A failed rename leaves the selection handler working.
+                _isLoaded = true;
+            }
         }
 
         public virtual void SaveClick()

@@ -327,10 +327,10 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
                         // This first pass only decides whether any selected type lacks the
                         // parameter. A non-shared parameter is not added here, and the pass stops
-                        // at the first type that could take it. A shared one is added, as the same
-                        // newParameterData instance, to every type lacking it in the families of
-                        // the first row that can take it. The second pass then skips those types
-                        // because the name already exists.
+                        // at the first type that could take it. A shared one is added, each type
+                        // its own copy, to every type lacking it in the families of the first row
+                        // that can take it. The second pass then skips those types because the
+                        // name already exists.
                         foreach (DataGridViewRow row in selectedRows)
                         {
                             string familyPath = (string)row.Cells[SBGlobalConstants.ColumnName_FullPath].Value;
@@ -366,7 +366,11 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
                                                 if (newParameterData != null)
                                                 {
-                                                    oType.Parameters.Add(newParameterData);
+                                                    if (oType.Parameters == null)
+                                                    {
+                                                        oType.Parameters = new List<ParameterData>();
+                                                    }
+                                                    oType.Parameters.Add((ParameterData)Serializer.DeserializeXml(Serializer.SerializeXml(newParameterData), typeof(ParameterData), true));
                                                 }
                                             }
                                         }
@@ -588,6 +592,21 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
                     List<string> famPaths = GetFamilyPathsFromSelectedCells();
 
+                    // If a type of a family to change already has another entry of the new name,
+                    // the handler shows a message and returns before any type is changed, so no
+                    // note is written and the browser data is not reloaded.
+                    foreach (oType oType in famPaths.Select(path => UserFamilies.Family.FirstOrDefault(f => f.Path.Equals(path))).Where(f => f?.Types != null).SelectMany(f => f.Types))
+                    {
+                        ParameterData CurrentData = oType.Parameters?.Find(p => p.ParameterName == dataGridView.SelectedCells[0].OwningColumn.Name || p.ParameterNameGuid == dataGridView.SelectedCells[0].OwningColumn.Name);
+                        if (CurrentData != null && CurrentData.ParameterName != newParameterName
+                            && oType.Parameters.Find(p => p.ParameterName == newParameterName || p.ParameterNameGuid == newParameterName) != null)
+                        {
+                            MessageBox.Show(Localization.GetString("messageParametersWhereNotAdded"),
+                                CurrentComponent.Component.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            return;
+                        }
+                    }
+
                     bool canBeReplacedOneParam = false;
 
                     foreach (string familyPath in famPaths)
@@ -610,20 +629,6 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
 
                                             if (CurrentData != null)
                                             {
-                                                // If another entry in the same type already uses the
-                                                // new name, the handler shows a message and returns
-                                                // at once, so no note is written and the browser
-                                                // data is not reloaded.
-                                                if (CurrentData.ParameterName != newParameterName)
-                                                {
-                                                    if (oType.Parameters.Find(p => p.ParameterName == newParameterName || p.ParameterNameGuid == newParameterName) != null)
-                                                    {
-                                                        MessageBox.Show(Localization.GetString("messageParametersWhereNotAdded"),
-                                            CurrentComponent.Component.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                                        return;
-                                                    }
-                                                }
-
                                                 if (CurrentData.parameterState == null)
                                                 {
                                                     CurrentData.parameterState = new ParamInfoForModifyState();

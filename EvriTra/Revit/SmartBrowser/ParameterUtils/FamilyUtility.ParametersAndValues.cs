@@ -919,7 +919,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
         }
 
         /// <summary>
-        /// Gets the family instances of the document; returns null unless there are exactly four.
+        /// Gets the family instances of the document.
         /// </summary>
         public static List<FamilyInstance> GetElementsInstances(Autodesk.Revit.DB.Document doc)
         {
@@ -941,7 +941,7 @@ namespace EvriTra.Revit.SmartBrowser.ParameterUtils
                 familyInstances.Add(fi);
             }
 
-            return familyInstances.Count == 4 ? familyInstances : null;
+            return familyInstances;
         }
     }
 }

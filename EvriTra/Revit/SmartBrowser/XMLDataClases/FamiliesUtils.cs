@@ -398,10 +398,9 @@ namespace EvriTra.Revit.SmartBrowser.XMLDataClases
 							{
 								if (type != null && !result[item.Path].ContainsKey(type.Name))
 								{
-									// The stored list is the type's own Parameters list, so the
-									// AddRange below also appends the family parameters to that
-									// type.
-									result[item.Path].Add(type.Name, type.Parameters);
+									// The stored list is a copy of the type's Parameters list, so the
+									// AddRange below leaves the type's own list as it is.
+									result[item.Path].Add(type.Name, type.Parameters?.ToList());
 									try
 									{
 										if (!item.FamilyParameters.IsNullOrEmptyIList())

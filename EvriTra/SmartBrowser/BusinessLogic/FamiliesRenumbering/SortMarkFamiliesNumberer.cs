@@ -261,9 +261,6 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                         transaction.Commit();
                                     }
                                     familyDocument.Save();
-                                    // The document is closed without a second save, since it was
-                                    // saved just above.
-                                    familyDocument.Close(false);
 
 
                                     try
@@ -298,6 +295,9 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                         }
                                     }
                                     catch { }
+                                    // The document is closed without a second save, since it was
+                                    // saved above, once the type catalog was written from it.
+                                    familyDocument.Close(false);
                                 }
                                 else
                                 {

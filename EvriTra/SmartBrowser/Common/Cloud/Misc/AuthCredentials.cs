@@ -64,10 +64,12 @@ namespace EvriTra.SmartBrowser.Common.Cloud.Misc
 
         public void Logout()
         {
-            Settings.Default.Ac_SmartBrowser_Common_Cloud_RememberMe = false;
-
+            // The tokens are cleared while RememberMe still holds, so the persisted refresh token
+            // is removed too.
             this.refresh_token = null;
             this.access_token = null;
+
+            Settings.Default.Ac_SmartBrowser_Common_Cloud_RememberMe = false;
 
             Settings.Default.Save();
         }

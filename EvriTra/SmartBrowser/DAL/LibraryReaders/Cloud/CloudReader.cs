@@ -38,8 +38,6 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.Cloud
         {
             List<LibraryLocation> libraryLocations = new List<LibraryLocation>();
 
-            BucketFilter bucketFilter = new BucketFilter();
-
             // The "local" group is always skipped. With no ids set, all other groups pass;
             // otherwise only the listed ids pass.
             var bucketGroups = BucketGroupUtility.GetBucketGroups(true).Where(w =>
@@ -47,8 +45,10 @@ namespace EvriTra.SmartBrowser.DAL.LibraryReaders.Cloud
 
             foreach (var bucketGroup in bucketGroups)
             {
-                // Results are appended in group order with no merging, so a location returned by
-                // two groups appears twice.
+                // Each group gets a filter of its own, so a failed fetch adds nothing rather than
+                // the previous group's results. Results are appended in group order with no
+                // merging, so a location returned by two groups appears twice.
+                BucketFilter bucketFilter = new BucketFilter();
                 libraryLocations.AddRange(bucketFilter.SetQuery(bucketGroup.query).Search());
             }
 

@@ -489,9 +489,9 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
                 }
 
                 ExtraFilesLocations = _activeLibraryLocation?.ExtraFilesLocations;
-                // Unlike ActiveLibraryLocation, this always builds a new collection. A null active
-                // library or a null FamiliesLocations therefore throws here.
-                FamiliesLocations = new ObservableCollection<string>(_activeLibraryLocation?.FamiliesLocations);
+                // Unlike ActiveLibraryLocation, this always builds a new collection, empty when there
+                // is no active library or it has no FamiliesLocations.
+                FamiliesLocations = new ObservableCollection<string>(_activeLibraryLocation?.FamiliesLocations ?? new List<string>());
 
                 LibrarySynchronizationStatus = _librarySyncStatusProvider?.Provide(new LibraryStatusProviderArgs(_activeLibraryLocation)) ?? LibraryStatus.NonSynchronized;
             }
@@ -2077,7 +2077,8 @@ namespace EvriTra.SmartBrowser.UI.ViewModels.OptionsViewModel
             if (availableLibrary != null)
             {
                 StorageLibraryNameText = availableLibrary.StorageName;
-                StorageLibraryLocationText = availableLibrary.FamiliesLocations.FirstOrDefault();
+                StorageLibraryLocationText = availableLibrary.StorageDirectory;
+                FamiliesLocationText = availableLibrary.FamiliesLocations.FirstOrDefault();
                 ExtraFilesLocationText = availableLibrary.ExtraFilesLocations.FirstOrDefault();
                 FamiliesLocations = new ObservableCollection<string>();
                 foreach (var locations in availableLibrary.FamiliesLocations)
