@@ -100,6 +100,23 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
         }
 
         [Fact]
+        public void CleanFamily_ThatFailsBeforeItsTransaction_ReportsTheFailure()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Plain.rfa");
+            // A family without a category: the line pattern purge cannot read the family's category.
+            File.WriteAllText(path, @"<RevitDocument Kind=""Family"" Name=""Plain"" />");
+            var settings = new PurgeSettingsXML { LinePatterns = true, DeleteUnusedItems = true };
+
+            var closed = new List<string>();
+            Dialogs.Run(() => { new FamilyCleaner().CleanFamily(new UIApplication(new Application()), null, path, settings, true); return 0; }, form => false, closed);
+
+            Assert.Single(closed);
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void CleanFamily_WithoutUnusedCheck_DeletesEveryPatternAndSubCategory_AndKeepsTheOriginalBeside()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -464,9 +464,8 @@ namespace EvriTra.Revit.SmartBrowser.ModifyManager
                                                                     if (t.TypeStatus == null)
                                                                         t.TypeStatus = new FamilyAndTypeInfo();
                                                                     // AddType is read from selectedType, the grid's copy,
-                                                                    // which has no status while it was never modified,
-                                                                    // while the status and name are written on t, the
-                                                                    // family's own type object.
+                                                                    // which may have no status yet, while the status and
+                                                                    // name are written on t, the family's own type object.
                                                                     if (selectedType.TypeStatus?.action == ActionStatus.AddType)
                                                                     {
                                                                         t.Name = newName;
