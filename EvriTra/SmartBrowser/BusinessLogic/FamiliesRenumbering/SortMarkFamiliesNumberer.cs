@@ -294,7 +294,14 @@ namespace EvriTra.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                             }
                                         }
                                     }
-                                    catch { }
+                                    catch
+                                    {
+                                        // The marks are saved; a failed catalog leaves no change open.
+                                        if (transaction.GetStatus() == TransactionStatus.Started)
+                                        {
+                                            transaction.RollBack();
+                                        }
+                                    }
                                     // The document is closed without a second save, since it was
                                     // saved above, once the type catalog was written from it.
                                     familyDocument.Close(false);
