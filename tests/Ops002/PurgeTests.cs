@@ -131,6 +131,12 @@ namespace EvriTra.SmartBrowser.Tests.Ops002
             Assert.DoesNotContain("sub:Seat", remaining);
             Assert.Contains("Steel", remaining);
             Assert.Equal(new[] { "Chair (1).rfa", "Chair.rfa" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+
+            // Cleaned again, the first backup stays and the original goes beside it under the next number.
+            var closed = new List<string>();
+            Dialogs.Run(() => { new FamilyCleaner().CleanFamily(new UIApplication(new Application()), null, path, settings, false); return 0; }, form => false, closed);
+            Assert.Empty(closed);
+            Assert.Equal(new[] { "Chair (1).rfa", "Chair (2).rfa", "Chair.rfa" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             Directory.Delete(folder, true);
         }
     }

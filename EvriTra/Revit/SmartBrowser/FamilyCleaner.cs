@@ -206,7 +206,8 @@ namespace EvriTra.Revit.SmartBrowser
 				{
 					// The cleaned file is saved beside the original with a "_sa" suffix and then
 					// moved over the original path. For Door.rfa, the original is either deleted
-					// or renamed to "Door (1).rfa", and Door_sa.rfa then becomes Door.rfa.
+					// or renamed to the first free "Door (1).rfa", "Door (2).rfa", ..., and Door_sa.rfa
+					// then becomes Door.rfa.
 					famDoc.SaveAs(famDoc.PathName.Replace(".rfa", "_sa.rfa"));
 					// This is read after SaveAs, so it holds the "_sa" path rather than the
 					// original one.
@@ -217,7 +218,12 @@ namespace EvriTra.Revit.SmartBrowser
 						File.Delete(familyPath);
 					} else
 					{
-						File.Move(familyPath, familyPath.Replace(".rfa", " (1).rfa"));
+						string backupPath = familyPath.Replace(".rfa", " (1).rfa");
+						for (int i = 2; File.Exists(backupPath); i++)
+						{
+							backupPath = familyPath.Replace(".rfa", " (" + i + ").rfa");
+						}
+						File.Move(familyPath, backupPath);
 					}
 					File.Move(tempPath, familyPath);
 				}
